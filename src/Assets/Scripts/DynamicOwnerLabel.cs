@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class DynamicOwnerLabel : MonoBehaviour
+{
+	public string label = string.Empty;
+	public Transform parentObject;
+	private MA_SpellOwner OwnerNameScrpt;
+
+	// Use this for initialization
+	void Start ()
+	{
+
+		OwnerNameScrpt = parentObject.GetComponent<MA_SpellOwner>();
+
+		if (OwnerNameScrpt != null) {
+			
+			label = OwnerNameScrpt.ownerName + "'s Shuttle";
+			
+			TextMesh tmesh = transform.GetComponent<TextMesh> ();
+			tmesh.text = label;
+		}
+
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class waypoints : MonoBehaviour
+{
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class InterfaceLoginGlobalController : MonoBehaviour
+{
+    public GameObject interface_PC;
+    public GameObject interface_android;
+    
+    void Awake()
+    {
+    }
+
+    // Use this for initialization
+    void Start ()
+    {
+        interface_PC.SetActive(true);
+        interface_android.SetActive(false);
+    }
+}

@@ -1,0 +1,9 @@
+public class Integer
+{
+    public int nb;
+
+    public Integer(int n)
+    {
+        nb = n;
+    }
+}
