@@ -9,7 +9,6 @@
  */
 //---------------------------------------------------------------------
 
-using SmartFox2X;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

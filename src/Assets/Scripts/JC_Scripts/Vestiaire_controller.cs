@@ -44,7 +44,7 @@ public class Vestiaire_controller : MonoBehaviour
         GameObject goGlobalInterfaceController = GameObject.FindWithTag("GlobalInterfaceController");
         GlobalInterfaceController gic = goGlobalInterfaceController.GetComponent<GlobalInterfaceController>();
         // recup du script essentiel pour manipuler les zones de texte et communiquer avec les autres scripts
-        Player_Interface_Controller pic = gic.current_interface_controller;
+        InterfaceMenuController pic = gic.current_interface_controller;
 
         // on recupere sur l'interface le texte de type de vestiaire
         txt_type_vestiaire = pic.get_txt_type_vestiaire();

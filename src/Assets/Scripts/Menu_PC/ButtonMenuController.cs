@@ -1,5 +1,4 @@
 using Sfs2X.Entities.Data;
-using SmartFox2X;
 using UnityEngine;
 using UnityEngine.UI;
 

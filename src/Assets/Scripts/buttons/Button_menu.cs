@@ -9,6 +9,9 @@ public class Button_menu{
 	public const int type_action_permanente = 1;
 	public const int type_action_temporaire = 2;
 	public const int type_action_menu = 3;
+	public const int type_bt_toggle = type_action_permanente;
+	public const int type_bt_action = type_action_temporaire;
+	public const int type_bt_sousmenu = type_action_menu;
 		
 	public string Name { get; set; }
 	public string Text { get; set; }

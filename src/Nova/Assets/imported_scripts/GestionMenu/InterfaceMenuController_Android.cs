@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -423,7 +424,7 @@ public class InterfaceMenuController_Android : InterfaceMenuController
     }
 
     /////////////////  Met à jour les boutons des menus pour chaque bouton cliqué. Mets à jour les sous menus /////
-    public override void ButtonClicked(string nom, int? menu_parent_int = null)
+    public override void ButtonClicked(string nom, Integer menu_parent_int = null)
     {
         Debug.Log(nom + " button clicked.");
         switch (Current_Menu)

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SkyboxSwitch : MonoBehaviour
+{
+	public void next_time()
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class NetworkController : MonoBehaviour
+{
+	public void ForceSendTransform()
+	{
+	}
+
+	public void ForceRemotePlayerToSendTransform(int id)
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class NetworkTransformReceiver : MonoBehaviour
+{
+	public void StartReceiving()
+	{
+	}
+}

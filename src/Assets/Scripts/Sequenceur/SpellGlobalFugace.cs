@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpellGlobalFugace : MonoBehaviour
+{
+	public float temps_fugace;
+}
