@@ -13,22 +13,25 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		internal class Result { public byte[] bytes = new byte[0]; public string error; public long code; public bool network_error; }
+		/// <summary>A file:// url is read at once (the file is opened when the request is made); http runs on a task.</summary>
 		internal static Task<Result> Run(string url, WWWForm form)
 		{
+			if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
+			{
+				// "file:///" + a path, as the scripts write it, whatever the number of slashes
+				var r = new Result();
+				string rest = Uri.UnescapeDataString(url.Substring(5)).TrimStart('/');
+				string path = rest.Length > 1 && rest[1] == ':' ? rest : "/" + rest;
+				if (File.Exists(path)) { r.bytes = File.ReadAllBytes(path); r.code = 200; }
+				else { r.error = "Couldn't open file " + path; r.network_error = true; }
+				return Task.FromResult(r);
+			}
 			return Task.Run(async () =>
 			{
 				var r = new Result();
 				try
 				{
-					var uri = new Uri(url);
-					if (uri.IsFile)
-					{
-						string path = uri.LocalPath;
-						if (File.Exists(path)) { r.bytes = File.ReadAllBytes(path); r.code = 200; }
-						else { r.error = "Couldn't open file " + path; r.network_error = true; }
-						return r;
-					}
-					HttpResponseMessage resp = form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, form.Content());
+					HttpResponseMessage resp = form == null ? await client.GetAsync(new Uri(url)) : await client.PostAsync(new Uri(url), form.Content());
 					r.code = (long)resp.StatusCode;
 					r.bytes = await resp.Content.ReadAsByteArrayAsync();
 					if (!resp.IsSuccessStatusCode) r.error = r.code + " " + resp.ReasonPhrase;

@@ -64,9 +64,11 @@ namespace Sfs2X
 			}
 			case "ChNivU":
 			{
-				// The MineRa subscription service: known account, right password, level "free" (unpaid).
+				// The MineRa subscription service: an account is a stored player; its level is always "free" (unpaid).
 				string user = p.GetUtfString("user") ?? "", pass = p.GetUtfString("pass") ?? "";
-				Reply(s, "ChNivU", "user", user, "pass", pass, "exist", user != "", "passOk", pass != "", "niveau", "free");
+				Player account;
+				bool exist = players.TryGetValue(user, out account);
+				Reply(s, "ChNivU", "user", user, "pass", pass, "exist", exist, "passOk", exist && account.Password == pass, "niveau", "free");
 				break;
 			}
 			case "PassSc":
