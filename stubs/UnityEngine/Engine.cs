@@ -39,7 +39,13 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToList()) go.destroyed = true;
+			foreach (GameObject go in objects.ToList())
+			{
+				foreach (Component c in go.components) c.destroyed = true;
+				go.destroyed = true;
+			}
+			foreach (Coroutine c in running) { c.stopped = true; c.done = true; }
+			running.Clear();
 			objects.Clear(); to_destroy.Clear(); pending_loads.Clear(); end_of_frame.Clear(); builders.Clear(); batched.Clear();
 			batch = 0; building = null;
 			DontDestroyScene = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1, isLoaded = true };

@@ -90,6 +90,7 @@ namespace UnityEngine
 				return nt;
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
+			if (c is MonoBehaviour) SerializedDefaults.Fill(c);
 			AttachComponent(c);
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })

@@ -102,6 +102,7 @@ namespace UnityEngine
 				clone.MoveToScene(Engine.ActiveSceneForNew);
 				t.position = p; t.rotation = r;
 			}
+			Engine.Refresh(clone); // Awake and OnEnable of the clone's behaviours, once it is placed
 			Engine.EndBatch();
 			return original is GameObject ? (Object)clone : (Object)map[original];
 		}
@@ -198,6 +199,47 @@ namespace UnityEngine
 
 		static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 		internal static object FormatterCopy(object v) { return memberwise.Invoke(v, null); }
+	}
+
+	// What Unity's serializer gives a new script instance (AddComponent, a scene or prefab loaded): its serialized
+	// fields (public or [SerializeField], not static, const, readonly or [NonSerialized]) are never null: a string
+	// is "", an array [] and a List<T> empty, an object of a [Serializable] class a new one with its own fields
+	// filled the same way (to Unity's depth limit); references to engine objects stay null.
+	internal static class SerializedDefaults
+	{
+		const int MaxDepth = 10;
+		public static void Fill(object o) { Fill(o, 0); }
+		static void Fill(object o, int depth)
+		{
+			if (depth > MaxDepth) return;
+			for (Type t = o.GetType(); t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+					if (f.FieldType.IsValueType || f.GetValue(o) != null) continue;
+					object v = Default(f.FieldType, depth);
+					if (v != null) f.SetValue(o, v);
+				}
+		}
+		static bool Serializable(Type t)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsArray || t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t)) return false;
+			return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericTypeDefinition;
+		}
+		static object Default(Type t, int depth)
+		{
+			if (t == typeof(string)) return "";
+			if (typeof(Object).IsAssignableFrom(t)) return null;
+			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType()) ? Array.CreateInstance(t.GetElementType(), 0) : null;
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				return Serializable(t.GetGenericArguments()[0]) ? Activator.CreateInstance(t) : null;
+			if (!t.IsClass || !Serializable(t) || t.Assembly == typeof(Object).Assembly) return null;
+			object n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+			Fill(n, depth + 1);
+			return n;
+		}
 	}
 
 	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
