@@ -27,8 +27,8 @@ public static partial class Host
 		if (!in_world)
 		{
 			Console.WriteLine("Did not reach the world: still in " + SceneManager.GetActiveScene().name
-				+ (offline ? "" : " (online, the world needs the room joined: NetworkController is an empty shell for now)"));
-			return offline ? false : true;
+				+ (offline ? "" : " (online: the room of the scene was not joined)"));
+			return false;
 		}
 		Transform spawn = SpawnPointOf(avatar);
 		Console.WriteLine("Arrived in " + SceneManager.GetActiveScene().name + " at " + avatar.position

@@ -53,6 +53,38 @@ public sealed class Peer
 		Sfs.Send(new Sfs2X.Requests.ExtensionRequest(cmd, o));
 	}
 
+	/// <summary>A registered player of that avatar type and gender, logged in and standing in the room of that scene.</summary>
+	public static Peer InRoom(string name, string avatar, string gender, string scene = "PointCom")
+	{
+		Register(name, "pw", gender, "", "English", avatar);
+		var p = new Peer(name);
+		p.Sfs.Send(new Sfs2X.Requests.JoinRoomRequest(scene));
+		return p;
+	}
+
+	public int Id { get { return Sfs.MySelf.Id; } }
+
+	/// <summary>The object messages of that "_cmd" received so far.</summary>
+	public System.Collections.Generic.List<Sfs2X.Entities.Data.ISFSObject> Messages(string cmd)
+	{
+		return Events.Where(e => e.Type == Sfs2X.Core.SFSEvent.OBJECT_MESSAGE).Select(e => (Sfs2X.Entities.Data.ISFSObject)e.Params["message"])
+			.Where(m => m.GetUtfString("_cmd") == cmd).ToList();
+	}
+
+	/// <summary>Sends an object message to the room, as the game's clients do.</summary>
+	public void Message(string cmd, params object[] keysAndValues)
+	{
+		var o = new Sfs2X.Entities.Data.SFSObject();
+		o.PutUtfString("_cmd", cmd);
+		for (int i = 0; i < keysAndValues.Length; i += 2)
+		{
+			if (keysAndValues[i + 1] is int v) o.PutInt((string)keysAndValues[i], v);
+			else if (keysAndValues[i + 1] is float f) o.PutFloat((string)keysAndValues[i], f);
+			else o.PutUtfString((string)keysAndValues[i], (string)keysAndValues[i + 1]);
+		}
+		Sfs.Send(new Sfs2X.Requests.ObjectMessageRequest(o, Sfs.LastJoinedRoom));
+	}
+
 	/// <summary>The params of every extension reply of that command received so far.</summary>
 	public System.Collections.Generic.List<Sfs2X.Entities.Data.ISFSObject> Replies(string cmd)
 	{
@@ -61,10 +93,10 @@ public sealed class Peer
 	}
 
 	/// <summary>Stores a registered player on the server, as the register panel does.</summary>
-	public static void Register(string name, string password, string gender = "M", string levelcode = "", string langue = "English")
+	public static void Register(string name, string password, string gender = "M", string levelcode = "", string langue = "English", string avatar = "")
 	{
 		var p = new Peer("reg_" + name);
-		p.Send("nwLg", "username", name, "password", password, "avatar", "", "gender", gender, "levelcode", levelcode, "langue", langue);
+		p.Send("nwLg", "username", name, "password", password, "avatar", avatar, "gender", gender, "levelcode", levelcode, "langue", langue);
 		p.Sfs.Disconnect();
 	}
 }
