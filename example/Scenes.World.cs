@@ -15,6 +15,7 @@ public static partial class Host
 	{
 		Engine.RegisterScene("scene_multi_00", BuildBaseScene);
 		Engine.RegisterScene("PointCom", BuildPointCom);
+		RegisterTravelScenes();
 	}
 
 	// ---- scene_multi_00 ----
@@ -123,6 +124,7 @@ public static partial class Host
 		ntwk.AddComponent<Vestiaire_controller>();
 		ntwk.AddComponent<TerrainGeneratorController>();
 		ntwk.AddComponent<DontDestroyOnLoadManager>();
+		BuildTravelScenes(msc);
 	}
 
 	// ---- the in-world interface ----
@@ -163,7 +165,7 @@ public static partial class Host
 		AccessSceneController access = pc.Panel_AccessScene.AddComponent<AccessSceneController>();
 		access.title = Label("Title", pc.Panel_AccessScene.transform);
 		access.info = Label("Info", pc.Panel_AccessScene.transform);
-		access.panel_Access = Obj("Panel_Access", pc.Panel_AccessScene.transform);
+		access.panel_Access = pc.Panel_AccessScene; // the panel the PC menu never opens itself
 		access.panel_password = Obj("Panel_Password", pc.Panel_AccessScene.transform);
 		access.password_field = Label("Password", access.panel_password.transform);
 		pc.panel_carte = Obj("Panel_Carte", t);

@@ -58,6 +58,7 @@ namespace UnityEngine
 			GUI.Reset();
 			PlayerPrefs.DeleteAll();
 			Application.Reset();
+			AudioListener.volume = 1f;
 			Debug.Logged.Clear();
 		}
 

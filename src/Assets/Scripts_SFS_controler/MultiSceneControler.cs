@@ -122,7 +122,7 @@ public class MultiSceneControler : MonoBehaviour
 	bool order_from_pilot_vessel = false;
 
 	bool nom_remotes_affiches=true;
-	float current_sound_level;
+	float current_sound_level = 1f;
 
 	public bool is_scene_en_chargement()
 	{
