@@ -6,13 +6,15 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class SceneChangeTests : World
 {
 	const string Pc = "Interface/Interface_PC/";
 	static MultiSceneControler Msc { get { return GameObject.FindWithTag("ntwkCtrl").GetComponent<MultiSceneControler>(); } }
-	static AccessSceneController Access { get { return Find<AccessSceneController>(Pc + "Panel_AccessScene"); } }
+	static InterfaceMenuController_PC Menu { get { return GameObject.FindWithTag("GlobalInterfaceController").GetComponent<GlobalInterfaceController>().contr_PC; } }
+	static AccessSceneController Access { get { return Menu.Panel_AccessScene.GetComponent<AccessSceneController>(); } }
 	static Renderer Body { get { return Host.LocalAvatar().Find("Body").GetComponent<Renderer>(); } }
 
 	static void Login(bool online, Action<SFS_Login> settings = null)
@@ -41,7 +43,11 @@ public class SceneChangeTests : World
 		Host.Click(Pc + menu + "/Content/" + button);
 		Frames();
 	}
-	static void Travel(string shown) { Click("Panel_MenuMain", "Scenes"); Click("Panel_MenuSceneTeleport", shown); }
+	static void Travel(string shown)
+	{
+		if (!Menu.Panel_MenuSceneTeleport.activeSelf) Click("Panel_MenuMain", "Scenes");
+		Click("Panel_MenuSceneTeleport", shown);
+	}
 	static string[] Buttons(string menu)
 	{
 		return GameObject.Find(Pc + menu + "/Content").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
@@ -72,5 +78,108 @@ public class SceneChangeTests : World
 		if (online) Assert.Equal("Jardin", SFS2X_Connection.Connection.LastJoinedRoom.Name);
 		Assert.True(Until(() => !player.GetComponent<PlayerTeleportFadeGlobal>().demat_en_cours, 300));
 		AssertNoException();
+	}
+
+	[Fact]
+	public void Lofts_button_lists_the_lofts_and_one_is_chosen()
+	{
+		Arrive(false);
+		Click("Panel_MenuMain", "Scenes");
+		Assert.Contains("Lofts", Buttons("Panel_MenuSceneTeleport"));
+		Assert.DoesNotContain("Loft d'Ada", Buttons("Panel_MenuSceneTeleport"));
+		Click("Panel_MenuSceneTeleport", "Lofts");
+		Assert.Equal(new[] { "Loft d'Ada" }, Buttons("Panel_MenuSceneTeleport").Where(n => n != "Button_Template"));
+		Click("Panel_MenuSceneTeleport", "Loft d'Ada");
+		Assert.True(Until(() => ArrivedIn("Loft_Ada"), 800));
+	}
+
+	[Fact]
+	public void Password_scene_needs_the_password_the_owner_saved()
+	{
+		new Peer("owner").Send("ChPswdSc", "scene", "Temple", "password", "sesame");
+		Arrive(true);
+		Travel("Le Temple");
+		Assert.True(Access.gameObject.activeSelf);
+		Assert.Equal("Le Temple", Access.title.text);
+		Assert.Equal(new[] { "Cancel", "Ok" }, Buttons("Panel_AccessScene").Where(n => n != "Button_Template"));
+
+		Access.password_field.text = "open";
+		Click("Panel_AccessScene", "Ok");
+		Frames(3);
+		Assert.Equal("Wrong password for scene :\nLe Temple", Access.info.text);
+		Assert.Equal("PointCom", Active);
+
+		Access.password_field.text = "sesame ";
+		Click("Panel_AccessScene", "Ok");
+		Assert.False(Access.gameObject.activeSelf);
+		Assert.True(Until(() => ArrivedIn("Temple"), 800));
+	}
+
+	[Fact]
+	public void Start_scene_behind_a_password_asks_for_it_in_the_base_scene()
+	{
+		new Peer("owner").Send("ChPswdSc", "scene", "Temple", "password", "sesame");
+		Login(true, l => l.nom_scene_depart = "Temple");
+		Debug.Logged.Clear();
+		Assert.True(Until(() => Access.gameObject.activeSelf, 300));
+		Assert.Equal("scene_multi_00", Active);
+		Assert.Equal(new[] { "Ok" }, Buttons("Panel_AccessScene").Where(n => n != "Button_Template"));
+		Access.password_field.text = "sesame";
+		Click("Panel_AccessScene", "Ok");
+		Assert.True(Until(() => ArrivedIn("Temple"), 800));
+		AssertNoException();
+	}
+
+	[Fact]
+	public void Downloaded_scene_comes_from_its_bundle_and_a_missing_bundle_is_reported()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "bundles_" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(folder, "assetbundles", "Program", "Mac"));
+		Sfs2X.SfsServer.StartHttp(folder);
+		Arrive(true);
+		Travel("Nebula");
+		Text progress = Host.LoadingPanel().transform.Find("Text_Loading_Progress").GetComponent<Text>();
+		Text error = Host.LoadingPanel().transform.Find("Text_Error").GetComponent<Text>();
+		Assert.True(Until(() => error.text != "", 800));
+		Assert.Equal("Problem during the loading of scene : nebula\n   ( 404 Not Found )", error.text);
+		Assert.True(Until(() => !Msc.is_scene_en_chargement() && !Host.LoadingPanel().activeSelf, 300));
+		Assert.Equal("PointCom", Active);
+
+		File.WriteAllText(Path.Combine(folder, "assetbundles", "Program", "Mac", "nebula"), "Assets/Scenes/Nebula.unity\n");
+		Travel("Nebula");
+		Assert.True(Until(() => progress.text.EndsWith(" %"), 400));
+		Assert.True(Until(() => ArrivedIn("Nebula"), 800));
+		Assert.Equal("100 %", progress.text);
+		Assert.Equal("Nebula", SFS2X_Connection.Connection.LastJoinedRoom.Name);
+	}
+
+	[Fact]
+	public void Random_terrain_is_generated_before_the_player_is_placed()
+	{
+		Arrive(false);
+		Travel("Les Dunes");
+		Assert.True(Until(() => Active == "Dunes", 600));
+		var tgc = Msc.GetComponent<TerrainGeneratorController>();
+		Assert.False(tgc.is_generation_finished());
+		Assert.True(Host.LoadingPanel().activeSelf);
+		Assert.True(Until(() => ArrivedIn("Dunes"), 600));
+		Vector3[] ground = GameObject.Find("Terrain_Dunes").GetComponent<MeshFilter>().sharedMesh.vertices;
+		Assert.Equal(65 * 65, ground.Length);
+		Assert.True(ground.Max(v => v.y) - ground.Min(v => v.y) > 1f);
+	}
+
+	[Fact]
+	public void A_scene_that_never_loads_shows_the_warning_panel()
+	{
+		Arrive(false);
+		Travel("Abysses");
+		Assert.True(Until(() => Access.gameObject.activeSelf, 1000));
+		Assert.Equal("The Scene could'nt be loaded !", Access.info.text);
+		Assert.Equal("Abysses", Access.title.text);
+		Assert.False(Access.panel_password.activeSelf);
+		Assert.Equal(new[] { "Exit" }, Buttons("Panel_AccessScene").Where(n => n != "Button_Template"));
+		Assert.True(Until(() => !Msc.is_scene_en_chargement() && !Host.LoadingPanel().activeSelf, 100));
+		Click("Panel_AccessScene", "Exit");
+		Assert.False(Access.gameObject.activeSelf);
 	}
 }
