@@ -140,7 +140,7 @@ public class SceneChangeTests : World
 		Travel("Nebula");
 		Text progress = Host.LoadingPanel().transform.Find("Text_Loading_Progress").GetComponent<Text>();
 		Text error = Host.LoadingPanel().transform.Find("Text_Error").GetComponent<Text>();
-		Assert.True(Until(() => error.text != "", 800));
+		Assert.True(Until(() => error.text != "", 20000)); // real HTTP: frames run faster than the wall clock
 		Assert.Equal("Problem during the loading of scene : nebula\n   ( 404 Not Found )", error.text);
 		Assert.True(Until(() => !Msc.is_scene_en_chargement() && !Host.LoadingPanel().activeSelf, 300));
 		Assert.Equal("PointCom", Active);
@@ -148,7 +148,7 @@ public class SceneChangeTests : World
 		File.WriteAllText(Path.Combine(folder, "assetbundles", "Program", "Mac", "nebula"), "Assets/Scenes/Nebula.unity\n");
 		Travel("Nebula");
 		Assert.True(Until(() => progress.text.EndsWith(" %"), 400));
-		Assert.True(Until(() => ArrivedIn("Nebula"), 800));
+		Assert.True(Until(() => ArrivedIn("Nebula"), 20000));
 		Assert.Equal("100 %", progress.text);
 		Assert.Equal("Nebula", SFS2X_Connection.Connection.LastJoinedRoom.Name);
 	}
@@ -181,5 +181,57 @@ public class SceneChangeTests : World
 		Assert.True(Until(() => !Msc.is_scene_en_chargement() && !Host.LoadingPanel().activeSelf, 100));
 		Click("Panel_AccessScene", "Exit");
 		Assert.False(Access.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Centraliser_sends_the_player_to_a_room_by_id_and_the_formal_body_brings_him_back()
+	{
+		Arrive(true);
+		var guide = new Peer("guide");
+		int me = SFS2X_Connection.Connection.MySelf.Id;
+		guide.Send("Src", "x_c", 5, "y_c", 0, "z_c", 5, "pl_s", me, "ct_r", 999);
+		Frames(20);
+		Assert.Contains(Debug.Logged, l => l.Contains("la scene dont le nom est :   n a pas ete trouvee"));
+		Assert.False(Msc.is_scene_en_chargement());
+
+		guide.Sfs.Send(new Sfs2X.Requests.JoinRoomRequest("Jardin"));
+		guide.Send("Src", "x_c", 5, "y_c", 0, "z_c", 5, "pl_s", me, "ct_r", guide.Sfs.LastJoinedRoom.Id);
+		Assert.True(Until(() => Active == "Jardin" && !Msc.is_scene_en_chargement(), 800));
+		Assert.Equal("Jardin", SFS2X_Connection.Connection.LastJoinedRoom.Name);
+		Assert.False(GameObject.Find("LocalPlayer").GetComponent<MoveController>().activate_fly);
+
+		var obe = new Sfs2X.Entities.Data.SFSObject();
+		obe.PutUtfString("cmd", "ObSa");
+		obe.PutUtfString("nom_sc", "PointCom");
+		SFS2X_Connection.Connection.Send(new Sfs2X.Requests.ExtensionRequest("ObSa", obe));
+		Msc.ChargerFormalScene_Obe();
+		Assert.True(Until(() => ArrivedIn("PointCom"), 800));
+		Assert.Equal("PointCom", SFS2X_Connection.Connection.LastJoinedRoom.Name);
+		Assert.True(GameObject.Find("LocalPlayer").GetComponent<MoveController>().activate_fly);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void Avatar_dematerialises_before_the_load_and_rematerialises_after()
+	{
+		Arrive(false);
+		Material skin = Body.sharedMaterial;
+		var rates = new List<(string scene, Material mat, float rate)>();
+		Travel("Le Jardin");
+		while (!ArrivedIn("Jardin") || Body.sharedMaterial != skin)
+		{
+			Material m = Body.sharedMaterial;
+			rates.Add((Active, m, m.GetFloat("_FadeRate")));
+			Assert.True(rates.Count < 1000);
+			Frames();
+		}
+		var demat = rates.Where(r => r.mat.shader.name == "Custom/Teleport").ToList();
+		Assert.Equal(0f, demat.First().rate);
+		Assert.Contains(demat, r => r.scene == "PointCom" && r.rate == 1f);
+		Assert.Contains(demat, r => r.scene == "Jardin" && r.rate > 0f && r.rate < 1f);
+		Assert.Equal(0f, demat.Last().mat.GetFloat("_FadeRate"));
+		Assert.Equal("Dissolve", demat.Last().mat.GetTexture("_DissolveTex").name);
+		Assert.Equal("Standard", Body.sharedMaterial.shader.name);
+		Assert.False(GameObject.Find("LocalPlayer").GetComponent<PlayerTeleportFadeGlobal>().demat_en_cours);
 	}
 }
