@@ -157,12 +157,13 @@ public class SceneChangeTests : World
 	public void Random_terrain_is_generated_before_the_player_is_placed()
 	{
 		Arrive(false);
+		var tgc = Msc.GetComponent<TerrainGeneratorController>();
+		tgc.lignes_par_frame = 1; // 65 frames: longer than the loading panel's 1 s
 		Travel("Les Dunes");
 		Assert.True(Until(() => Active == "Dunes", 600));
-		var tgc = Msc.GetComponent<TerrainGeneratorController>();
-		Assert.False(tgc.is_generation_finished());
-		Assert.True(Host.LoadingPanel().activeSelf);
-		Assert.True(Until(() => ArrivedIn("Dunes"), 600));
+		Assert.Null(GameObject.Find("Terrain_Dunes").GetComponent<MeshFilter>());
+		Assert.True(Until(() => !Host.LoadingPanel().activeSelf, 600));
+		Assert.True(ArrivedIn("Dunes"));
 		Vector3[] ground = GameObject.Find("Terrain_Dunes").GetComponent<MeshFilter>().sharedMesh.vertices;
 		Assert.Equal(65 * 65, ground.Length);
 		Assert.True(ground.Max(v => v.y) - ground.Min(v => v.y) > 1f);
