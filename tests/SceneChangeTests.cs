@@ -88,7 +88,7 @@ public class SceneChangeTests : World
 		Assert.Contains("Lofts", Buttons("Panel_MenuSceneTeleport"));
 		Assert.DoesNotContain("Loft d'Ada", Buttons("Panel_MenuSceneTeleport"));
 		Click("Panel_MenuSceneTeleport", "Lofts");
-		Assert.Equal(new[] { "Loft d'Ada" }, Buttons("Panel_MenuSceneTeleport").Where(n => n != "Button_Template"));
+		Assert.Equal(new[] { "Loft d'Ada" }, Buttons("Panel_MenuSceneTeleport"));
 		Click("Panel_MenuSceneTeleport", "Loft d'Ada");
 		Assert.True(Until(() => ArrivedIn("Loft_Ada"), 800));
 	}
@@ -101,7 +101,7 @@ public class SceneChangeTests : World
 		Travel("Le Temple");
 		Assert.True(Access.gameObject.activeSelf);
 		Assert.Equal("Le Temple", Access.title.text);
-		Assert.Equal(new[] { "Cancel", "Ok" }, Buttons("Panel_AccessScene").Where(n => n != "Button_Template"));
+		Assert.Equal(new[] { "Cancel", "Ok" }, Buttons("Panel_AccessScene"));
 
 		Access.password_field.text = "open";
 		Click("Panel_AccessScene", "Ok");
@@ -123,7 +123,7 @@ public class SceneChangeTests : World
 		Debug.Logged.Clear();
 		Assert.True(Until(() => Access.gameObject.activeSelf, 300));
 		Assert.Equal("scene_multi_00", Active);
-		Assert.Equal(new[] { "Ok" }, Buttons("Panel_AccessScene").Where(n => n != "Button_Template"));
+		Assert.Equal(new[] { "Ok" }, Buttons("Panel_AccessScene"));
 		Access.password_field.text = "sesame";
 		Click("Panel_AccessScene", "Ok");
 		Assert.True(Until(() => ArrivedIn("Temple"), 800));
@@ -178,7 +178,7 @@ public class SceneChangeTests : World
 		Assert.Equal("The Scene could'nt be loaded !", Access.info.text);
 		Assert.Equal("Abysses", Access.title.text);
 		Assert.False(Access.panel_password.activeSelf);
-		Assert.Equal(new[] { "Exit" }, Buttons("Panel_AccessScene").Where(n => n != "Button_Template"));
+		Assert.Equal(new[] { "Exit" }, Buttons("Panel_AccessScene"));
 		Assert.True(Until(() => !Msc.is_scene_en_chargement() && !Host.LoadingPanel().activeSelf, 100));
 		Click("Panel_AccessScene", "Exit");
 		Assert.False(Access.gameObject.activeSelf);
