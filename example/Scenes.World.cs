@@ -15,6 +15,7 @@ public static partial class Host
 	{
 		Engine.RegisterScene("scene_multi_00", BuildBaseScene);
 		Engine.RegisterScene("PointCom", BuildPointCom);
+		Engine.RegisterScene("Centrale", BuildCentrale);
 	}
 
 	// ---- scene_multi_00 ----
@@ -112,6 +113,7 @@ public static partial class Host
 		ntwk.AddComponent<RemovablesController>();
 		ntwk.AddComponent<ItemsSpellsController>();
 		ntwk.AddComponent<CentralizationController>();
+		BuildDashboardItems(ntwk);
 		Vitesse vitesse = ntwk.AddComponent<Vitesse>();
 		vitesse.parametres_vitesse_avatar = new Parametre_vitesse_vehicule { speed_f1 = 3f, rotateSpeed_f1 = 3f, verticMagnitude_f1 = 1f };
 		vitesse.parametres_vitesse_greatshuttle = new Parametre_vitesse_vehicule { speed_f1 = 10f, rotateSpeed_f1 = 1f, verticMagnitude_f1 = 1f };
@@ -189,8 +191,7 @@ public static partial class Host
 		pc.Panel_IAMessage = Obj("Panel_IAMessage", t);
 		pc.Panel_Zappette = Obj("Panel_Zappette", t);
 		pc.Panel_Dashboard = Obj("Panel_Dashboard", t);
-		pc.Panel_Dashboard.AddComponent<DashboardController>();
-		pc.TXT_Button_s_spellkeys = Button("Bt_SpellKeys", pc.Panel_Dashboard.transform, pc.activer_spellkeys).transform.Find("Text").gameObject;
+		BuildDashboard(pc);
 		pc.Panel_Confirm = Obj("Panel_Confirm", t);
 		pc.Button_Template_MenuConfirm = MenuButtonTemplate(pc, pc.Panel_Confirm.transform);
 
@@ -265,6 +266,7 @@ public static partial class Host
 			for (int i = 0; i < 3; i++)
 				SpawnPoint("SpawnPoint_" + (r + 2) + "0" + (i + 1), group, new Vector3(20f * (r + 1), 0f, 4f * i));
 		}
+		BuildRemovables();
 	}
 
 	static void SpawnPoint(string name, Transform parent, Vector3 position)

@@ -15,6 +15,7 @@ namespace Sfs2X
 		static Dictionary<string, Ship> ships;                  // base/shipID -> ship
 		static Dictionary<string, bool> remObjects;             // room id|ObjetParent|RemovableGroup -> Active
 		static Dictionary<int, Dictionary<string, bool>> removables; // room id -> remov -> active
+		static Dictionary<int, Dictionary<string, int>> globalSpells; // room id -> spell group -> id of who switched it on
 
 		static readonly string[] posKeys = { "x", "y", "z", "t", "u", "v", "w" };
 
@@ -30,6 +31,7 @@ namespace Sfs2X
 			ships = new Dictionary<string, Ship>();
 			remObjects = new Dictionary<string, bool>();
 			removables = new Dictionary<int, Dictionary<string, bool>>();
+			globalSpells = new Dictionary<int, Dictionary<string, int>>();
 		}
 
 		static void Extension(Session s, string cmd, SFSObject p)
@@ -343,6 +345,27 @@ namespace Sfs2X
 			case "InitR":
 				removables.Remove(RoomId(s.Room));
 				break;
+			case "InsGS":
+			case "SupGS":
+			{
+				string gspell = p.GetUtfString("gspell") ?? "";
+				if (!globalSpells.ContainsKey(RoomId(s.Room)))
+					globalSpells[RoomId(s.Room)] = new Dictionary<string, int>();
+				if (cmd == "SupGS")
+					globalSpells[RoomId(s.Room)].Remove(gspell);
+				else if (!p.GetBool("fugace"))
+					globalSpells[RoomId(s.Room)][gspell] = s.Id;
+				Send(Others(s), cmd, Obj("sid", s.Id, "gspell", gspell));
+				break;
+			}
+			case "GtElGS":
+			{
+				Dictionary<string, int> d;
+				if (globalSpells.TryGetValue(RoomId(s.Room), out d))
+					foreach (KeyValuePair<string, int> e in d.ToList())
+						Reply(s, "ElLiGS", "gspell", e.Key, "sid", e.Value);
+				break;
+			}
 			case "SetCost":
 			{
 				s.Costume = Copy(p);

@@ -54,6 +54,7 @@ public class NetworkController : MonoBehaviour
 
 		GetComponent<VesselController>().Get_Vessels_Scene();
 		GetComponent<MultiSceneControler>().fermer_panel_chargement_et_rematerialiser_joueur();
+		GetComponent<CentralizationController>().finish_centralisation();
 	}
 
 	private void OnUserEnterRoom(BaseEvent evt)

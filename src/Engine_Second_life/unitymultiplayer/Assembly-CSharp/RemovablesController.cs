@@ -114,6 +114,7 @@ public class RemovablesController :MonoBehaviour {
 
 	private void activer_removable_remote(string nom) {
 		RemovableGroup remgroup = get_removablegroup (nom);
+		if (remgroup != null && !remgroup.est_fugace) remgroup.setactive (!remgroup.isactive ());
 		if (remgroup != null)
 			remgroup.activer_removables (remgroup.est_fugace);
 	}
