@@ -25,6 +25,7 @@ public static partial class Host
 		camera.AddComponent<Camera>();
 		camera.AddComponent<AudioListener>();
 		camera.AddComponent<SkyboxSwitch>();
+		camera.AddComponent<Animation>().clip = new AnimationClip { name = "Teleport" };
 		camera.AddComponent<DontDestroyOnLoadManager>();
 
 		GameObject player = BuildLocalPlayer();
@@ -34,6 +35,7 @@ public static partial class Host
 		BuildLoadingCanvas();
 		BuildInterface(player, camera);
 		BuildNetworkController();
+		BuildCloakroomAndProfile(GameObject.FindWithTag("GlobalInterfaceController"));
 		Add<InitLoadScene>("LoadSceneInit");
 	}
 
@@ -82,7 +84,7 @@ public static partial class Host
 		{
 			inclure_dans_menu_scenes_tous = true, activer_fly = true, Menu_SceneTeleport_actif = true,
 			Menu_Anims_actif = true, Menu_Effects_actif = true, Menu_Mounts_actif = true,
-			liste_noms_vestiaires = new string[0],
+			Menu_Vestiaire_actif = true, liste_noms_vestiaires = new[] { "Gala", "Rythmo" },
 		};
 		msc.liste_scenes = new[]
 		{
@@ -250,6 +252,7 @@ public static partial class Host
 			av.AddComponent<NetworkTransformReceiver>();
 			av.AddComponent<Profil_avatar>().text_name_skin = ScriptableObject.CreateInstance<GUISkin>();
 		}
+		Clothes(av, name);
 		return av.transform;
 	}
 
@@ -265,6 +268,8 @@ public static partial class Host
 			for (int i = 0; i < 3; i++)
 				SpawnPoint("SpawnPoint_" + (r + 2) + "0" + (i + 1), group, new Vector3(20f * (r + 1), 0f, 4f * i));
 		}
+		BuildCloakroomZone();
+		BuildTeleportsAndLinks();
 	}
 
 	static void SpawnPoint(string name, Transform parent, Vector3 position)

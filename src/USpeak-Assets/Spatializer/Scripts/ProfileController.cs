@@ -463,7 +463,7 @@ public class ProfileController : MonoBehaviour
             
             if (panel_obj != null)
             {
-                PicturePlayersController panel_picture_player_contr = panel_obj.GetComponentInChildren<PicturePlayersController>(); // on recupere le panel interface image profil du joueur local
+                PicturePlayersController panel_picture_player_contr = panel_obj.GetComponentInChildren<PicturePlayersController>(true); // on recupere le panel interface image profil du joueur local
                 panel_picture_player_contr.afficher_photo_profil(profile_image, StaticSwitches.avatarName); // on met à jour l'interface profil avec la nouvelle image
             }
 
