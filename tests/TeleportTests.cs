@@ -47,4 +47,108 @@ public class TeleportTests : World
 		Assert.Equal((p.x, p.z), (sent.GetFloat("x"), sent.GetFloat("z")));
 		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
 	}
+
+	[Fact]
+	public void Teleport_v2_carries_the_mount_where_mounts_are_allowed_and_takes_the_player_off_it_elsewhere()
+	{
+		Arrive(true);
+		GameObject horse = GameObject.Find("Cheval");
+		GameObject.Find("Selle").SendMessage("OnMouseUp");
+		Frames(2);
+		Assert.Same(horse, VehiculeSeatController.vehicule_linked_to_player);
+
+		Enter("Teleport_v2_Riders");
+		Frames(2);
+		Assert.Equal("Teleport", CameraAnim.playing);
+		Frames(50);
+		Vector3 dest = At("Teleport_Destination_v2");
+		Assert.InRange(horse.transform.position.x - dest.x, -3f, 3f);
+		Assert.InRange(horse.transform.position.z - dest.z, -3f, 3f);
+		Assert.Equal(horse.transform.position, Player.transform.position);
+		Assert.Same(horse, VehiculeSeatController.vehicule_linked_to_player);
+
+		CameraAnim.Stop();
+		Enter("Teleport_v2_Walkers");
+		Frames(2);
+		Assert.Null(CameraAnim.playing);
+		Assert.Null(VehiculeSeatController.vehicule_linked_to_player);
+		Assert.Equal(dest, Player.transform.position);
+		Assert.NotEqual(dest, horse.transform.position);
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void Teleport_v2_takes_a_flyship_passenger_along_only_where_flyships_are_allowed()
+	{
+		Arrive(true);
+		GameObject ship = GameObject.Find("Navette");
+		GameObject.Find("chair01").SendMessage("OnMouseUp");
+		Frames(2);
+		Assert.Same(ship, VehiculeSeatController.vehicule_linked_to_player);
+		Vector3 ship_at = ship.transform.position;
+
+		Enter("Teleport_v2_Riders");
+		Frames(52);
+		Vector3 dest = At("Teleport_Destination_v2");
+		Assert.InRange(Player.transform.position.x - dest.x, -3f, 3f);
+		Assert.Same(ship, VehiculeSeatController.vehicule_linked_to_player);
+		Assert.Equal(ship_at, ship.transform.position);
+
+		Enter("Teleport_v2_Walkers");
+		Frames(2);
+		Assert.Null(VehiculeSeatController.vehicule_linked_to_player);
+		Assert.Equal(dest, Player.transform.position);
+		Assert.Equal("Player", Player.tag);
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void Temple_and_door_teleports_move_the_player_entering_or_clicking()
+	{
+		Peer zed = Peer.InRoom("Zed", "C", "F");
+		Arrive(false);
+		Vector3 temple = At("Temple_Destination"), start = Player.transform.position;
+		Enter("Teleport_Temple", GameObject.Find("remote_" + zed.Id).GetComponent<Collider>());
+		Enter("Teleport_Door");
+		Frames(60);
+		Assert.Null(CameraAnim.playing);
+		Assert.Equal(start, Player.transform.position);
+
+		Enter("Teleport_Temple");
+		Frames(2);
+		Assert.Equal("Teleport", CameraAnim.playing);
+		Frames(55);
+		Assert.Equal(temple, Player.transform.position);
+		Assert.Equal(temple.y, zed.Messages("t").Last().GetFloat("y"));
+
+		Player.transform.position = start;
+		GameObject.Find("Teleport_Door").SendMessage("OnMouseDown");
+		Frames(55);
+		Assert.Equal(temple, Player.transform.position);
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void Web_links_open_their_url_clicked_or_entered_and_may_teleport_first()
+	{
+		Peer zed = Peer.InRoom("Zed", "C", "F");
+		Arrive(false);
+		Application.OpenedURLs.Clear();
+		GameObject.Find("Link_Site").SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+		Enter("Link_Zone", GameObject.Find("remote_" + zed.Id).GetComponent<Collider>());
+		Assert.Empty(Application.OpenedURLs);
+
+		GameObject.Find("Link_Site").SendMessage("OnMouseDown");
+		Enter("Link_Zone");
+		Assert.Equal(new[] { "https://www.example.org/alliance", "https://www.example.org/zone" }, Application.OpenedURLs);
+
+		Enter("Link_Temple");
+		Frames(2);
+		Assert.Equal("Teleport", CameraAnim.playing);
+		Assert.Equal(2, Application.OpenedURLs.Count);
+		Frames(55);
+		Assert.Equal(At("Temple_Destination"), Player.transform.position);
+		Assert.Equal("https://www.example.org/temple", Application.OpenedURLs.Last());
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
 }

@@ -8,16 +8,18 @@ using Xunit;
 
 public class WardrobeTests : World
 {
-	static InterfaceMenuController_PC Pc { get { return Find<InterfaceMenuController_PC>("Interface_PC"); } }
+	static InterfaceMenuController_PC Pc { get { return Find<GlobalInterfaceController>("Interface").contr_PC; } }
 	static Collider Player { get { return Find<CharacterController>("LocalPlayer"); } }
 
-	static void Arrive(string name, bool offline = false)
+	static void Arrive(string name, bool offline = false, string avatar = "Bt_Avatar_MB")
 	{
 		SceneManager.LoadScene("Login");
 		Frames(3);
-		Find<InterfaceController>("Interface_PC").isOffline.isOn = offline;
-		Find<InterfaceController>("Interface_PC").usernameField.text = name;
-		Host.Click("Bt_Avatar_MB");
+		InterfaceController ui = Find<InterfaceController>("Interface_PC");
+		ui.isOffline.isOn = offline;
+		ui.isFemale_0.isOn = avatar.Contains("_F");
+		ui.usernameField.text = name;
+		Host.Click(avatar);
 		Assert.True(Until(Host.InWorld, 1500));
 		Frames(700);
 		Debug.Logged.Clear();
@@ -144,6 +146,80 @@ public class WardrobeTests : World
 		GameObject.Find("remote_" + yan.Id).SendMessage("OnMouseUp");
 		Assert.True(Wait(() => Panel.txt_player_name.text == "Yan"));
 		Assert.Equal("Profil_rem_RaceRougeM", Shown(PanelPicture).texture.name);
+		NoException();
+	}
+
+	[Fact]
+	public void Only_the_wardrobes_the_scene_allows_are_offered_and_reset_takes_the_accessories_off()
+	{
+		Peer zed = Peer.InRoom("Zed", "C", "F");
+		Arrive("Ada");
+		GameObject.Find("Zone_Vestiaire").SendMessage("OnTriggerEnter", Player);
+		Host.Click("Bt_Next_Vestiaire");
+		Assert.Equal("(Rythmo)", Pc.txt_type_vestiaire.text);
+		Host.Click("Bt_Next_Vestiaire");
+		Assert.Equal("(Gala)", Pc.txt_type_vestiaire.text);
+		Host.Click("Bt_Prev_Vestiaire");
+		Assert.Equal("(Rythmo)", Pc.txt_type_vestiaire.text);
+
+		Host.Click("Bt_Prev_Costume");
+		foreach (string b in new[] { "Bt_Prev_capes", "Bt_Next_sceptres", "Bt_Next_couronnes", "Bt_Prev_Bracelets", "Bt_Prev_Modele_Cape" }) Host.Click(b);
+		Frames(2);
+		Transform av = Host.LocalAvatar();
+		Assert.Equal("Rythmo2_race_blanche_H_Lower", Mat(av, "LowerBody"));
+		Assert.Equal("Rythmo_Cape_hommes2_Deco2", Mat(av, "Cape/Rythmo_Cape_hommes2(Clone)/Mesh"));
+		Assert.Equal(new[] { "Rythmo_Sceptre_hommes1(Clone)", "Rythmo_Couronne_hommes1(Clone)", "Rythmo_BraceletG_hommes2(Clone)" },
+			new[] { Worn(av, "Sceptre"), Worn(av, "Couronne"), Worn(av, "BraceletG") });
+		Assert.Equal("Rythmo", zed.Replies("SetCost").Last().GetUtfString("nom_vestiaire"));
+
+		int sent = zed.Replies("SetCost").Count;
+		Host.Click("Bt_Reset");
+		Frames(2);
+		Assert.Equal(new string[5], new[] { "Cape", "Sceptre", "BraceletG", "BraceletD", "Couronne" }.Select(s => Worn(av, s)));
+		Assert.Equal(sent, zed.Replies("SetCost").Count);
+
+		// a costume of a wardrobe this game does not have, or out of range, leaves the other's avatar as it is
+		zed.Send("SetCost", "genre_av", "F", "type_av", "C", "nom_vestiaire", "Inconnu", "no_cost", 1, "no_cape", 1, "no_mod_cape", 0,
+			"no_sceptre", 1, "no_bracelet", 1, "no_couronne", 1);
+		zed.Send("SetCost", "genre_av", "F", "type_av", "C", "nom_vestiaire", "Gala", "no_cost", 3, "no_cape", 3, "no_mod_cape", 0,
+			"no_sceptre", 0, "no_bracelet", 0, "no_couronne", 0);
+		Frames(2);
+		Transform rem = GameObject.Find("remote_" + zed.Id).transform;
+		Assert.Equal("rem_RaceJauneF_Lower", Mat(rem, "LowerBody"));
+		Assert.Null(Worn(rem, "Cape"));
+		NoException();
+	}
+
+	[Fact]
+	public void Offline_player_sees_the_default_picture_of_his_type_and_gender()
+	{
+		Arrive("Eve", true, "Bt_Avatar_FC");
+		PicturesOn();
+		Assert.True(Wait(() => Shown(PanelPicture) != null));
+		Assert.Equal("Profil_FJ", Shown(PanelPicture).texture.name);
+		Assert.Equal("Eve", Panel.txt_player_name.text);
+		NoException();
+	}
+
+	[Fact]
+	public void Names_above_the_other_avatars_follow_the_display_toggle()
+	{
+		Peer zed = Peer.InRoom("Zed", "C", "F");
+		Arrive("Ada");
+		Transform me = GameObject.Find("LocalPlayer").transform;
+		Vector3 ahead = me.position + me.forward * 4f;
+		zed.Message("t", "_obj", "LocalPlayer", "x", ahead.x, "y", ahead.y, "z", ahead.z, "rx", 0f, "ry", 0f, "rz", 0f, "rw", 1f, "anim", 2);
+		Frames(2);
+		Assert.Contains("Zed", GUI.Drawn);
+		foreach (bool shown in new[] { false, true })
+		{
+			Input.SetKey(KeyCode.LeftControl, true); Input.SetKey(KeyCode.LeftShift, true);
+			Frames(1);
+			Input.SetKey(KeyCode.LeftControl, false); Input.SetKey(KeyCode.LeftShift, false);
+			Frames(1);
+			Assert.Equal(shown, GUI.Drawn.Contains("Zed"));
+			Assert.Equal(shown, Pc.gameObject.activeSelf);
+		}
 		NoException();
 	}
 }
