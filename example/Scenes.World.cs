@@ -27,6 +27,7 @@ public static partial class Host
 		camera.AddComponent<Camera>();
 		camera.AddComponent<AudioListener>();
 		camera.AddComponent<SkyboxSwitch>();
+		camera.AddComponent<Animation>().clip = new AnimationClip { name = "Teleport" };
 		camera.AddComponent<DontDestroyOnLoadManager>();
 
 		GameObject player = BuildLocalPlayer();
@@ -36,6 +37,7 @@ public static partial class Host
 		BuildLoadingCanvas();
 		BuildInterface(player, camera);
 		BuildNetworkController();
+		BuildCloakroomAndProfile(GameObject.FindWithTag("GlobalInterfaceController"));
 		Add<InitLoadScene>("LoadSceneInit");
 	}
 
@@ -84,7 +86,7 @@ public static partial class Host
 		{
 			inclure_dans_menu_scenes_tous = true, activer_fly = true, Menu_SceneTeleport_actif = true,
 			Menu_Anims_actif = true, Menu_Effects_actif = true, Menu_Mounts_actif = true,
-			liste_noms_vestiaires = new string[0],
+			Menu_Vestiaire_actif = true, liste_noms_vestiaires = new[] { "Gala", "Rythmo" },
 		};
 		msc.liste_scenes = new[]
 		{
@@ -253,6 +255,7 @@ public static partial class Host
 			av.AddComponent<NetworkTransformReceiver>();
 			av.AddComponent<Profil_avatar>().text_name_skin = ScriptableObject.CreateInstance<GUISkin>();
 		}
+		Clothes(av, name);
 		return av.transform;
 	}
 
@@ -269,6 +272,8 @@ public static partial class Host
 				SpawnPoint("SpawnPoint_" + (r + 2) + "0" + (i + 1), group, new Vector3(20f * (r + 1), 0f, 4f * i));
 		}
 		BuildRemovables();
+		BuildCloakroomZone();
+		BuildTeleportsAndLinks();
 	}
 
 	static void SpawnPoint(string name, Transform parent, Vector3 position)
