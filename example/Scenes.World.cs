@@ -15,6 +15,7 @@ public static partial class Host
 	{
 		Engine.RegisterScene("scene_multi_00", BuildBaseScene);
 		Engine.RegisterScene("PointCom", BuildPointCom);
+		Engine.RegisterScene("LegacyAvatars", BuildLegacyAvatars);
 	}
 
 	// ---- scene_multi_00 ----
@@ -34,6 +35,7 @@ public static partial class Host
 		BuildLoadingCanvas();
 		BuildInterface(player, camera);
 		BuildNetworkController();
+		BuildMovement(camera, player);
 		Add<InitLoadScene>("LoadSceneInit");
 	}
 
@@ -177,6 +179,7 @@ public static partial class Host
 		pc.Panel_MenuOptions_photoplayer_toogle = Toggle("Toggle_Photoplayer", pc.Panel_MenuOptions_photoplayer.transform, false);
 		pc.Panel_MenuOptions_photoplayer_toogle.onValueChanged.AddListener(v => pc.picture_players_on_off());
 		pc.Panel_MenuOptions_detachCamera_toogle = Toggle("Toggle_DetachCamera", o, false);
+		pc.Panel_MenuOptions_detachCamera_toogle.onValueChanged.AddListener(v => pc.detach_camera_on_off());
 		pc.Panel_MenuOptions_init_vessels = Button("Bt_InitVessels", o, pc.init_vessels_position).gameObject;
 		pc.TXT_Button_MenuOptions_List_vessels = pc.Panel_MenuOptions_init_vessels.transform.Find("Text").gameObject;
 		pc.Panel_List_vessels = Obj("Panel_List_Vessels", o);
@@ -245,6 +248,7 @@ public static partial class Host
 		av.AddComponent<CapsuleCollider>();
 		GameObject body = Obj("Body", av.transform);
 		body.AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = name + "_Skin" };
+		Footsteps(av.transform);
 		if (!local)
 		{
 			av.AddComponent<NetworkTransformReceiver>();
@@ -257,6 +261,7 @@ public static partial class Host
 	public static void BuildPointCom()
 	{
 		Obj("Ground").AddComponent<BoxCollider>().size = new Vector3(200f, 0.1f, 200f);
+		BuildPointComMovement();
 		Transform spawns = Obj("SpawnPointsGroups_monoScene").transform;
 		SpawnPoint("SpawnPoint_101", spawns, new Vector3(0f, 0f, 0f));
 		for (int r = 0; r < Races.Length; r++)

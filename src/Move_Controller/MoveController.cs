@@ -333,7 +333,6 @@ public class MoveController : MonoBehaviour {
 			} else {
 				depl_vertic = false;
 			}
-			body.Rotate (0, Input.GetAxis ("Horizontal") * this.rotateSpeed, 0);
 
 			if (Input.GetKeyUp ("space") || inputcontroller.GetEventKey ("z")) {
 				if (!releve) {

@@ -391,7 +391,8 @@ namespace UnityEngine
 		public Transform transform { get { return collider?.transform; } }
 		public Rigidbody rigidbody { get { return collider?.attachedRigidbody; } }
 	}
-	/// <summary>No simulation: a ray hits what the host placed in Physics.Hits (the collider and where), nothing else.</summary>
+	/// <summary>No simulation: a ray hits what the host placed in Physics.Hits (the collider and where); failing that, the
+	/// nearest non-trigger box collider of the scene it meets (axis-aligned; a ray starting inside a box does not hit it).</summary>
 	public static class Physics
 	{
 		public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
@@ -404,6 +405,24 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
 		{
 			hit = Hits.Where(h => h.collider != null && h.collider.enabled && h.collider.gameObject.activeInHierarchy && h.distance <= maxDistance).OrderBy(h => h.distance).FirstOrDefault();
+			if (hit.collider != null) return true;
+			Vector3 d = direction.normalized;
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+			{
+				if (!box.enabled || box.isTrigger) continue;
+				Vector3 c = box.transform.TransformPoint(box.center) - origin, e = Vector3.Scale(box.size, box.transform.lossyScale) * 0.5f;
+				float[] cs = { c.x, c.y, c.z }, es = { Mathf.Abs(e.x), Mathf.Abs(e.y), Mathf.Abs(e.z) }, ds = { d.x, d.y, d.z };
+				float near = float.NegativeInfinity, far = float.PositiveInfinity;
+				for (int i = 0; i < 3; i++)
+				{
+					float lo = cs[i] - es[i], hi = cs[i] + es[i];
+					if (Mathf.Abs(ds[i]) < 1e-9f) { if (lo > 0 || hi < 0) { far = -1; break; } continue; }
+					float t1 = lo / ds[i], t2 = hi / ds[i];
+					near = Math.Max(near, Math.Min(t1, t2)); far = Math.Min(far, Math.Max(t1, t2));
+				}
+				if (near < 0 || near > far || near > maxDistance || (hit.collider != null && near >= hit.distance)) continue;
+				hit = new RaycastHit { collider = box, point = origin + d * near, normal = -d, distance = near };
+			}
 			return hit.collider != null;
 		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(origin, direction, out hit, maxDistance); }

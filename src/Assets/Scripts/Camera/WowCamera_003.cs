@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // Camera orbitale qui suit sa cible (target + targetOffset) a une distance reglable,
-// tournee a la souris (bouton droit) quand allowMouseInputX / allowMouseInputY le permettent
+// tournee a la souris (bouton droit) quand allowMouseInputX / allowMouseInputY le permettent,
+// et qui revient doucement derriere la cible quand on la deplace au clavier
 public class WowCamera_003 : MonoBehaviour
 {
 	public Transform target;
@@ -19,6 +20,7 @@ public class WowCamera_003 : MonoBehaviour
 	public float yMinLimit = -30f;
 	public float yMaxLimit = 80f;
 	public float angle_initial = 15f;
+	public float rotationDampening = 3.0f;
 
 	private float xDeg = 0.0f;
 	private float yDeg = 15.0f;
@@ -45,6 +47,8 @@ public class WowCamera_003 : MonoBehaviour
 				xDeg += Input.GetAxis ("Mouse X") * xSpeed * 0.02f;
 			if (allowMouseInputY)
 				yDeg -= Input.GetAxis ("Mouse Y") * ySpeed * 0.02f;
+		} else if (Input.GetAxis ("Vertical") != 0f || Input.GetAxis ("Horizontal") != 0f) {
+			xDeg = Mathf.LerpAngle (xDeg, target.eulerAngles.y, rotationDampening * Time.deltaTime);
 		}
 		yDeg = Mathf.Clamp (yDeg, yMinLimit, yMaxLimit);
 		zoom_in_out (Input.GetAxis ("Mouse ScrollWheel") * zoomRate);
