@@ -149,4 +149,109 @@ public class MovementTests : World
 		Input.SetKey("x", false);
 		Assert.False(StaticSwitches.swimming);
 	}
+
+	[Fact]
+	public void Android_buttons_fly_zoom_and_gear_and_chat_menu_and_joystick_stay_exclusive_and_freeze_moves()
+	{
+		Arrive();
+		GameObject android = Find<GlobalInterfaceController>("Interface").Panel_interface_Android;
+		android.SetActive(true); // the interface of a phone
+		Frames(2);
+		InterfaceMenuController_Android menu = android.GetComponent<InterfaceMenuController_Android>();
+		Assert.True(menu.PanelJoystick.activeSelf);
+		Assert.False(Cam.allowMouseInputX);
+
+		var up = Find<Button_Joystick_up>("Bt_Up");
+		up.OnPointerDown(null); Frames(50); up.OnPointerUp(null); Frames(2);
+		Assert.Equal(1f, Player.position.y, 1);
+		var down = Find<Button_Joystick_down>("Bt_Down");
+		down.OnPointerDown(null);
+		Assert.True(Until(Grounded, 100));
+		down.OnPointerUp(null); Frames(2);
+
+		float distance = Cam.get_zoom_value();
+		var zoom_in = Find<Button_Joystick_zoom_in>("Bt_ZoomIn");
+		zoom_in.OnPointerDown(null); Frames(10); zoom_in.OnPointerUp(null); Frames(5);
+		Assert.Equal(distance - 1f, Cam.get_zoom_value(), 3);
+
+		Host.Click("Bt_F3");
+		Assert.Same(menu.image_bt_clicked, Find<Image>("Bt_F3").sprite);
+		Assert.Same(menu.image_bt, Find<Image>("Bt_F1").sprite);
+		Assert.InRange(Walk(50), 8.9f, 9.1f);
+
+		Host.Click("Bt_Main_Menu"); // the menu closes the joystick and freezes movement and camera
+		Assert.True(menu.PanelMenu.activeSelf);
+		Assert.False(menu.PanelJoystick.activeSelf);
+		Assert.False(Cam.enabled);
+		Assert.Equal(0f, Walk(20));
+		Host.Click("Bt_Chat"); // the chat closes the menu, still frozen
+		Assert.False(menu.PanelMenu.activeSelf);
+		Assert.True(Find<Animator>("Panel_Chat").GetBool("panelOpen"));
+		Assert.Equal(0f, Walk(20));
+		Host.Click("Bt_Joystick"); // the joystick closes the chat: free again
+		Assert.False(Find<Animator>("Panel_Chat").GetBool("panelOpen"));
+		Assert.True(menu.PanelJoystick.activeSelf);
+		Assert.True(Cam.enabled);
+		Assert.InRange(Walk(20), 3.5f, 3.7f);
+		AssertNoException();
+	}
+
+	// a second user in PointCom, seen here as "remote_<id>"
+	static Peer Bob()
+	{
+		Peer.Register("Bob", "pw");
+		var bob = new Peer("Bob");
+		bob.Send("UpdBase", "username", "Bob", "base", "", "type", "B");
+		bob.Sfs.Send(new Sfs2X.Requests.JoinRoomRequest("PointCom"));
+		Assert.True(Until(() => GameObject.Find("remote_" + bob.Sfs.MySelf.Id) != null, 100));
+		Frames(5);
+		return bob;
+	}
+
+	static ISFSObject LastTransform(Peer peer)
+	{
+		return peer.Events.Where(e => e.Type == Sfs2X.Core.SFSEvent.OBJECT_MESSAGE).Select(e => (ISFSObject)e.Params["message"])
+			.LastOrDefault(m => m.GetUtfString("_cmd") == "t");
+	}
+
+	[Fact]
+	public void Anims_and_dances_from_the_menu_play_here_go_out_with_the_transform_and_play_on_the_others_avatars()
+	{
+		Arrive(offline: false);
+		Peer bob = Bob();
+		Host.Click(Menu + "Panel_MenuMain/Content/Player Anims");
+		Host.Click(Menu + "Panel_MenuAnims/Content/Wave");
+		Assert.Equal(5f, Anim.GetFloat("NoPAnim"));
+		Assert.Equal("PlayerAnims", Anim.currentState);
+		Assert.Equal(105, LastTransform(bob).GetInt("anim"));
+		Host.Click(Menu + "Panel_MenuAnims/Content/Dance");
+		Host.Click(Menu + "Panel_MenuAnims/Content/Salsa 2");
+		Assert.Equal(2f, Anim.GetFloat("NoDanse"));
+		Assert.Equal(202, LastTransform(bob).GetInt("anim"));
+
+		// Bob dances: his avatar here plays the dance where he stands
+		var t = new SFSObject();
+		t.PutUtfString("_cmd", "t");
+		new NetworkTransform(new Vector3(21f, 0f, 3f), Quaternion.identity, 204).ToSFSObject(t);
+		bob.Sfs.Send(new Sfs2X.Requests.ObjectMessageRequest(t, bob.Sfs.LastJoinedRoom));
+		Frames(30);
+		Animator remote = GameObject.Find("remote_" + bob.Sfs.MySelf.Id).GetComponent<Animator>();
+		Assert.Equal(4f, remote.GetFloat("NoDanse"));
+		Assert.Equal("PlayerAnims", remote.currentState);
+		Assert.Equal(21f, remote.transform.position.x, 1);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void The_legacy_clip_avatar_sits_on_a_chair_and_plays_its_clips()
+	{
+		SceneManager.LoadScene("LegacyAvatars");
+		Frames(2);
+		Assert.Equal("sit", Find<Animation>("SimpleMove06_Assis").playing);
+		Animation standing = Find<Animation>("SimpleMove06");
+		Assert.Equal("idle", standing.clip.name);
+		Assert.Null(standing.playing);
+		standing.SendMessage("Dance1");
+		Assert.Equal("dance1", standing.playing);
+	}
 }
