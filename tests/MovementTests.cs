@@ -254,4 +254,104 @@ public class MovementTests : World
 		standing.SendMessage("Dance1");
 		Assert.Equal("dance1", standing.playing);
 	}
+
+	[Fact]
+	public void Free_camera_leaves_the_avatar_flies_with_the_keys_hides_the_interface_and_Escape_brings_all_back()
+	{
+		Arrive();
+		Vector3 stand = Player.position;
+		Host.Click(Menu + "Panel_MenuMain/Content/Options");
+		Find<Toggle>("Toggle_DetachCamera").OnPointerClick(null);
+		Frames(1);
+		Transform libre = GameObject.Find("CameraLibre").transform;
+		Assert.Same(libre, Cam.target);
+		Assert.Null(GameObject.Find("GameInterface"));
+		Assert.False(Profil_avatar.display);
+		Assert.Equal(0f, Walk(50));
+		Press("space", 25);
+		Assert.True(libre.position.y > 0.4f && Vector3.Distance(libre.position, stand) > 3f);
+		Assert.Equal(Cam.get_zoom_value(), Vector3.Distance(Cam.transform.position, libre.position), 2);
+
+		Press(KeyCode.Escape);
+		Assert.Same(Player, Cam.target);
+		Assert.NotNull(GameObject.Find("GameInterface"));
+		Assert.True(Profil_avatar.display);
+		Assert.False(Find<Toggle>("Toggle_DetachCamera").isOn);
+		Assert.InRange(Walk(50), 2.9f, 3.1f);
+		Assert.True(Grounded());
+		AssertNoException();
+	}
+
+	[Fact]
+	public void Home_takes_the_player_to_ArriveeHomeLamda_and_sends_the_position()
+	{
+		Arrive(offline: false);
+		Peer bob = Bob();
+		Host.Click(Menu + "Panel_MenuMain/Content/Home");
+		Assert.Equal("FonduHome", Find<Animation>("Main Camera").playing);
+		Frames(60);
+		Assert.Equal(GameObject.Find("ArriveeHomeLamda").transform.position, Player.position);
+		ISFSObject sent = LastTransform(bob);
+		Assert.Equal(new Vector3(10f, 0f, -40f), new Vector3(sent.GetFloat("x"), sent.GetFloat("y"), sent.GetFloat("z")));
+	}
+
+	[Fact]
+	public void Home_of_a_level_111111_player_is_ArriveeGM_and_a_vehicle_he_rides_goes_with_him()
+	{
+		Peer.Register("Una", "pw", "F", "111111");
+		Arrive("Una", password: "pw");
+		GameObject cart = new GameObject("Chariot"); // the player rides it, as a seat leaves him
+		cart.transform.position = Player.position;
+		Player.SetParent(cart.transform);
+		VehiculeSeatController.vehicule_linked_to_player = cart;
+		Host.Click(Menu + "Panel_MenuMain/Content/Home");
+		Frames(60);
+		Assert.Equal(GameObject.Find("ArriveeGM").transform.position, cart.transform.position);
+		Assert.Equal(cart.transform.position, Player.position);
+	}
+
+	[Fact]
+	public void Footsteps_sound_when_the_ground_enters_the_foot_and_not_for_other_colliders()
+	{
+		Arrive();
+		AudioSource foot = Host.LocalAvatar().Find("Foot").GetComponent<AudioSource>();
+		foot.SendMessage("OnTriggerEnter", GameObject.Find("Sphere").GetComponent<Collider>());
+		Assert.Empty(foot.played);
+		foot.SendMessage("OnTriggerEnter", GameObject.Find("Ground").GetComponent<Collider>());
+		Assert.Equal("Footstep", foot.played.Single().name);
+	}
+
+	[Fact]
+	public void Camera_follows_behind_orbits_on_right_drag_when_allowed_zooms_within_bounds_and_comes_back_behind()
+	{
+		Arrive();
+		WowCamera_003 cam = Cam;
+		Assert.Equal(5f, Vector3.Distance(cam.transform.position, Player.position + cam.targetOffset), 2);
+		Input.SetAxis("Horizontal", 1f); // turning and walking: the camera eases back behind
+		Frames(15);
+		Input.SetAxis("Horizontal", 0f);
+		Walk(100);
+		Assert.Equal(Player.eulerAngles.y, cam.transform.eulerAngles.y, 0);
+
+		float yaw = cam.transform.eulerAngles.y;
+		cam.allowMouseInputX = false;
+		Input.SetMouseButton(1, true); Input.SetAxis("Mouse X", 1f);
+		Frames(1);
+		Assert.Equal(yaw, cam.transform.eulerAngles.y, 2);
+		cam.allowMouseInputX = true;
+		Frames(5);
+		Input.SetMouseButton(1, false); Input.SetAxis("Mouse X", 0f);
+		Assert.Equal(yaw + 20f, cam.transform.eulerAngles.y, 2);
+		cam.init_pos_camera();
+		Assert.Equal(Player.eulerAngles.y, cam.transform.eulerAngles.y, 2);
+
+		Input.SetAxis("Mouse ScrollWheel", 1f);
+		Frames(5);
+		Input.SetAxis("Mouse ScrollWheel", 0f);
+		Assert.Equal(cam.minDistance, cam.get_zoom_value());
+		cam.zoomer_to_value(50f);
+		Assert.Equal(cam.maxDistance, cam.get_zoom_value());
+		Frames(1);
+		Assert.Equal(cam.maxDistance, Vector3.Distance(cam.transform.position, Player.position + cam.targetOffset), 2);
+	}
 }
