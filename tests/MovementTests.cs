@@ -31,10 +31,10 @@ public class MovementTests : World
 	static WowCamera_003 Cam { get { return Find<WowCamera_003>("Main Camera"); } }
 	static void Press(string key, int frames = 1) { Input.SetKey(key, true); Frames(frames); Input.SetKey(key, false); Frames(1); }
 	static void Press(KeyCode key, int frames = 1) { Input.SetKey(key, true); Frames(frames); Input.SetKey(key, false); Frames(1); }
-	static float Walk(int frames, string axis = "Vertical")
+	static float Walk(int frames)
 	{
 		Vector3 start = Player.position;
-		Input.SetAxis(axis, 1f); Frames(frames); Input.SetAxis(axis, 0f); Frames(1);
+		Input.SetAxis("Vertical", 1f); Frames(frames); Input.SetAxis("Vertical", 0f); Frames(1);
 		return Vector3.Distance(start, Player.position);
 	}
 	static bool Grounded() { return Player.position.y == 0f && Anim.GetBool("Grounded"); }
