@@ -17,6 +17,7 @@ public static partial class Host
 		Engine.RegisterScene("PointCom", BuildPointCom);
 		RegisterTravelScenes();
 		Engine.RegisterScene("Centrale", BuildCentrale);
+		Engine.RegisterScene("LegacyAvatars", BuildLegacyAvatars);
 	}
 
 	// ---- scene_multi_00 ----
@@ -38,6 +39,7 @@ public static partial class Host
 		BuildInterface(player, camera);
 		BuildNetworkController();
 		BuildCloakroomAndProfile(GameObject.FindWithTag("GlobalInterfaceController"));
+		BuildMovement(camera, player);
 		Add<InitLoadScene>("LoadSceneInit");
 	}
 
@@ -183,6 +185,7 @@ public static partial class Host
 		pc.Panel_MenuOptions_photoplayer_toogle = Toggle("Toggle_Photoplayer", pc.Panel_MenuOptions_photoplayer.transform, false);
 		pc.Panel_MenuOptions_photoplayer_toogle.onValueChanged.AddListener(v => pc.picture_players_on_off());
 		pc.Panel_MenuOptions_detachCamera_toogle = Toggle("Toggle_DetachCamera", o, false);
+		pc.Panel_MenuOptions_detachCamera_toogle.onValueChanged.AddListener(v => pc.detach_camera_on_off());
 		pc.Panel_MenuOptions_init_vessels = Button("Bt_InitVessels", o, pc.init_vessels_position).gameObject;
 		pc.TXT_Button_MenuOptions_List_vessels = pc.Panel_MenuOptions_init_vessels.transform.Find("Text").gameObject;
 		pc.Panel_List_vessels = Obj("Panel_List_Vessels", o);
@@ -250,6 +253,7 @@ public static partial class Host
 		av.AddComponent<CapsuleCollider>();
 		GameObject body = Obj("Body", av.transform);
 		body.AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = name + "_Skin" };
+		Footsteps(av.transform);
 		if (!local)
 		{
 			av.AddComponent<NetworkTransformReceiver>();
@@ -263,6 +267,7 @@ public static partial class Host
 	public static void BuildPointCom()
 	{
 		Obj("Ground").AddComponent<BoxCollider>().size = new Vector3(200f, 0.1f, 200f);
+		BuildPointComMovement();
 		Transform spawns = Obj("SpawnPointsGroups_monoScene").transform;
 		SpawnPoint("SpawnPoint_101", spawns, new Vector3(0f, 0f, 0f));
 		for (int r = 0; r < Races.Length; r++)
