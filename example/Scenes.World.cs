@@ -122,6 +122,7 @@ public static partial class Host
 		ntwk.AddComponent<HomeController>();
 		ntwk.AddComponent<Vestiaire_controller>();
 		ntwk.AddComponent<TerrainGeneratorController>();
+		WorldSettings?.Invoke(msc);
 		ntwk.AddComponent<DontDestroyOnLoadManager>();
 	}
 
@@ -199,7 +200,7 @@ public static partial class Host
 		InterfaceMenuController_Android android = android_go.AddComponent<InterfaceMenuController_Android>();
 		android.local_player = player; android.main_camera = camera;
 		Transform a = android_go.transform;
-		android.PanelMenu = Obj("PanelMenu", a);
+		android.PanelMenu = UiObj("PanelMenu", a);
 		android.Button_Template = Add<Button>("Button_Template", android.PanelMenu.transform).gameObject;
 		android.menu_title = Label("Menu_Title", android.PanelMenu.transform);
 		android.MenuPanelAnim = android.PanelMenu.AddComponent<Animator>();
@@ -212,14 +213,15 @@ public static partial class Host
 		android.Panel_MenuOptions_photoplayer_toogle = Toggle("Toggle_Photoplayer", android.panel_options.transform, false);
 		android.Panel_AccessScene = Obj("Panel_AccessScene", a);
 		android.Button_Template_AccessScene = Add<Button>("Button_Template", android.Panel_AccessScene.transform).gameObject;
-		android.Panel_MenuVestiaire = Obj("Panel_MenuVestiaire", a);
+		android.Panel_MenuVestiaire = UiObj("Panel_MenuVestiaire", a);
 		android.txt_type_vestiaire = Label("Txt_Type_Vestiaire", android.Panel_MenuVestiaire.transform);
 		android.BtsPrevNext_MenuVestiaire = Obj("BtsPrevNext", android.Panel_MenuVestiaire.transform);
-		android.Panel_zapette = Obj("Panel_Zappette", a);
+		android.Panel_zapette = UiObj("Panel_Zappette", a);
 		android.image_bt = Sprite("Bt"); android.image_bt_clicked = Sprite("Bt_Clicked");
 
 		global.Panel_interface_PC_WebGL = pc_go; global.contr_PC = pc;
 		global.Panel_interface_Android = android_go; global.contr_Android = android;
+		BuildInterfaceParts(ui, pc, android, camera, player);
 		ui.AddComponent<DontDestroyOnLoadManager>();
 	}
 
@@ -256,6 +258,7 @@ public static partial class Host
 	// ---- PointCom: the start world scene ----
 	public static void BuildPointCom()
 	{
+		BuildPointComZones();
 		Obj("Ground").AddComponent<BoxCollider>().size = new Vector3(200f, 0.1f, 200f);
 		Transform spawns = Obj("SpawnPointsGroups_monoScene").transform;
 		SpawnPoint("SpawnPoint_101", spawns, new Vector3(0f, 0f, 0f));

@@ -378,7 +378,7 @@ public class InterfaceMenuController : MonoBehaviour {
 			if (!une_scene.nom_scene_UNITY.Equals (nom_scene_active)) {
 				string nom_AFFICHEENGAME = une_scene.nom_scene_AFFICHEENGAME;
 				SceneInterfaceProperties options_scene = une_scene.options_scene;
-				if (options_scene.inclure_dans_menu_scenes_tous || (options_scene.inclure_dans_menu_scenes_unitor && check_player_rights(Menu_Scenes_bt_SceneTeleport_unitor)) || (options_scene.inclure_dans_menu_scenes_unitor && check_player_rights(Menu_Scenes_bt_SceneTeleport_centralisateurs))) {
+				if (options_scene.inclure_dans_menu_scenes_tous || (options_scene.inclure_dans_menu_scenes_unitor && check_player_rights(Menu_Scenes_bt_SceneTeleport_unitor)) || (options_scene.inclure_dans_menu_scenes_centralisateurs && check_player_rights(Menu_Scenes_bt_SceneTeleport_centralisateurs))) {
 				if (options_scene.est_un_loft)
 					Menu_SceneTeleport_Lofts.Add_bt_menu (nom_AFFICHEENGAME, Button_menu.type_bt_action);
 				else

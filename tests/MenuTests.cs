@@ -1,0 +1,169 @@
+// The in-world menus (PC and Android), options, HUD, AI zone and quitting, driven as a player drives them.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Helpers shared by the interface tests: arriving in PointCom and the menus' buttons.</summary>
+public static class Inworld
+{
+	public static GlobalInterfaceController Global { get { return GameObject.FindWithTag("GlobalInterfaceController").GetComponent<GlobalInterfaceController>(); } }
+	public static InterfaceMenuController_PC Pc { get { return Global.contr_PC; } }
+
+	/// <summary>Logs in from the login scene until the base scene is loaded.</summary>
+	public static void Login(string name, bool offline, string password = null, int language = 0, string avatar = "Bt_Avatar_MB")
+	{
+		SceneManager.LoadScene("Login");
+		Engine.RunFrames(3);
+		InterfaceController ui = GameObject.Find("Interface_PC").GetComponent<InterfaceController>();
+		ui.isOffline.isOn = offline;
+		ui.usernameField.text = name;
+		if (password != null) ui.user_passwordField.text = password;
+		ui.dropdown_choix_langue.value = language;
+		Host.Click(avatar);
+		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "scene_multi_00", 300));
+	}
+	public static void InPointCom()
+	{
+		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "PointCom" && !Host.LoadingPanel().activeSelf, 1000));
+	}
+	public static void Arrive(string name, bool offline = false, string password = null, string avatar = "Bt_Avatar_MB")
+	{
+		Login(name, offline, password, 0, avatar);
+		InPointCom();
+	}
+
+	/// <summary>A phone: the Android interface shown instead of the PC one.</summary>
+	public static InterfaceMenuController_Android Android()
+	{
+		Global.Panel_interface_PC_WebGL.SetActive(false);
+		Global.Panel_interface_Android.SetActive(true);
+		Global.current_interface_controller = Global.contr_Android;
+		Engine.RunFrames(2);
+		return Global.contr_Android;
+	}
+
+	public static Transform MenuButton(string name) { return Pc.Panel_MenuMain.transform.Find("Content/" + name); }
+	public static string[] Buttons(Transform menu)
+	{
+		return menu.GetComponentsInChildren<Text>().Where(t => t.transform.parent.CompareTag("Bouton_menu")).Select(t => t.text).ToArray();
+	}
+	/// <summary>Clicks a button of the PC main menu; the menu is rebuilt at the end of the frame.</summary>
+	public static void ClickMenu(string name)
+	{
+		Host.Click(MenuButton(name).GetComponent<Button>());
+		Engine.RunFrames(1);
+	}
+}
+
+public class MenuTests : World
+{
+	public override void Dispose() { Host.WorldSettings = null; base.Dispose(); }
+	static InterfaceMenuController_PC Pc { get { return Inworld.Pc; } }
+	static Color Normal(string button) { return Inworld.MenuButton(button).GetComponent<Button>().colors.normalColor; }
+
+	[Fact]
+	public void Pc_main_menu_buttons_open_and_close_their_panels()
+	{
+		Inworld.Arrive("Ada", offline: true);
+		Assert.Equal(new[] { "Chat", "Options", "Scenes", "Player Anims", "Effects", "Mounts", "Dashboard", "Home", "Quit" }, Inworld.Buttons(Pc.Panel_MenuMain.transform));
+		var panels = new[] { ("Chat", Pc.Panel_Chat), ("Scenes", Pc.Panel_MenuSceneTeleport), ("Options", Pc.Panel_MenuOptions),
+			("Player Anims", Pc.Panel_MenuAnims), ("Effects", Pc.Panel_MenuEffects), ("Mounts", Pc.Panel_MenuMounts), ("Dashboard", Pc.Panel_Dashboard) };
+		foreach (var (button, panel) in panels)
+		{
+			Inworld.ClickMenu(button);
+			Assert.True(panel.activeSelf, button);
+			if (button == "Player Anims") Assert.Equal(new[] { "Dance", "Blow Kiss", "Idle Question" }, Inworld.Buttons(panel.transform).Take(3));
+			Assert.Equal(new Color(1f, 0.64f, 0f), Normal(button));
+			Inworld.ClickMenu(button);
+			Assert.False(panel.activeSelf, button);
+			Assert.Equal(Color.white, Normal(button));
+		}
+
+		// another menu closes the open one
+		Inworld.ClickMenu("Options");
+		Inworld.ClickMenu("Dashboard");
+		Assert.False(Pc.Panel_MenuOptions.activeSelf);
+		Assert.Equal(Color.white, Normal("Options"));
+		Assert.Equal("Centralize", Pc.Panel_Dashboard.GetComponent<DashboardController>().title_list.text);
+	}
+
+	[Fact]
+	public void Scene_options_and_rights_decide_the_buttons()
+	{
+		Host.WorldSettings = msc =>
+		{
+			msc.options_scenes_defaut.Menu_Anims_actif = msc.options_scenes_defaut.Menu_Mounts_actif = false;
+			msc.options_scenes_defaut.Menu_Vestiaire_actif = true;
+			msc.GetComponent<Vestiaire_controller>().vestiaires = new Vestiaire[0];
+			msc.liste_scenes = msc.liste_scenes.Concat(new[] {
+				new SceneObject { nom_scene_UNITY = "Salle_U", nom_scene_AFFICHEENGAME = "Unitors' hall", options_scene = new SceneInterfaceProperties { inclure_dans_menu_scenes_tous = false, inclure_dans_menu_scenes_unitor = true } },
+				new SceneObject { nom_scene_UNITY = "Salle_C", nom_scene_AFFICHEENGAME = "Centralisers' hall", options_scene = new SceneInterfaceProperties { inclure_dans_menu_scenes_tous = false, inclure_dans_menu_scenes_centralisateurs = true } } }).ToArray();
+		};
+		Peer.Register("Cec", "pw", "M", "Centralisateur");
+		Inworld.Arrive("Cec", offline: true, password: "pw");
+		Assert.Equal(new[] { "Chat", "Options", "Scenes", "Effects", "Cloakroom", "Dashboard", "Home", "Quit" }, Inworld.Buttons(Pc.Panel_MenuMain.transform));
+		Inworld.ClickMenu("Cloakroom");
+		Assert.True(Pc.Panel_MenuVestiaire.activeSelf);
+		Assert.False(Pc.BtsPrevNext_MenuVestiaire.activeSelf);
+		Inworld.ClickMenu("Scenes");
+		Assert.Equal(new[] { "Centralisers' hall" }, Inworld.Buttons(Pc.Panel_MenuSceneTeleport.transform));
+		Assert.False(Pc.Panel_MenuOptions_init_vessels.activeSelf); // the unitors' only, online
+	}
+
+	[Fact]
+	public void Unitor_online_gets_the_unitors_scenes_and_the_vessels_reset()
+	{
+		Host.WorldSettings = msc => msc.liste_scenes = msc.liste_scenes.Append(
+			new SceneObject { nom_scene_UNITY = "Salle_U", nom_scene_AFFICHEENGAME = "Unitors' hall", options_scene = new SceneInterfaceProperties { inclure_dans_menu_scenes_tous = false, inclure_dans_menu_scenes_unitor = true } }).ToArray();
+		Peer.Register("Una", "pw", "F", "111111");
+		Inworld.Arrive("Una", password: "pw", avatar: "Bt_Avatar_A");
+		Inworld.ClickMenu("Options");
+		Assert.True(Pc.Panel_MenuOptions_init_vessels.activeSelf);
+		Inworld.ClickMenu("Scenes");
+		Assert.Equal(new[] { "Unitors' hall" }, Inworld.Buttons(Pc.Panel_MenuSceneTeleport.transform));
+	}
+
+	[Fact]
+	public void Android_menu_slides_in_with_its_submenus()
+	{
+		Inworld.Login("Ada", true);
+		InterfaceMenuController_Android android = Inworld.Android();
+		Inworld.InPointCom();
+		Assert.True(android.PanelJoystick.activeSelf);
+		Host.Click("Interface/Interface_Android/Bt_Main_Menu");
+		Assert.True(android.PanelMenu.activeSelf);
+		Assert.True(android.MenuPanelAnim.GetBool("menuOpen"));
+		Assert.False(android.PanelJoystick.activeSelf);
+		Assert.Equal("Bt_Clicked", android.bt_main_menu.GetComponent<Image>().sprite.name);
+		Assert.Equal("Menu", android.menu_title.text);
+		Assert.Equal(new[] { "Options", "Scenes", "Player Anims", "Effects", "Mounts", "Home", "Quit" }, Inworld.Buttons(android.PanelMenu.transform));
+
+		ClickAndroid(android, "Player Anims");
+		Assert.Equal("Player Anims", android.menu_title.text);
+		Assert.Equal("Main Menu", Inworld.Buttons(android.PanelMenu.transform).Last());
+		ClickAndroid(android, "Main Menu");
+		Assert.Equal("Menu", android.menu_title.text);
+		ClickAndroid(android, "Quit");
+		Assert.Equal(new[] { "Cancel", "Confirm" }, Inworld.Buttons(android.PanelMenu.transform));
+		ClickAndroid(android, "Cancel");
+		Assert.False(android.PanelMenu.activeSelf);
+		Assert.Equal("Bt", android.bt_main_menu.GetComponent<Image>().sprite.name);
+
+		Host.Click("Interface/Interface_Android/Bt_Main_Menu");
+		ClickAndroid(android, "Options");
+		Assert.True(android.panel_options.activeSelf);
+		Assert.False(android.PanelMenu.activeSelf);
+		android.Panel_MenuOptions_photoplayer_toogle.isOn = true;
+		Assert.True(android.Panel_photoplayer.activeSelf);
+		Host.Click("Interface/Interface_Android/Panel_Options/Bt_Time");
+		Assert.Equal("Sky_Soir", RenderSettings.skybox.name);
+	}
+
+	static void ClickAndroid(InterfaceMenuController_Android android, string label)
+	{
+		Host.Click(android.PanelMenu.GetComponentsInChildren<ButtonMenuController_Android>().Single(b => b.ButtonText.text == label).GetComponent<Button>());
+		Frames(1);
+	}
+}
