@@ -128,6 +128,7 @@ public class MenuTests : World
 	[Fact]
 	public void Android_menu_slides_in_with_its_submenus()
 	{
+		Host.WorldSettings = msc => msc.GetComponent<SpellController>().liste_montures.liste_spells_montures = new[] { new Spell_monture { nom = "Hoverboard", inclure_dans_menu_mount = true } };
 		Inworld.Login("Ada", true);
 		InterfaceMenuController_Android android = Inworld.Android();
 		Inworld.InPointCom();
@@ -145,6 +146,14 @@ public class MenuTests : World
 		Assert.Equal("Main Menu", Inworld.Buttons(android.PanelMenu.transform).Last());
 		ClickAndroid(android, "Main Menu");
 		Assert.Equal("Menu", android.menu_title.text);
+		ClickAndroid(android, "Mounts");
+		Assert.Equal(new[] { "Hoverboard On", "Main Menu" }, Inworld.Buttons(android.PanelMenu.transform));
+		ClickAndroid(android, "Hoverboard On");
+		Assert.False(android.PanelMenu.activeSelf);
+		Host.Click("Interface/Interface_Android/Bt_Main_Menu");
+		ClickAndroid(android, "Mounts");
+		Assert.Equal("Hoverboard Off", Inworld.Buttons(android.PanelMenu.transform)[0]);
+		ClickAndroid(android, "Main Menu");
 		ClickAndroid(android, "Quit");
 		Assert.Equal(new[] { "Cancel", "Confirm" }, Inworld.Buttons(android.PanelMenu.transform));
 		ClickAndroid(android, "Cancel");
@@ -165,5 +174,135 @@ public class MenuTests : World
 	{
 		Host.Click(android.PanelMenu.GetComponentsInChildren<ButtonMenuController_Android>().Single(b => b.ButtonText.text == label).GetComponent<Button>());
 		Frames(1);
+	}
+
+	[Fact]
+	public void Options_time_spell_keys_profile_pictures_and_free_camera()
+	{
+		Inworld.Arrive("Ada", offline: true);
+		Inworld.ClickMenu("Options");
+		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Time");
+		Assert.Equal("Sky_Nuit", RenderSettings.skybox.name);
+		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Time");
+		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Time");
+		Assert.Equal("Sky_Jour", RenderSettings.skybox.name); // round
+
+		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Profile");
+		Assert.True(Pc.Panel_profile.activeSelf);
+		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Profile");
+		Assert.False(Pc.Panel_profile.activeSelf);
+		Pc.Panel_MenuOptions_photoplayer_toogle.isOn = true;
+		Assert.True(Pc.Panel_photoplayer.activeSelf);
+		Pc.Panel_MenuOptions_photoplayer_toogle.isOn = false;
+		Assert.False(Pc.Panel_photoplayer.activeSelf);
+
+		WowCamera_003 camera = GameObject.FindWithTag("MainCamera").GetComponent<WowCamera_003>();
+		Pc.Panel_MenuOptions_detachCamera_toogle.isOn = true;
+		Assert.Equal("CameraLibre", camera.target.name);
+		Assert.Null(GameObject.Find("GameInterface"));
+		Input.SetKey(KeyCode.Escape, true);
+		Frames(1);
+		Input.SetKey(KeyCode.Escape, false);
+		Assert.False(Pc.Panel_MenuOptions_detachCamera_toogle.isOn);
+		Assert.Equal("LocalPlayer", camera.target.name);
+		Assert.NotNull(GameObject.Find("GameInterface"));
+
+		Inworld.ClickMenu("Dashboard");
+		Host.Click("Interface/Interface_PC/Panel_Dashboard/Bt_SpellKeys");
+		Assert.True(ItemsSpellsController.spells__actifs);
+		Assert.Equal("Spell Keys Off", Pc.TXT_Button_s_spellkeys.GetComponent<Text>().text);
+		Host.Click("Interface/Interface_PC/Panel_Dashboard/Bt_SpellKeys");
+		Assert.False(ItemsSpellsController.spells__actifs);
+		Assert.Equal("Spell Keys On", Pc.TXT_Button_s_spellkeys.GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void Language_zone_access_teleports_and_shows_only_that_zone()
+	{
+		Inworld.Arrive("Ada", offline: true);
+		GameObject.Find("Acces_English").SendMessage("OnMouseUp");
+		Assert.Equal("Fondu", GameObject.FindWithTag("MainCamera").GetComponent<Animation>().playing);
+		Frames(55);
+		Assert.Equal(new Vector3(130f, 0f, 100f), GameObject.Find("LocalPlayer").transform.position);
+		Assert.Equal(new[] { "Zone_English" }, GameObject.Find("Zones_Langues").transform.Cast<Transform>().Where(z => z.gameObject.activeSelf).Select(z => z.name));
+	}
+
+	[Fact]
+	public void Ai_zone_freezes_the_player_and_answers_questions_until_he_leaves()
+	{
+		Inworld.Arrive("Ada");
+		MoveController move = GameObject.Find("LocalPlayer").GetComponent<MoveController>();
+		Collider avatar = Host.LocalAvatar().GetComponent<Collider>();
+		IAController ia = Pc.Panel_IA.GetComponent<IAController>();
+		GameObject.Find("Zone_IA").SendMessage("OnTriggerEnter", avatar);
+		Frames(15);
+		Assert.True(Pc.Panel_IA.activeSelf);
+		Assert.False(move.enabled);
+
+		var peer = new Peer("Spy");
+		ia.question_field.text = "   ";
+		Host.Click("Interface/Interface_PC/Panel_IA/Bt_Ok");
+		Frames(2);
+		Assert.Equal("", ia.reponse_text.text);
+		ia.question_field.text = "What does the sky teach me today?";
+		Host.Click("Interface/Interface_PC/Panel_IA/Bt_Ok");
+		Frames(2);
+		Assert.StartsWith("Take a moment to look at the sky today", ia.reponse_text.text);
+		Assert.Empty(peer.Replies("IAResp"));
+
+		GameObject.Find("Zone_IA").SendMessage("OnTriggerExit", avatar);
+		Frames(15);
+		Assert.False(Pc.Panel_IA.activeSelf);
+		Assert.True(move.enabled);
+	}
+
+	[Fact]
+	public void Hud_keys_toggle_the_imgui_buttons_and_the_interface()
+	{
+		Inworld.Arrive("Ada", offline: true);
+		Frames(1);
+		Assert.Equal(new[] { "Chat\nOn", "Web\nOn" }, GUI.Drawn.Where(l => l.StartsWith("Chat") || l.StartsWith("Web")));
+		GUI.Click("Chat\nOn");
+		Frames(2);
+		Assert.True(StaticSwitches.chatOnOff);
+		Assert.Contains("Chat\nOff", GUI.Drawn);
+
+		Hold(KeyCode.LeftControl, KeyCode.LeftAlt);
+		Assert.DoesNotContain("Web\nOn", GUI.Drawn);
+		Hold(KeyCode.LeftControl, KeyCode.LeftAlt);
+		Assert.Contains("Web\nOn", GUI.Drawn);
+
+		Hold(KeyCode.LeftControl, KeyCode.LeftShift);
+		Assert.False(Pc.gameObject.activeSelf);
+		Assert.False(Profil_avatar.display);
+		Hold(KeyCode.LeftControl, KeyCode.LeftShift);
+		Assert.True(Pc.gameObject.activeSelf);
+		Assert.True(Profil_avatar.display);
+	}
+
+	// a player presses the keys together for a few frames, then lets go
+	static void Hold(KeyCode first, KeyCode second)
+	{
+		Input.SetKey(first, true);
+		Frames(1);
+		Input.SetKey(second, true);
+		Frames(4);
+		Input.SetKey(second, false);
+		Input.SetKey(first, false);
+		Frames(1);
+	}
+
+	[Fact]
+	public void Quit_asks_then_quits()
+	{
+		Inworld.Arrive("Ada", offline: true);
+		Inworld.ClickMenu("Quit");
+		Assert.True(Pc.Panel_Confirm.activeSelf);
+		Host.Click(Pc.Panel_Confirm.transform.Find("Content/Cancel").GetComponent<Button>());
+		Assert.False(Pc.Panel_Confirm.activeSelf);
+		Assert.False(Application.QuitCalled);
+		Inworld.ClickMenu("Quit");
+		Host.Click(Pc.Panel_Confirm.transform.Find("Content/Confirm").GetComponent<Button>());
+		Assert.True(Application.QuitCalled);
 	}
 }

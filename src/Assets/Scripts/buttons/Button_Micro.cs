@@ -31,7 +31,7 @@ public class Button_Micro : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 			if (isPressed == true) {
 				inputcontroller.ButtonBindKey ("left ctrl");
 			} else if (isReleased == true) {
-				inputcontroller.ButtonBindKey ("left ctrl");
+				inputcontroller.ButtonBindKey (string.Empty);
 				isReleased = false;
 			} 
 		}

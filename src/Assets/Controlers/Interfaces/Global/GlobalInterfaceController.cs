@@ -42,7 +42,7 @@ public class GlobalInterfaceController : MonoBehaviour
     void Update()
     {
 
-        if (Event.current.modifiers == (EventModifiers.Control | EventModifiers.Shift))
+        if (Input.GetKey(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.LeftShift))
         {
             if (Current_panel.activeSelf)
             {

@@ -601,7 +601,7 @@ public class InterfaceMenuController_Android : InterfaceMenuController
                     default:
                         classe_spells_2.lancer_spell(nom);
                         //Si c'était la selle associé: on désactive la selle
-                        string bt_select_seat = nom + "_seat";
+                        string bt_select_seat = Menu_Main_bt_Vehicule_seat;
                         if (Menu_main.get_button(bt_select_seat).IsActif())
                         {
 
