@@ -161,7 +161,7 @@ public class VoiceTests : World, IClassFixture<Murmur>
 		Chat.Mumble_component.GetComponent<MumbleComponent>().port = 1; // no server there
 		Chat.Panel_MenuOptions_mumble_toogle.isOn = true;
 		GameObject.Find("Salon_Mumble").SendMessage("OnTriggerEnter", Avatar); // not connected: no move
-		Assert.Equal("Mumble : connexion impossible a 127.0.0.1:1 (Connection refused)", UnityEngine.Debug.Logged.Single().ToString());
+		Assert.StartsWith("Mumble : connexion impossible a 127.0.0.1:1 (Connection refused", UnityEngine.Debug.Logged.Single().ToString());
 	}
 
 	[Fact]

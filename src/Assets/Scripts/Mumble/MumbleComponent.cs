@@ -15,7 +15,6 @@ public class MumbleComponent : MonoBehaviour
 {
 	public string hostname = "127.0.0.1";
 	public int port = 64738;
-	public string password = "";
 
 	public const int type_Version = 0, type_Authenticate = 2, type_Ping = 3, type_Reject = 4, type_ServerSync = 5,
 		type_ChannelRemove = 6, type_ChannelState = 7, type_UserRemove = 8, type_UserState = 9;
@@ -35,7 +34,7 @@ public class MumbleComponent : MonoBehaviour
 			flux = new SslStream(tcp.GetStream(), false, (s, certificat, chaine, erreurs) => true); // certificat du serveur auto-signe
 			flux.AuthenticateAsClient(hostname);
 			Envoyer(flux, type_Version, new MumbleProto.Version { version = (1 << 16) | (3 << 8), Release = "Program", Os = "Unity" });
-			Envoyer(flux, type_Authenticate, new Authenticate { Username = StaticSwitches.avatarName, Password = password, Opus = true });
+			Envoyer(flux, type_Authenticate, new Authenticate { Username = StaticSwitches.avatarName, Opus = true });
 			// etats des salons et des utilisateurs jusqu'a ServerSync
 			while (session == 0) {
 				int type;

@@ -59,13 +59,6 @@ public class ChatController : MonoBehaviour
 		}
 	}
 
-	public void OnSendMessageKeyPress()
-	{
-		if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)) {
-			OnSendMessageButtonClick();
-		}
-	}
-
 	private void printMessage(string nom, string message)
 	{
 		chatText.text += "<b>" + nom + " : </b> " + message + "\n";
