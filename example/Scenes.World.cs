@@ -15,6 +15,7 @@ public static partial class Host
 	{
 		Engine.RegisterScene("scene_multi_00", BuildBaseScene);
 		Engine.RegisterScene("PointCom", BuildPointCom);
+		Engine.RegisterScene("Spatioport", BuildSpatioport); Engine.RegisterScene("Hangar", BuildHangar);
 	}
 
 	// ---- scene_multi_00 ----
@@ -34,6 +35,7 @@ public static partial class Host
 		BuildLoadingCanvas();
 		BuildInterface(player, camera);
 		BuildNetworkController();
+		AddVessels(camera);
 		Add<InitLoadScene>("LoadSceneInit");
 	}
 

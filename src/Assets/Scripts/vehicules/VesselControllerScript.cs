@@ -164,12 +164,12 @@ public class VesselControllerScript : VehiculeControllerScript
                 if (index == 0)
                 {
                     // pilote test pour les droits de conduite
-                    if (droits_conduite)
+                    if (droits_conduite && is_libre)
                     {
                         return index;
                     }
                 }
-                if (is_libre == true)
+                if (is_libre == true && index > 0)
                 {
                     return index;
                 }
@@ -286,7 +286,6 @@ public class VesselControllerScript : VehiculeControllerScript
                     }
 
                     // puis on detache le joueur local, qu'il soit pilote ou passager
-                    update_position_quand_seatoff = status;
 
                     GameObject gicGO = GameObject.FindWithTag("GlobalInterfaceController");
                     if (gicGO != null)
@@ -297,6 +296,7 @@ public class VesselControllerScript : VehiculeControllerScript
                             gicScript.current_interface_controller.Clic_bt_seatOff();
                         }
                     }
+                    update_position_quand_seatoff = status;
                 }
                 else
                 {
