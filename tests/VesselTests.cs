@@ -20,7 +20,7 @@ public class VesselTests : World
 		ui.isOffline.isOn = offline;
 		ui.usernameField.text = name;
 		if (level != null) ui.user_passwordField.text = "pw";
-		Host.Click("Bt_Avatar_MB");
+		Host.Click(level == "111111" ? "Bt_Avatar_A" : "Bt_Avatar_MB");
 		Assert.True(Until(() => Active == scene && Host.InWorld(), 1500));
 		Frames(700);
 		Debug.Logged.Clear();
@@ -35,20 +35,92 @@ public class VesselTests : World
 	}
 	static void Enter(string zone) { GameObject.Find(zone).SendMessage("OnTriggerEnter", Player.GetComponent<CharacterController>()); }
 	static void Clic(string obj) { GameObject.Find(obj).SendMessage("OnMouseUp"); }
-	static bool On(GameObject who, string seat) { return who.transform.IsChildOf(GameObject.Find(seat).transform); }
+	static Transform Chair(int i, string v = "Vessel_Alpha") { return GameObject.Find(v).transform.Find("chair0" + i); }
+	static bool On(GameObject who, Transform seat) { return who.transform.IsChildOf(seat); }
 	static Peer InSpatioport(string name) { Peer p = Peer.InRoom(name, "C", "F", "Spatioport"); return p; }
 	static void Seat(Peer p, string ship, int seat) { p.Send("AdSt", "choosenSeat", seat.ToString(), "shipID", ship, "base", Application.productName); }
 
+	static GameObject Remote(Peer p) { return GameObject.Find("remote_" + p.Id); }
+	static bool Near(Vector3 a, Vector3 b, float d = 0.5f) { return Vector3.Distance(a, b) < d; }
+
 	[Fact]
-	public void Probe()
+	public void Offline_boarding_seats_at_once_a_passenger_without_driving_rights()
 	{
 		Arrive("Ada", true);
 		Enter("Embarquement_Alpha");
 		Frames(20);
-		System.Console.WriteLine("parent " + Player.transform.parent?.parent?.name + " " + string.Join("\n", Debug.Logged.Where(l => l.Contains("Exception")).Take(5)));
-		System.Console.WriteLine(string.Join("|", Object.FindObjectsOfType<ButtonMenuController>().Where(c => c.gameObject.activeInHierarchy).Select(c => c.ButtonText.text)));
+		Assert.True(On(Player, Chair(1)));
+		Assert.Equal("passenger", Player.tag);
+		Assert.False(Player.GetComponent<MoveController>().enabled);
+		Assert.Equal(GameObject.Find("Vessel_Alpha"), VehiculeSeatController.vehicule_linked_to_player);
+
+		Chair(0).SendMessage("OnMouseUp"); // already on board: nothing
+		Frames(20);
+		Assert.Null(GameObject.Find("Vessel_Alpha").transform.parent);
 		Menu("Seat Off");
+		Assert.Null(Player.transform.parent);
+		Assert.Equal("Player", Player.tag);
+		Assert.True(Player.GetComponent<MoveController>().enabled);
+		Assert.Null(VehiculeSeatController.vehicule_linked_to_player);
+	}
+
+	[Fact]
+	public void Online_seat_click_asks_the_server_and_a_taken_seat_or_no_right_refuses()
+	{
+		Peer zed = InSpatioport("Zed");
+		Seat(zed, "Vessel_Alpha", 1);
+		Arrive("Ada");
+		Assert.True(On(Remote(zed), Chair(1)));
+
+		Chair(1).SendMessage("OnMouseUp");
+		Chair(0).SendMessage("OnMouseUp");
+		Frames(20);
+		Assert.DoesNotContain(zed.Replies("UpSt"), r => r.GetInt("sid") != zed.Id);
+		Assert.Null(Player.transform.parent);
+
+		Chair(2).SendMessage("OnMouseUp");
+		Frames(20);
+		Assert.Contains(zed.Replies("UpSt"), r => r.GetUtfString("seat") == "02" && r.GetInt("sid") == StaticSwitches.sfs_id);
+		Assert.True(On(Player, Chair(2)));
+
+		zed.Send("DlSt", "choosenSeat", "1", "shipID", "Vessel_Alpha", "base", Application.productName);
 		Frames(5);
-		System.Console.WriteLine("parent " + Player.transform.parent?.name + " " + string.Join("\n", Debug.Logged.Where(l => l.Contains("Exception")).Take(5)));
+		Assert.Null(Remote(zed).transform.parent);
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void Pilot_drives_with_the_keys_passengers_ride_along_and_the_seat_button_saves_the_position()
+	{
+		Peer zed = InSpatioport("Zed");
+		Arrive("Una", level: "111111");
+		Enter("Embarquement_Alpha");
+		Frames(20);
+		GameObject vessel = GameObject.Find("Vessel_Alpha");
+		Assert.Equal(Player.transform, vessel.transform.parent);
+		Assert.True(Player.GetComponent<MoveController>().drivingVessel);
+		Assert.Contains(zed.Replies("UpSt"), r => r.GetUtfString("seat") == "0" && r.GetBool("auto"));
+
+		Seat(zed, "Vessel_Alpha", 1);
+		Frames(3);
+		Assert.True(On(Remote(zed), Chair(1)));
+
+		Vector3 start = vessel.transform.position, forward = Player.transform.forward;
+		Input.SetAxis("Vertical", 1f);
+		Frames(50);
+		Input.SetAxis("Vertical", 0f);
+		Frames(5);
+		Vector3 moved = vessel.transform.position - start;
+		Assert.True(Vector3.Dot(moved, forward) > 2f);
+		Assert.True(On(Remote(zed), Chair(1)));
+		Assert.True(Near(zed.Messages("t").Last().GetFloat("z") * Vector3.forward + zed.Messages("t").Last().GetFloat("x") * Vector3.right, new Vector3(Player.transform.position.x, 0f, Player.transform.position.z)));
+
+		Menu("Seat Off");
+		Assert.Null(vessel.transform.parent);
+		Assert.Contains(zed.Replies("DlSt"), r => r.GetUtfString("seat") == "00" && r.GetUtfString("shipID") == "Vessel_Alpha");
+		zed.Send("GtVsslSc");
+		var kept = zed.Replies("VsslSc").Single(r => r.GetUtfString("vesselId") == "Vessel_Alpha");
+		Assert.True(Near(new Vector3(kept.GetFloat("x"), kept.GetFloat("y"), kept.GetFloat("z")), vessel.transform.position, 0.01f));
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
 	}
 }
