@@ -123,4 +123,28 @@ public class VesselTests : World
 		Assert.True(Near(new Vector3(kept.GetFloat("x"), kept.GetFloat("y"), kept.GetFloat("z")), vessel.transform.position, 0.01f));
 		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
 	}
+
+	[Fact]
+	public void Vessels_stand_where_the_server_keeps_them_and_the_init_option_puts_one_back()
+	{
+		Peer zed = Peer.InRoom("Zed", "C", "F", "Hangar");
+		zed.Send("LaPo", "base", Application.productName, "is_flyship", 1, "shipID", "Train", "nb_seats", 3, "x", 0f, "y", 0f, "z", 0f, "t", 0f, "u", 0f, "v", 0f, "w", 1f);
+		zed.Sfs.Send(new Sfs2X.Requests.JoinRoomRequest("Spatioport"));
+		zed.Send("LaPo", "base", Application.productName, "is_flyship", 1, "shipID", "Vessel_Alpha", "nb_seats", 3, "x", 1f, "y", 0f, "z", 2f, "t", 0f, "u", 0f, "v", 0f, "w", 1f);
+		zed.Send("VePo", "base", Application.productName, "shipID", "Vessel_Alpha", "x", 9f, "y", 0f, "z", 9f, "t", 0f, "u", 0f, "v", 0f, "w", 1f);
+		zed.Send("LaPo", "base", Application.productName, "is_flyship", 1, "shipID", "Navette", "nb_seats", 2, "x", 5f, "y", 0f, "z", 5f, "t", 0f, "u", 0f, "v", 0f, "w", 1f);
+		Arrive("Una", level: "111111");
+		Assert.True(Near(new Vector3(9f, 0f, 9f), GameObject.Find("Vessel_Alpha").transform.position, 0.01f));
+		Assert.Null(GameObject.Find("Train"));
+		Assert.True(Near(new Vector3(5f, 0f, 5f), GameObject.Find("Navette").transform.position, 0.01f));
+
+		Menu("Options");
+		Host.Click("Bt_InitVessels");
+		Frames(3);
+		Assert.Equal(new[] { "Navette", "Train", "Vessel_Alpha", "Vessel_Tour" }, Object.FindObjectsOfType<ButtonMenuController>().Where(c => c.gameObject.activeInHierarchy && c.transform.IsChildOf(GameObject.Find("Panel_List_Vessels").transform)).Select(c => c.ButtonText.text.Trim()).OrderBy(n => n).ToArray());
+		Menu("Vessel_Alpha");
+		Assert.True(Near(new Vector3(1f, 0f, 2f), GameObject.Find("Vessel_Alpha").transform.position, 0.01f));
+		Assert.Contains(zed.Replies("InitV"), r => r.GetUtfString("shipID") == "Vessel_Alpha");
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
 }
