@@ -53,6 +53,7 @@ public static partial class Host
 		v.tag = "Vessel";
 		v.transform.position = position;
 		v.AddComponent<CharacterController>();
+		v.AddComponent<NetworkTransformSender>(); v.AddComponent<NetworkTransformReceiver>();
 		VesselControllerScript vcs = v.AddComponent<VesselControllerScript>();
 		vcs.vessel = v; vcs.Nb_Seats = seats;
 		vcs.Liste_seats = new GameObject[0]; vcs.Liste_seats_libres = new bool[0];

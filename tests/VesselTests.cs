@@ -147,4 +147,49 @@ public class VesselTests : World
 		Assert.Contains(zed.Replies("InitV"), r => r.GetUtfString("shipID") == "Vessel_Alpha");
 		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
 	}
+
+	[Fact]
+	public void Pilot_changing_scene_takes_the_passengers_along()
+	{
+		Peer zed = InSpatioport("Zed");
+		Arrive("Una", level: "111111");
+		Enter("Embarquement_Alpha");
+		Seat(zed, "Vessel_Alpha", 1);
+		Frames(20);
+		Menu("Scenes");
+		Menu("Hangar");
+		Assert.True(Until(() => Active == "Hangar" && Host.InWorld(), 1500));
+		Assert.Contains(zed.Messages("CSc"), m => m.GetUtfString("_scene") == "Hangar");
+		Assert.Equal(Player.transform, GameObject.Find("Vessel_Alpha").transform.parent);
+		Assert.Equal("Hangar", SFS2X_Connection.Connection.LastJoinedRoom.Name);
+	}
+
+	[Fact]
+	public void Passenger_follows_the_pilot_and_the_pilot_leaving_takes_the_vessel_from_the_others()
+	{
+		Peer zed = InSpatioport("Zed");
+		Seat(zed, "Vessel_Alpha", 0);
+		Arrive("Ada");
+		GameObject vessel = GameObject.Find("Vessel_Alpha");
+		Assert.Equal(Remote(zed).transform, vessel.transform.parent);
+		Chair(2).SendMessage("OnMouseUp");
+		Frames(20);
+		Assert.True(On(Player, Chair(2)));
+
+		zed.Message("CSc", "_room", "Hangar", "_scene", "Hangar");
+		zed.Sfs.Send(new Sfs2X.Requests.JoinRoomRequest("Hangar"));
+		Assert.True(Until(() => Active == "Hangar" && SFS2X_Connection.Connection.LastJoinedRoom.Name == "Hangar", 1500));
+		Frames(700);
+		Assert.True(On(Player, Chair(2)));
+		Assert.Equal(Remote(zed).transform, GameObject.Find("Vessel_Alpha").transform.parent);
+
+		Peer yan = Peer.InRoom("Yan", "E", "M", "Hangar");
+		string pilot = Remote(zed).name; int zed_id = zed.Id;
+		zed.Sfs.Disconnect();
+		Frames(5);
+		Assert.Null(GameObject.Find(pilot));
+		Assert.Null(GameObject.Find("Vessel_Alpha").transform.parent); // left where the pilot was
+		Assert.True(On(Player, Chair(2)));
+		Assert.False(GameObject.Find("Vessel_Alpha").GetComponent<VesselControllerScript>().is_remote_pilot(zed_id));
+	}
 }
