@@ -34,7 +34,7 @@ public static partial class Host
 		dash.image_camera = Add<RawImage>("Image_Camera", panel.transform);
 		dash.bt_activer_rayon_tracteur = Button("Bt_Rayon", panel.transform, dash.activer_rayon_tracteur);
 		ButtonDashboardController bdc = dash.bt_activer_rayon_tracteur.gameObject.AddComponent<ButtonDashboardController>();
-		bdc.ButtonText = dash.bt_activer_rayon_tracteur.GetComponentInChildren<Text>();
+		bdc.ButtonText = dash.bt_activer_rayon_tracteur.transform.Find("Text").GetComponent<Text>();
 		bdc.color_bt_on = new Color(1f, 0.64f, 0f); bdc.color_bt_off = Color.white;
 		dash.bt_template_visite = Button("Bt_Template_Visite", Obj("Visites", panel.transform).transform, null).gameObject;
 		dash.bt_template_visite.tag = "BtVisite";

@@ -192,4 +192,65 @@ public class VesselTests : World
 		Assert.True(On(Player, Chair(2)));
 		Assert.False(GameObject.Find("Vessel_Alpha").GetComponent<VesselControllerScript>().is_remote_pilot(zed_id));
 	}
+
+	[Fact]
+	public void Vessel_dashboard_drives_the_beam_its_camera_nudges_and_lists_the_tours_once()
+	{
+		Arrive("Ada", true);
+		Chair(0).SendMessage("OnMouseUp");
+		Frames(20);
+		GameObject vessel = GameObject.Find("Vessel_Alpha"), beam = vessel.transform.Find("Rayon/RayonTracteur").gameObject;
+		Camera cam = vessel.transform.Find("CameraRayon").GetComponent<Camera>();
+		GameObject panel = GameObject.Find("Interface_PC").transform.Find("Panel_Dashboard_Vessel").gameObject;
+		System.Func<string[]> tours = () => panel.transform.Find("Visites").Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.GetComponentInChildren<Text>().text).ToArray();
+		panel.SetActive(true);
+		Frames(2);
+		Assert.True(cam.enabled && cam.gameObject.activeSelf);
+		Assert.Equal(new[] { "Tour des quais", "Tour du port" }, tours());
+
+		Host.Click(panel.transform.Find("Bt_Rayon").GetComponent<Button>());
+		Assert.True(beam.activeSelf);
+		Host.Click(panel.transform.Find("Bt_Rayon").GetComponent<Button>());
+		Assert.False(beam.activeSelf);
+
+		var up = panel.transform.Find("Bt_liftup").GetComponent<ButtonDashboardCameraVesselController>();
+		Vector3 start = vessel.transform.position;
+		up.OnPointerDown(null);
+		Frames(10);
+		up.OnPointerUp(null);
+		Frames(10);
+		Assert.InRange(vessel.transform.position.y - start.y, 4.5f, 5.5f);
+
+		panel.SetActive(false);
+		Assert.False(cam.enabled);
+		panel.SetActive(true);
+		Frames(1);
+		Assert.Equal(new[] { "Tour des quais", "Tour du port" }, tours());
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void Bus_tour_drives_itself_along_its_waypoints_with_the_players_on_board()
+	{
+		Peer zed = InSpatioport("Zed");
+		Arrive("Ada");
+		GameObject bus = GameObject.Find("Bus");
+		Clic("Arret_Bus");
+		Frames(55);
+		Assert.True(Near(bus.transform.Find("Arrivee").position, Player.transform.position));
+		Assert.Equal(bus.transform, Camera.main.GetComponent<WowCamera_003>().target);
+		bus.SendMessage("OnTriggerEnter", Player.GetComponent<CharacterController>()); // the player stands in the bus
+		Assert.Equal(bus.transform, Player.transform.parent);
+		Assert.Contains(zed.Replies("ChildV"), r => r.GetUtfString("nom_v") == "Bus" && r.GetBool("on"));
+		zed.Send("ChildV", "nom_v", "Bus", "on", true);
+		Frames(2);
+		Assert.Equal(bus.transform, Remote(zed).transform.parent);
+
+		Assert.True(Until(() => Near(bus.transform.position, new Vector3(-40f, 0f, 100f)), 1500));
+		Frames(50);
+		Assert.True(Near(bus.transform.position, new Vector3(-40f, 0f, 100f)));
+		Assert.Equal(bus.transform, Player.transform.parent);
+		Assert.Equal(bus.transform, Remote(zed).transform.parent);
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
 }

@@ -103,7 +103,7 @@ public class DashboardVesselController : MonoBehaviour
     public void init_visites_guidees()
     {
         //on detruit tous les anciens visites guidees
-        foreach (Transform child in bt_template_visite.transform)
+        foreach (Transform child in bt_template_visite.transform.parent)
         {
             if (child.gameObject.activeSelf && child.gameObject.tag.Equals(bt_template_visite.tag))
             {
@@ -122,7 +122,7 @@ public class DashboardVesselController : MonoBehaviour
                 {
                     string nom_visitguidee = item.nom;
                     GameObject new_visit = Instantiate(bt_template_visite, bt_template_visite.transform.parent);
-                    new_visit.GetComponentInChildren<Text>().text = nom_visitguidee;
+                    new_visit.GetComponentInChildren<Text>(true).text = nom_visitguidee;
                     new_visit.SetActive(true);
                 }
 
