@@ -253,4 +253,66 @@ public class VesselTests : World
 		Assert.Equal(bus.transform, Remote(zed).transform.parent);
 		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
 	}
+
+	[Fact]
+	public void Vessel_tour_boards_then_the_pilot_starts_and_pauses_it()
+	{
+		Arrive("Ada", true);
+		GameObject vessel = GameObject.Find("Vessel_Tour");
+		Clic("Declencheur_Visite");
+		Frames(60);
+		Assert.Equal(Player.transform, vessel.transform.parent); // boarded as its pilot
+		Assert.False(VisiteOf(vessel).visite_lancee);
+		Vector3 p0 = Player.transform.position;
+		Clic("Declencheur_Visite"); // the pilot starts the tour
+		Frames(20);
+		Assert.True(VisiteOf(vessel).visite_lancee);
+		Assert.True(Vector3.Distance(Player.transform.position, p0) > 1f);
+
+		Clic("Declencheur_Visite"); // pause
+		Frames(2);
+		Vector3 paused = Player.transform.position;
+		Frames(20);
+		Assert.Equal(paused, Player.transform.position);
+		Clic("Declencheur_Visite"); // go on
+		Assert.True(Until(() => Near(Player.transform.position, new Vector3(100f, 0f, 100f)), 1500));
+		Assert.Equal(Player.transform, vessel.transform.parent);
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+	static VisiteGuidee VisiteOf(GameObject v) { return v.GetComponent<VisiteGuidee>(); }
+
+	[Fact]
+	public void Train_boarding_starts_its_run_with_the_player_seated()
+	{
+		Arrive("Ada", true);
+		GameObject train = GameObject.Find("Train");
+		Clic("Quai");
+		Frames(60);
+		Assert.True(On(Player, Chair(1, "Train")));
+		Assert.True(train.GetComponent<WaypointsQuabetra>().visite_lancee);
+		Assert.True(Until(() => Near(train.transform.position, new Vector3(-60f, 0f, 60f)), 1500));
+		Frames(20);
+		Assert.False(train.GetComponent<WaypointsQuabetra>().visite_lancee);
+		Assert.True(On(Player, Chair(1, "Train")));
+		Assert.True(Near(Player.transform.position, Chair(1, "Train").position, 0.01f));
+	}
+
+	[Fact]
+	public void Ferry_post_relaunches_its_crossing_and_the_base_loops()
+	{
+		Arrive("Ada", true);
+		GameObject bac = GameObject.Find("Bac"), plateforme = GameObject.Find("Plateforme");
+		Vector3 quai = new Vector3(-20f, 0f, -30f);
+		Assert.True(Near(bac.transform.position, quai, 0.01f)); // crossed once at the start, back at its quay
+		Clic("Borne_Bac");
+		Frames(30);
+		Assert.False(Near(bac.transform.position, quai, 1f));
+		Assert.True(Until(() => Near(bac.transform.position, quai, 0.01f), 1500));
+		Frames(30);
+		Assert.True(Near(bac.transform.position, quai, 0.01f));
+
+		Vector3 b0 = plateforme.transform.position;
+		Frames(10);
+		Assert.False(Near(plateforme.transform.position, b0, 0.5f));
+	}
 }
