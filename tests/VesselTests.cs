@@ -312,7 +312,100 @@ public class VesselTests : World
 		Assert.True(Near(bac.transform.position, quai, 0.01f));
 
 		Vector3 b0 = plateforme.transform.position;
-		Frames(10);
-		Assert.False(Near(plateforme.transform.position, b0, 0.5f));
+		Frames(3);
+		Assert.False(Near(plateforme.transform.position, b0, 0.3f));
+	}
+
+	[Fact]
+	public void Transport_path_carries_the_player_with_movement_off_and_camera_zoomed_out_then_gives_all_back()
+	{
+		Arrive("Ada", true);
+		WowCamera_003 cam = Camera.main.GetComponent<WowCamera_003>();
+		float zoom = cam.get_zoom_value();
+		Enter("Transport");
+		Frames(2);
+		Assert.False(Player.GetComponent<MoveController>().enabled);
+		Assert.Equal(cam.maxDistance, cam.get_zoom_value());
+		Assert.True(Until(() => Player.GetComponent<MoveController>().enabled, 1500));
+		Assert.True(Near(Player.transform.position, new Vector3(10f, 10f, -40f)));
+		Assert.Equal(zoom, cam.get_zoom_value());
+	}
+
+	[Fact]
+	public void Car_zone_and_moving_base_carry_the_player_and_the_others_see_it()
+	{
+		Peer zed = InSpatioport("Zed");
+		Arrive("Ada");
+		GameObject bac = GameObject.Find("Bac"), plateforme = GameObject.Find("Plateforme");
+		Enter("Pont");
+		Assert.Equal(bac.transform, Player.transform.parent);
+		Assert.False(Player.GetComponent<NetworkTransformSender>().enabled);
+		Assert.Contains(zed.Replies("ChildV"), r => r.GetUtfString("nom_v") == "Bac" && r.GetBool("on"));
+		zed.Send("ChildV", "nom_v", "Bac", "on", true);
+		Frames(2);
+		Assert.Equal(bac.transform, Remote(zed).transform.parent);
+		Vector3 p0 = Player.transform.localPosition;
+		Clic("Borne_Bac");
+		Frames(30);
+		Assert.True(Near(Player.transform.localPosition, p0, 0.01f) && Vector3.Distance(bac.transform.position, new Vector3(-20f, 0f, -30f)) > 3f);
+		GameObject.Find("Pont").SendMessage("OnTriggerExit", Player.GetComponent<CharacterController>());
+		Assert.Null(Player.transform.parent);
+		Assert.True(Player.GetComponent<NetworkTransformSender>().enabled);
+		Assert.Contains(zed.Replies("ChildV"), r => !r.GetBool("on"));
+
+		plateforme.SendMessage("OnTriggerEnter", Player.GetComponent<CharacterController>());
+		Assert.Equal(plateforme.transform, Player.transform.parent);
+		Vector3 offset = Player.transform.localPosition;
+		float run = 0f;
+		for (int i = 0; i < 20; i++) { Vector3 b = plateforme.transform.position; Frames(1); run += Vector3.Distance(b, plateforme.transform.position); }
+		Assert.True(run > 2f);
+		Assert.True(Near(Vector3.Scale(Player.transform.localPosition - offset, new Vector3(1f, 0f, 1f)), Vector3.zero, 0.01f));
+		plateforme.SendMessage("OnTriggerExit", Player.GetComponent<CharacterController>());
+		Assert.Null(Player.transform.parent);
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void Pilot_locks_a_cargo_on_his_ship_and_unlocks_it()
+	{
+		Arrive("Ada", true);
+		Chair(0).SendMessage("OnMouseUp");
+		Frames(20);
+		Menu("Scenes");
+		Menu("Hangar");
+		Assert.True(Until(() => Active == "Hangar" && Host.InWorld(), 1500));
+		Frames(700);
+		GameObject zone = GameObject.Find("Zone_Cargo"), cargo = GameObject.Find("Cargo");
+		zone.SendMessage("OnTriggerEnter", Player.GetComponent<CharacterController>());
+		Frames(1);
+		Assert.Contains("LOCK", GUI.Drawn);
+		GUI.Click("LOCK");
+		Frames(1);
+		zone.SendMessage("OnTriggerStay", Player.GetComponent<CharacterController>());
+		Assert.Equal(GameObject.Find("Vessel_Alpha").transform, cargo.transform.parent);
+		Frames(1);
+		Assert.Contains("UN\nLOCK", GUI.Drawn);
+		GUI.Click("UN\nLOCK");
+		Frames(1);
+		Assert.Null(cargo.transform.parent);
+	}
+
+	[Fact]
+	public void Waggon_seats_the_player_on_a_free_numbered_seat_once()
+	{
+		Peer zed = InSpatioport("Zed");
+		Arrive("Ada");
+		zed.Send("AdSt", "choosenSeat", "0", "shipID", "Waggon", "base", Application.productName);
+		Frames(3);
+		Assert.Equal(GameObject.Find("Siege1").transform, Remote(zed).transform.parent);
+		GameObject.Find("Siege1").SendMessage("OnMouseDown"); // taken
+		Frames(3);
+		Assert.Null(Player.transform.parent);
+		GameObject.Find("Siege2").SendMessage("OnMouseDown");
+		Frames(3);
+		Assert.Equal(GameObject.Find("Siege2").transform, Player.transform.parent);
+		Assert.False(Player.GetComponent<MoveController>().enabled);
+		Assert.Contains(zed.Replies("UpSt"), r => r.GetUtfString("shipID") == "Waggon" && r.GetUtfString("seat") == "1" && r.GetInt("sid") == StaticSwitches.sfs_id);
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
 	}
 }
