@@ -90,6 +90,21 @@ public class VesselTests : World
 	}
 
 	[Fact]
+	public void Boarding_a_vessel_whose_passenger_seats_are_all_taken_seats_nobody_without_driving_rights()
+	{
+		Peer zed = InSpatioport("Zed"), yan = InSpatioport("Yan");
+		Seat(zed, "Vessel_Alpha", 1);
+		Seat(yan, "Vessel_Alpha", 2);
+		Arrive("Ada");
+		Enter("Embarquement_Alpha");
+		Frames(20);
+		Assert.DoesNotContain(zed.Replies("UpSt"), r => r.GetInt("sid") == StaticSwitches.sfs_id);
+		Assert.Null(Player.transform.parent);
+		Assert.Null(VehiculeSeatController.vehicule_linked_to_player);
+		Assert.True(Player.GetComponent<MoveController>().enabled);
+	}
+
+	[Fact]
 	public void Pilot_drives_with_the_keys_passengers_ride_along_and_the_seat_button_saves_the_position()
 	{
 		Peer zed = InSpatioport("Zed");
