@@ -18,6 +18,7 @@ public static partial class Host
 		RegisterTravelScenes();
 		Engine.RegisterScene("Centrale", BuildCentrale);
 		Engine.RegisterScene("LegacyAvatars", BuildLegacyAvatars);
+		Engine.RegisterScene("Spatioport", BuildSpatioport); Engine.RegisterScene("Hangar", BuildHangar);
 	}
 
 	// ---- scene_multi_00 ----
@@ -40,6 +41,7 @@ public static partial class Host
 		BuildNetworkController();
 		BuildCloakroomAndProfile(GameObject.FindWithTag("GlobalInterfaceController"));
 		BuildMovement(camera, player);
+		AddVessels(camera);
 		Add<InitLoadScene>("LoadSceneInit");
 	}
 

@@ -164,12 +164,12 @@ public class VesselControllerScript : VehiculeControllerScript
                 if (index == 0)
                 {
                     // pilote test pour les droits de conduite
-                    if (droits_conduite)
+                    if (droits_conduite && is_libre)
                     {
                         return index;
                     }
                 }
-                if (is_libre == true)
+                if (is_libre == true && index > 0)
                 {
                     return index;
                 }
