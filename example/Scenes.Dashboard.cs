@@ -45,7 +45,7 @@ public static partial class Host
 		dash.pannel_choix_type_vehicule = Obj("Panel_Type_Vehicule", d);
 		dash.toggle_choix_vehicule_shuttle = Toggle("Toggle_Shuttle", dash.pannel_choix_type_vehicule.transform, false);
 		dash.toggle_choix_vehicule_shuttle.onValueChanged.AddListener(v => dash.init_panneau());
-		dash.panel_dashboard_vessel = Obj("Panel_Vessel", d);
+		// panel_dashboard_vessel: the vessel dashboard (Scenes.Vessels.cs)
 		dash.panel_bt_spellkeys = Obj("Panel_SpellKeys", d);
 		pc.TXT_Button_s_spellkeys = Button("Bt_SpellKeys", dash.panel_bt_spellkeys.transform, pc.activer_spellkeys, "Spell Keys On").transform.Find("Text").gameObject;
 		Button("Bt_Prev", d, dash.prev_panneau);
@@ -112,7 +112,7 @@ public static partial class Host
 		bouton.declenchement_trigger = bouton.declenchement_clic = bouton.declenchement_raccourci_clavier = bouton.check_statut = true;
 		bouton.groupe_objets_a_activer = new GroupObjAActiver { nom = "Lumieres", gameobjects = new[] { Obj("Lampe_1", null, false), Obj("Lampe_2", null, false) }, key_1 = "left alt", key_2 = "l" };
 
-		GameObject navette = Obj("Navette");
+		GameObject navette = GameObject.Find("Navette"); // PointCom's flyship (Scenes.Teleports.cs)
 		RemovableActivationObjects phares = Add<RemovableActivationObjects>("Commande_Phares", navette.transform);
 		phares.objet_parent = navette;
 		phares.declenchement_clic = phares.activer_seulement_si_pilote_objet_parent = true;

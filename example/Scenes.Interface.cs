@@ -1,5 +1,5 @@
-// The host's part: the in-world interface's chat, voice, AI panels, options, dashboard and HUD pieces (PC and
-// Android), the free camera, the skies of the main camera, and PointCom's voice salon, AI zone and language zones.
+// The host's part: the in-world interface's chat, voice, AI panels, options and HUD pieces (PC and Android, with the
+// Android menu and chat buttons), the skies of the main camera, and PointCom's voice salon, AI zone and language zones.
 // No logic: only objects, fields and the handlers that the inspector wires.
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,10 +26,9 @@ public static partial class Host
 
 	static void BuildInterfaceParts(GameObject ui, InterfaceMenuController_PC pc, InterfaceMenuController_Android android, GameObject camera, GameObject player)
 	{
-		camera.AddComponent<Animation>().AddClip(new AnimationClip { name = "Fondu" }, "Fondu");
 		camera.GetComponent<SkyboxSwitch>().liste_skyboxes = System.Array.ConvertAll(Skies, n => new Material(Shader.Find("Skybox/6 Sided")) { name = n });
 		InputInterfaceManager inputs = ui.GetComponent<InputInterfaceManager>();
-		Sprite bt = Sprite("Bt"), bt_clicked = Sprite("Bt_Clicked");
+		Sprite bt = android.image_bt, bt_clicked = android.image_bt_clicked;
 
 		// ---- PC ----
 		Transform t = pc.transform;
@@ -65,18 +64,10 @@ public static partial class Host
 		carte.titre = Label("Titre", pc.panel_carte.transform);
 		carte.image_carte = Add<RawImage>("Image_Carte", pc.panel_carte.transform);
 
-		pc.Panel_MenuOptions_detachCamera_toogle.onValueChanged.AddListener(v => pc.detach_camera_on_off());
-		GameObject libre = Obj("CameraLibre");
-		libre.AddComponent<CharacterController>().enabled = false;
-		pc.cameralibre_ctrlr = libre.AddComponent<CameraLibreController>();
-		libre.AddComponent<DontDestroyOnLoadManager>();
-		BuildDashboard(pc.Panel_Dashboard.GetComponent<DashboardController>());
-
-		// the IMGUI HUD
-		GameObject hud = Obj("GameInterface");
+		// the IMGUI HUD, on the visible interface
+		GameObject hud = pc.transform.parent.gameObject;
 		hud.AddComponent<GUI_Buttons>().skin = ScriptableObject.CreateInstance<GUISkin>();
 		hud.AddComponent<GUIOnOff>();
-		hud.AddComponent<DontDestroyOnLoadManager>();
 
 		// ---- Android ----
 		Transform a = android.transform;
@@ -113,32 +104,6 @@ public static partial class Host
 		chat_a.bt_micro.AddComponent<Button_Micro>().inputcontroller = inputs;
 		chat_a.Panel_MenuOptions_mumble_toogle = Toggle("Toggle_Mumble", android.panel_options.transform, false);
 		chat_a.Panel_MenuOptions_mumble_toogle.onValueChanged.AddListener(v => chat_a.Mumble_on_off());
-	}
-
-	// the dashboard panel's lists, as far as a player's menu opens it
-	static void BuildDashboard(DashboardController d)
-	{
-		Transform t = d.transform;
-		d.title_list = Label("Title_List", t);
-		d.scrollbar = Obj("Scrollbar", t);
-		d.panel_dashboard_global = Obj("Panel_Dashboard_Global", t);
-		d.content_grid_layout = Add<GridLayoutGroup>("Content", d.panel_dashboard_global.transform);
-		Button b = Add<Button>("Bouton_Template", d.content_grid_layout.transform, false);
-		ButtonDashboardController bc = b.gameObject.AddComponent<ButtonDashboardController>();
-		bc.ButtonText = Label("Text", b.transform);
-		bc.global_spells_ctrlr = d;
-		b.onClick.AddListener(bc.Button_Click);
-		d.bouton_template = b.gameObject;
-		d.Panel_profile_player_Template = Obj("Panel_Profile_Player_Template", d.content_grid_layout.transform, false);
-		Add<Image>("PlayerPhoto", d.Panel_profile_player_Template.transform);
-		Label("PlayerName", d.Panel_profile_player_Template.transform);
-		d.image_demande_centralisation = Sprite("Demande_Centralisation");
-		d.panel_dashboard_vessel = Obj("Panel_Dashboard_Vessel", t);
-		d.pannel_choix_mode_players_profile = Obj("Panel_Choix_Mode", t);
-		d.toggle_choix_mode_players_profile_modegame = Toggle("Toggle_ModeGame", d.pannel_choix_mode_players_profile.transform, false);
-		d.pannel_choix_type_vehicule = Obj("Panel_Choix_Vehicule", t);
-		d.toggle_choix_vehicule_shuttle = Toggle("Toggle_Shuttle", d.pannel_choix_type_vehicule.transform, true);
-		d.panel_bt_spellkeys = Obj("Panel_Bt_SpellKeys", t);
 	}
 
 	// ---- PointCom: the voice salon, the AI zone and the language zones ----

@@ -1,7 +1,6 @@
-// The host's part for moving the avatar, built as the inspector set them. scene_multi_00: the camera's fade
-// animation (going home), the free camera ("CameraLibre"), the visible interface gathered under "GameInterface" (the
-// free camera hides it), the Android interface's global controller, chat tab, menu/joystick buttons, menu button
-// template and joystick panel (up/down, zoom and speed buttons). Avatars: a foot trigger with its footstep sound. PointCom: the ground
+// The host's part for moving the avatar, built as the inspector set them. scene_multi_00: the free camera
+// ("CameraLibre"; it hides "GameInterface", the visible interface) and the Android interface's joystick panel (up/down,
+// zoom and speed buttons). Avatars: a foot trigger with its footstep sound. PointCom: the ground
 // ("groundPlane", its top at the ground height), the home points and a lake. "LegacyAvatars": the legacy clip avatar
 // (SimpleMove06_Anims, AmISit), one on a chair, one standing. No logic: only objects, fields and wiring.
 using UnityEngine;
@@ -11,37 +10,15 @@ public static partial class Host
 {
 	static void BuildMovement(GameObject camera, GameObject player)
 	{
-		camera.AddComponent<Animation>().clip = new AnimationClip { name = "FonduHome" };
 		WowCamera_003 wow = camera.GetComponent<WowCamera_003>();
 		Transform ui = GameObject.Find("Interface").transform;
-		Transform game = Obj("GameInterface", ui).transform;
 		InterfaceMenuController_PC pc = ui.GetComponent<GlobalInterfaceController>().contr_PC;
 		InterfaceMenuController_Android android = ui.GetComponent<GlobalInterfaceController>().contr_Android;
-		pc.transform.SetParent(game, false);
-		android.transform.SetParent(game, false);
 
 		GameObject libre = Obj("CameraLibre");
 		libre.AddComponent<CharacterController>().enabled = false;
 		pc.cameralibre_ctrlr = libre.AddComponent<CameraLibreController>();
 		libre.AddComponent<DontDestroyOnLoadManager>();
-
-		GameObject a = android.gameObject;
-		InterfaceGlobalController global = a.AddComponent<InterfaceGlobalController>();
-		global.camera = camera; global.player = player; global.interface_android = a;
-		InterfaceChatController chat = a.AddComponent<InterfaceChatController>();
-		chat.chatPanelAnim = Add<Animator>("Panel_Chat", a.transform);
-		chat.image_tab_chat = chat.chatPanelAnim.gameObject.AddComponent<Image>();
-		chat.bt_chat = android.Button_chat.GetComponent<Button>();
-		chat.image_bt = android.image_bt; chat.image_bt_clicked = android.image_bt_clicked;
-		foreach (GameObject b in new[] { android.bt_main_menu, android.bt_joystick, android.Button_chat, android.Button_Template }) b.AddComponent<Image>();
-		foreach (GameObject p in new[] { android.PanelMenu, android.Panel_MenuVestiaire, android.Panel_zapette }) p.AddComponent<RectTransform>();
-		ButtonMenuController_Android template = android.Button_Template.AddComponent<ButtonMenuController_Android>();
-		template.ButtonText = Label("Text", android.Button_Template.transform);
-		template.menu_controller = android; template.image_bt = android.image_bt; template.image_bt_clicked = android.image_bt_clicked;
-		android.Button_Template.GetComponent<Button>().onClick.AddListener(template.Button_Click);
-		android.bt_main_menu.GetComponent<Button>().onClick.AddListener(android.Menu_Button_Click);
-		android.bt_joystick.GetComponent<Button>().onClick.AddListener(android.Jojstick_Button_Click);
-		chat.bt_chat.onClick.AddListener(chat.OnChatTabClick);
 
 		Transform j = android.PanelJoystick.transform;
 		InputInterfaceManager input = ui.GetComponent<InputInterfaceManager>();

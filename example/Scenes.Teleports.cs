@@ -38,16 +38,7 @@ public static partial class Host
 		Add<VehiculePersoSeatController>("Selle", horse.transform).vehicule = horse;
 
 		// a great flyship with its pilot seat and a passenger seat
-		GameObject ship = Obj("Navette");
-		ship.transform.position = new Vector3(-5f, 0f, 5f);
-		ship.tag = "Vessel";
-		VesselControllerScript vcs = ship.AddComponent<VesselControllerScript>();
-		vcs.vessel = ship; vcs.Nb_Seats = 2;
-		for (int i = 0; i < 2; i++)
-		{
-			VesselSeatController seat = Add<VesselSeatController>("chair0" + i, ship.transform);
-			seat.vehicule = ship; seat.isPilotSeat = i == 0;
-		}
+		Vessel("Navette", null, new Vector3(-5f, 0f, 5f), 2);
 	}
 
 	static Transform Point(string name, Vector3 position, float yaw)

@@ -1,7 +1,7 @@
 // The host's part: the vessels' world scenes, built as the inspector set them. "Spatioport": great flyships with
 // their chairs (chair00 = pilot), a boarding zone, a vessel and a bus on guided tours, a train, a ferry, a moving
 // base, a transport path, a car zone and a waggon with numbered seats. "Hangar": a cargo that a pilot locks on his
-// ship. In the base scene: the vessel prefab, the tour list panel of the vessel dashboard, the camera's animation.
+// ship. In the base scene: the vessel prefab and the tour list panel of the vessel dashboard.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +12,6 @@ public static partial class Host
 	// called from the base scene's builder, once its objects stand
 	static void AddVessels(GameObject camera)
 	{
-		camera.AddComponent<Animation>();
 		GameObject ntwk = GameObject.Find("NetworkController");
 		MultiSceneControler msc = ntwk.GetComponent<MultiSceneControler>();
 		var scenes = new System.Collections.Generic.List<SceneObject>(msc.liste_scenes);

@@ -31,7 +31,7 @@ public static partial class Host
 		Button("Bt_Next_Modele_Cape", v, () => vc.porter_modele_prefab_next(Vestiaire.type_prefab_cape));
 		Button("Bt_Reset", v, vc.RAZ_Vestiaire_localplayer);
 
-		ProfileController profile = Add<ProfileController>("InterfaceController", ui.transform);
+		ProfileController profile = Add<ProfileController>("InterfaceController", pc.transform.parent); // beside the PC interface: its pictures panel looks there
 		profile.image_profil = Add<Image>("Image_Profil", profile.transform).gameObject;
 		profile.profil_defaut_U = Sprite("Profil_U");
 		profile.profil_defaut_MB = Sprite("Profil_MB"); profile.profil_defaut_FB = Sprite("Profil_FB");

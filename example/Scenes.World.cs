@@ -42,6 +42,7 @@ public static partial class Host
 		BuildCloakroomAndProfile(GameObject.FindWithTag("GlobalInterfaceController"));
 		BuildMovement(camera, player);
 		AddVessels(camera);
+		WorldSettings?.Invoke(GameObject.FindWithTag("ntwkCtrl").GetComponent<MultiSceneControler>()); // once every part stands
 		Add<InitLoadScene>("LoadSceneInit");
 	}
 
@@ -131,7 +132,6 @@ public static partial class Host
 		ntwk.AddComponent<HomeController>();
 		ntwk.AddComponent<Vestiaire_controller>();
 		ntwk.AddComponent<TerrainGeneratorController>();
-		WorldSettings?.Invoke(msc);
 		ntwk.AddComponent<DontDestroyOnLoadManager>();
 		BuildTravelScenes(msc);
 	}
@@ -146,8 +146,9 @@ public static partial class Host
 		ui.AddComponent<InputInterfaceManager>();
 		Add<UnityEngine.EventSystems.EventSystem>("EventSystem", ui.transform);
 		GlobalInterfaceController global = ui.AddComponent<GlobalInterfaceController>();
+		Transform game = Obj("GameInterface", ui.transform).transform; // the visible interface (the free camera hides it)
 
-		GameObject pc_go = Obj("Interface_PC", ui.transform);
+		GameObject pc_go = Obj("Interface_PC", game);
 		InterfaceMenuController_PC pc = pc_go.AddComponent<InterfaceMenuController_PC>();
 		pc.local_player = player; pc.main_camera = camera;
 		pc.controler_chat_PC = pc_go.AddComponent<ChatController>();
@@ -206,7 +207,7 @@ public static partial class Host
 		pc.Button_Template_MenuConfirm = MenuButtonTemplate(pc, pc.Panel_Confirm.transform);
 
 		// the Android interface, off on a computer (GlobalInterfaceController keeps it inactive)
-		GameObject android_go = Obj("Interface_Android", ui.transform, false);
+		GameObject android_go = Obj("Interface_Android", game, false);
 		InterfaceMenuController_Android android = android_go.AddComponent<InterfaceMenuController_Android>();
 		android.local_player = player; android.main_camera = camera;
 		Transform a = android_go.transform;
@@ -281,9 +282,9 @@ public static partial class Host
 			for (int i = 0; i < 3; i++)
 				SpawnPoint("SpawnPoint_" + (r + 2) + "0" + (i + 1), group, new Vector3(20f * (r + 1), 0f, 4f * i));
 		}
+		BuildTeleportsAndLinks();
 		BuildRemovables();
 		BuildCloakroomZone();
-		BuildTeleportsAndLinks();
 	}
 
 	static void SpawnPoint(string name, Transform parent, Vector3 position)
