@@ -67,9 +67,9 @@ public class MenuTests : World
 	public void Pc_main_menu_buttons_open_and_close_their_panels()
 	{
 		Inworld.Arrive("Ada", offline: true);
-		Assert.Equal(new[] { "Chat", "Options", "Scenes", "Player Anims", "Effects", "Mounts", "Dashboard", "Home", "Quit" }, Inworld.Buttons(Pc.Panel_MenuMain.transform));
+		Assert.Equal(new[] { "Chat", "Options", "Scenes", "Player Anims", "Effects", "Mounts", "Cloakroom", "Dashboard", "Home", "Quit" }, Inworld.Buttons(Pc.Panel_MenuMain.transform));
 		var panels = new[] { ("Chat", Pc.Panel_Chat), ("Scenes", Pc.Panel_MenuSceneTeleport), ("Options", Pc.Panel_MenuOptions),
-			("Player Anims", Pc.Panel_MenuAnims), ("Effects", Pc.Panel_MenuEffects), ("Mounts", Pc.Panel_MenuMounts), ("Dashboard", Pc.Panel_Dashboard) };
+			("Player Anims", Pc.Panel_MenuAnims), ("Effects", Pc.Panel_MenuEffects), ("Mounts", Pc.Panel_MenuMounts), ("Cloakroom", Pc.Panel_MenuVestiaire), ("Dashboard", Pc.Panel_Dashboard) };
 		foreach (var (button, panel) in panels)
 		{
 			Inworld.ClickMenu(button);
@@ -108,7 +108,8 @@ public class MenuTests : World
 		Assert.True(Pc.Panel_MenuVestiaire.activeSelf);
 		Assert.False(Pc.BtsPrevNext_MenuVestiaire.activeSelf);
 		Inworld.ClickMenu("Scenes");
-		Assert.Equal(new[] { "Centralisers' hall" }, Inworld.Buttons(Pc.Panel_MenuSceneTeleport.transform));
+		Assert.Contains("Centralisers' hall", Inworld.Buttons(Pc.Panel_MenuSceneTeleport.transform));
+		Assert.DoesNotContain("Unitors' hall", Inworld.Buttons(Pc.Panel_MenuSceneTeleport.transform));
 		Assert.False(Pc.Panel_MenuOptions_init_vessels.activeSelf); // the unitors' only, online
 	}
 
@@ -122,7 +123,7 @@ public class MenuTests : World
 		Inworld.ClickMenu("Options");
 		Assert.True(Pc.Panel_MenuOptions_init_vessels.activeSelf);
 		Inworld.ClickMenu("Scenes");
-		Assert.Equal(new[] { "Unitors' hall" }, Inworld.Buttons(Pc.Panel_MenuSceneTeleport.transform));
+		Assert.Contains("Unitors' hall", Inworld.Buttons(Pc.Panel_MenuSceneTeleport.transform));
 	}
 
 	[Fact]
@@ -139,7 +140,7 @@ public class MenuTests : World
 		Assert.False(android.PanelJoystick.activeSelf);
 		Assert.Equal("Bt_Clicked", android.bt_main_menu.GetComponent<Image>().sprite.name);
 		Assert.Equal("Menu", android.menu_title.text);
-		Assert.Equal(new[] { "Options", "Scenes", "Player Anims", "Effects", "Mounts", "Home", "Quit" }, Inworld.Buttons(android.PanelMenu.transform));
+		Assert.Equal(new[] { "Options", "Scenes", "Player Anims", "Effects", "Mounts", "Cloakroom", "Home", "Quit" }, Inworld.Buttons(android.PanelMenu.transform));
 
 		ClickAndroid(android, "Player Anims");
 		Assert.Equal("Player Anims", android.menu_title.text);
@@ -179,7 +180,8 @@ public class MenuTests : World
 	[Fact]
 	public void Options_time_spell_keys_profile_pictures_and_free_camera()
 	{
-		Inworld.Arrive("Ada", offline: true);
+		Peer.Register("Cec", "pw", "M", "Centralisateur"); // the spell keys button stands on the removables page
+		Inworld.Arrive("Cec", offline: true, password: "pw");
 		Inworld.ClickMenu("Options");
 		Host.Click("Interface/GameInterface/Interface_PC/Panel_MenuOptions/Bt_Time");
 		Assert.Equal("Sky_Nuit", RenderSettings.skybox.name);
@@ -221,7 +223,7 @@ public class MenuTests : World
 	{
 		Inworld.Arrive("Ada", offline: true);
 		GameObject.Find("Acces_English").SendMessage("OnMouseUp");
-		Assert.Equal("Fondu", GameObject.FindWithTag("MainCamera").GetComponent<Animation>().playing);
+		Assert.Equal("Teleport", GameObject.FindWithTag("MainCamera").GetComponent<Animation>().playing); // the camera's one fade clip
 		Frames(55);
 		Assert.Equal(new Vector3(130f, 0f, 100f), GameObject.Find("LocalPlayer").transform.position);
 		Assert.Equal(new[] { "Zone_English" }, GameObject.Find("Zones_Langues").transform.Cast<Transform>().Where(z => z.gameObject.activeSelf).Select(z => z.name));

@@ -288,7 +288,7 @@ public class MovementTests : World
 		Arrive(offline: false);
 		Peer bob = Bob();
 		Host.Click(Menu + "Panel_MenuMain/Content/Home");
-		Assert.Equal("FonduHome", Find<Animation>("Main Camera").playing);
+		Assert.Equal("Teleport", Find<Animation>("Main Camera").playing); // the camera's one fade clip
 		Frames(60);
 		Assert.Equal(GameObject.Find("ArriveeHomeLamda").transform.position, Player.position);
 		ISFSObject sent = LastTransform(bob);

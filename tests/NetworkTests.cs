@@ -29,7 +29,7 @@ public class NetworkTests : World
 		GameObject access = GameObject.FindWithTag("GlobalInterfaceController").GetComponent<GlobalInterfaceController>().current_interface_controller.GetComponent<InterfaceMenuController_PC>().Panel_AccessScene;
 		Assert.False(access.activeSelf);
 		Assert.NotEqual("The Scene could'nt be loaded !", access.GetComponent<AccessSceneController>().info.text);
-		Assert.Equal(new string[0], Object.FindObjectsOfType<NetworkTransformReceiver>().Select(r => r.name).ToArray());
+		Assert.Equal(new string[0], Object.FindObjectsOfType<NetworkTransformReceiver>().Where(r => !r.CompareTag("Vessel")).Select(r => r.name).ToArray()); // no other avatar
 	}
 
 	[Fact]

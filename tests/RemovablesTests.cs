@@ -136,15 +136,19 @@ public class RemovablesTests : World
 	public void Pilot_only_group_needs_its_vehicle_and_local_groups_stay_local()
 	{
 		Peer zed = Peer.InRoom("Zed", "C", "F");
-		Arrive("Ada", "");
+		Arrive("Una", "111111");   // may pilot the flyship
 		GameObject navette = GameObject.Find("Navette");
 		navette.transform.Find("Commande_Phares").gameObject.SendMessage("OnMouseUp");
 		Assert.False(On("Phare"));
-		VehiculeSeatController.vehicule_linked_to_player = navette;   // as seating in it does
+		navette.transform.Find("chair00").gameObject.SendMessage("OnMouseUp");   // the pilot's seat
+		Frames(20);
+		Assert.Same(navette, VehiculeSeatController.vehicule_linked_to_player);
 		navette.transform.Find("Commande_Phares").gameObject.SendMessage("OnMouseUp");
 		Assert.True(On("Phare"));
 		Assert.Equal("Phares", zed.Replies("ActRemObj").Single().GetUtfString("RemovableGroup"));
-		VehiculeSeatController.vehicule_linked_to_player = null;
+		Host.Click(Object.FindObjectsOfType<ButtonMenuController>().First(c => c.gameObject.activeInHierarchy && c.ButtonText.text.Trim() == "Seat Off").GetComponent<Button>());
+		Frames(3);
+		Assert.Null(VehiculeSeatController.vehicule_linked_to_player);
 
 		GameObject salle = GameObject.Find("Salle");
 		Frames(5);

@@ -9,6 +9,8 @@ public class TeleportTests : World
 	static GameObject Player { get { return GameObject.Find("LocalPlayer"); } }
 	static Animation CameraAnim { get { return Find<Animation>("Main Camera"); } }
 	static Vector3 At(string name) { return GameObject.Find(name).transform.position; }
+	// the player stands at that point (the ground under PointCom gives gravity a step of 4 mm before he hovers)
+	static void AssertAt(Vector3 point) { Assert.True(Vector3.Distance(point, Player.transform.position) < 0.01f, Player.transform.position.ToString()); }
 
 	static void Arrive(bool offline)
 	{
@@ -118,13 +120,13 @@ public class TeleportTests : World
 		Frames(2);
 		Assert.Equal("Teleport", CameraAnim.playing);
 		Frames(55);
-		Assert.Equal(temple, Player.transform.position);
-		Assert.Equal(temple.y, zed.Messages("t").Last().GetFloat("y"));
+		AssertAt(temple);
+		Assert.Equal(temple.y, zed.Messages("t").Last().GetFloat("y"), 2);
 
 		Player.transform.position = start;
 		GameObject.Find("Teleport_Door").SendMessage("OnMouseDown");
 		Frames(55);
-		Assert.Equal(temple, Player.transform.position);
+		AssertAt(temple);
 		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
 	}
 
@@ -147,7 +149,7 @@ public class TeleportTests : World
 		Assert.Equal("Teleport", CameraAnim.playing);
 		Assert.Equal(2, Application.OpenedURLs.Count);
 		Frames(55);
-		Assert.Equal(At("Temple_Destination"), Player.transform.position);
+		AssertAt(At("Temple_Destination"));
 		Assert.Equal("https://www.example.org/temple", Application.OpenedURLs.Last());
 		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
 	}

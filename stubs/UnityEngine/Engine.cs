@@ -145,9 +145,13 @@ namespace UnityEngine
 			if (obj.destroyed) return;
 			if (obj is GameObject go)
 			{
-				foreach (Transform t in go.transform.SelfAndDescendants().Reverse().ToList())
+				// as Unity: the parent is told first, and nothing of the hierarchy is gone before every OnDestroy has run
+				List<Transform> all = go.transform.SelfAndDescendants().ToList();
+				List<Component> components = all.SelectMany(t => t.gameObject.components).ToList();
+				foreach (Component c in components) if (!c.destroyed) DestroyComponent(c, false);
+				foreach (Component c in components) c.destroyed = true;
+				foreach (Transform t in all)
 				{
-					foreach (Component c in t.gameObject.components.ToList()) DestroyComponent(c);
 					t.gameObject.destroyed = true;
 					objects.Remove(t.gameObject);
 				}
@@ -161,7 +165,7 @@ namespace UnityEngine
 			}
 			else obj.destroyed = true;
 		}
-		static void DestroyComponent(Component c)
+		static void DestroyComponent(Component c, bool gone = true)
 		{
 			if (c is Behaviour b)
 			{
@@ -170,7 +174,7 @@ namespace UnityEngine
 				if (mb != null) { mb.StopAllCoroutines(); mb.invokes.Clear(); }
 				if (b.awoken && mb != null) Message(mb, "OnDestroy");
 			}
-			c.destroyed = true;
+			c.destroyed = gone;
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours()
