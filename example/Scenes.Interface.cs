@@ -64,8 +64,8 @@ public static partial class Host
 		carte.titre = Label("Titre", pc.panel_carte.transform);
 		carte.image_carte = Add<RawImage>("Image_Carte", pc.panel_carte.transform);
 
-		// the IMGUI HUD, on the visible interface
-		GameObject hud = pc.transform.parent.gameObject;
+		// the IMGUI HUD: "GameInterface", beside the menus on the canvas (the free camera hides it)
+		GameObject hud = Obj("GameInterface", ui.transform);
 		hud.AddComponent<GUI_Buttons>().skin = ScriptableObject.CreateInstance<GUISkin>();
 		hud.AddComponent<GUIOnOff>();
 

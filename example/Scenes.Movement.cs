@@ -1,5 +1,5 @@
 // The host's part for moving the avatar, built as the inspector set them. scene_multi_00: the free camera
-// ("CameraLibre"; it hides "GameInterface", the visible interface) and the Android interface's joystick panel (up/down,
+// ("CameraLibre"; it hides "GameInterface", the HUD) and the Android interface's joystick panel (up/down,
 // zoom and speed buttons). Avatars: a foot trigger with its footstep sound. PointCom: the ground
 // ("groundPlane", its top at the ground height), the home points and a lake. "LegacyAvatars": the legacy clip avatar
 // (SimpleMove06_Anims, AmISit), one on a chair, one standing. No logic: only objects, fields and wiring.

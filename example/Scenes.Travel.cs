@@ -24,7 +24,7 @@ public static partial class Host
 			TravelScene("Dunes", "Les Dunes", o => o.generation_aleatoire_terrain = true),
 			TravelScene("Abysse", "Abysses", o => { }),
 		}).ToArray();
-		GameObject.Find("Interface/GameInterface/Interface_PC/Panel_AccessScene").GetComponent<AccessSceneController>().multiscctrlr = msc;
+		GameObject.Find("Interface/Interface_PC/Panel_AccessScene").GetComponent<AccessSceneController>().multiscctrlr = msc;
 	}
 
 	static SceneObject TravelScene(string scene, string shown, System.Action<SceneInterfaceProperties> options, params string[] complementary)

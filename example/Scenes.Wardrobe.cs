@@ -31,7 +31,7 @@ public static partial class Host
 		Button("Bt_Next_Modele_Cape", v, () => vc.porter_modele_prefab_next(Vestiaire.type_prefab_cape));
 		Button("Bt_Reset", v, vc.RAZ_Vestiaire_localplayer);
 
-		ProfileController profile = Add<ProfileController>("InterfaceController", pc.transform.parent); // beside the PC interface: its pictures panel looks there
+		ProfileController profile = Add<ProfileController>("InterfaceController", ui.transform);
 		profile.image_profil = Add<Image>("Image_Profil", profile.transform).gameObject;
 		profile.profil_defaut_U = Sprite("Profil_U");
 		profile.profil_defaut_MB = Sprite("Profil_MB"); profile.profil_defaut_FB = Sprite("Profil_FB");
@@ -101,7 +101,8 @@ public static partial class Host
 		return c;
 	}
 
-	static Material Mat(string name) { return new Material(Shader.Find("Standard")) { name = name }; }
+	// a material with its own texture, as the project's are (the wardrobe tells the body's materials apart by texture)
+	static Material Mat(string name) { return new Material(Shader.Find("Standard")) { name = name, mainTexture = new Texture2D(4, 4) { name = name } }; }
 
 	// an avatar prefab's clothes: its body parts, the outfit and accessory slots; a remote one has its default picture
 	static void Clothes(GameObject av, string name)

@@ -146,9 +146,8 @@ public static partial class Host
 		ui.AddComponent<InputInterfaceManager>();
 		Add<UnityEngine.EventSystems.EventSystem>("EventSystem", ui.transform);
 		GlobalInterfaceController global = ui.AddComponent<GlobalInterfaceController>();
-		Transform game = Obj("GameInterface", ui.transform).transform; // the visible interface (the free camera hides it)
 
-		GameObject pc_go = Obj("Interface_PC", game);
+		GameObject pc_go = Obj("Interface_PC", ui.transform);
 		InterfaceMenuController_PC pc = pc_go.AddComponent<InterfaceMenuController_PC>();
 		pc.local_player = player; pc.main_camera = camera;
 		pc.controler_chat_PC = pc_go.AddComponent<ChatController>();
@@ -207,7 +206,7 @@ public static partial class Host
 		pc.Button_Template_MenuConfirm = MenuButtonTemplate(pc, pc.Panel_Confirm.transform);
 
 		// the Android interface, off on a computer (GlobalInterfaceController keeps it inactive)
-		GameObject android_go = Obj("Interface_Android", game, false);
+		GameObject android_go = Obj("Interface_Android", ui.transform, false);
 		InterfaceMenuController_Android android = android_go.AddComponent<InterfaceMenuController_Android>();
 		android.local_player = player; android.main_camera = camera;
 		Transform a = android_go.transform;

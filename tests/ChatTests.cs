@@ -32,9 +32,9 @@ public class ChatTests : World
 		Assert.True(Inworld.Pc.Panel_Chat.activeSelf);
 
 		Chat.chatInput.text = "Hello Bob";
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_Chat/Bt_Send");
+		Host.Click("Interface/Interface_PC/Panel_Chat/Bt_Send");
 		Chat.chatInput.text = "";
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_Chat/Bt_Send");
+		Host.Click("Interface/Interface_PC/Panel_Chat/Bt_Send");
 		Frames(2);
 		Assert.Equal(new[] { "Hello Bob" }, Received(bob));
 		Assert.Equal("", Chat.chatInput.text);
@@ -57,7 +57,7 @@ public class ChatTests : World
 		Inworld.Arrive("Ada", offline: true);
 		Inworld.ClickMenu("Chat");
 		Chat.chatInput.text = "Alone here";
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_Chat/Bt_Send");
+		Host.Click("Interface/Interface_PC/Panel_Chat/Bt_Send");
 		Assert.Equal("<b>You : </b> Alone here\n", Chat.chatText.text);
 		Frames(600);
 		Assert.Equal("", Inworld.Pc.GetComponent<IAMessageController>().text_IAmessage.text);
@@ -75,10 +75,10 @@ public class ChatTests : World
 		Assert.Equal(lines[(System.DateTime.Now.DayOfYear - 1) % lines.Length], ia.text_IAmessage.text);
 		Assert.Equal("Bt_Clicked", ia.bouton_IAMessage.GetComponent<Image>().sprite.name);
 
-		Host.Click("Interface/GameInterface/Interface_PC/Bt_IAMessage");
+		Host.Click("Interface/Interface_PC/Bt_IAMessage");
 		Assert.True(Inworld.Pc.Panel_IAMessage.activeSelf);
 		Assert.Equal("Bt", ia.bouton_IAMessage.GetComponent<Image>().sprite.name);
-		Host.Click("Interface/GameInterface/Interface_PC/Bt_IAMessage");
+		Host.Click("Interface/Interface_PC/Bt_IAMessage");
 		Assert.False(Inworld.Pc.Panel_IAMessage.activeSelf);
 	}
 
@@ -90,21 +90,21 @@ public class ChatTests : World
 		Inworld.InPointCom();
 		var chat = android.GetComponent<InterfaceChatController>();
 		Peer bob = PeerInRoom("Bob");
-		Host.Click("Interface/GameInterface/Interface_Android/Bt_Chat");
+		Host.Click("Interface/Interface_Android/Bt_Chat");
 		Assert.True(chat.chatPanelAnim.GetBool("panelOpen"));
 		Assert.Equal("Bt_Clicked", android.Button_chat.GetComponent<Image>().sprite.name);
 
 		InputField input = chat.chatControls.GetComponentInChildren<InputField>();
 		input.text = "Hello Bob";
-		Host.Click("Interface/GameInterface/Interface_Android/Panel_Chat/ChatControls/Bt_Send");
-		Host.Click("Interface/GameInterface/Interface_Android/Panel_Chat/ChatControls/Bt_Send");
+		Host.Click("Interface/Interface_Android/Panel_Chat/ChatControls/Bt_Send");
+		Host.Click("Interface/Interface_Android/Panel_Chat/ChatControls/Bt_Send");
 		bob.Sfs.Send(new Sfs2X.Requests.PublicMessageRequest("Hi Ada"));
 		Frames(50);
 		Assert.Equal(new[] { "Hello Bob", "Hi Ada" }, Received(bob));
 		Assert.Equal("<b>You : </b> Hello Bob\n<b>Bob : </b> Hi Ada\n", chat.chatText.text);
 		Assert.Equal(Orange, chat.image_tab_chat.color);
 
-		Host.Click("Interface/GameInterface/Interface_Android/Bt_Chat");
+		Host.Click("Interface/Interface_Android/Bt_Chat");
 		Assert.False(chat.chatPanelAnim.GetBool("panelOpen"));
 		Assert.Equal(Color.white, chat.image_tab_chat.color);
 		Frames(600);

@@ -134,7 +134,7 @@ public class MenuTests : World
 		InterfaceMenuController_Android android = Inworld.Android();
 		Inworld.InPointCom();
 		Assert.True(android.PanelJoystick.activeSelf);
-		Host.Click("Interface/GameInterface/Interface_Android/Bt_Main_Menu");
+		Host.Click("Interface/Interface_Android/Bt_Main_Menu");
 		Assert.True(android.PanelMenu.activeSelf);
 		Assert.True(android.MenuPanelAnim.GetBool("menuOpen"));
 		Assert.False(android.PanelJoystick.activeSelf);
@@ -151,7 +151,7 @@ public class MenuTests : World
 		Assert.Equal(new[] { "Hoverboard On", "Main Menu" }, Inworld.Buttons(android.PanelMenu.transform));
 		ClickAndroid(android, "Hoverboard On");
 		Assert.False(android.PanelMenu.activeSelf);
-		Host.Click("Interface/GameInterface/Interface_Android/Bt_Main_Menu");
+		Host.Click("Interface/Interface_Android/Bt_Main_Menu");
 		ClickAndroid(android, "Mounts");
 		Assert.Equal("Hoverboard Off", Inworld.Buttons(android.PanelMenu.transform)[0]);
 		ClickAndroid(android, "Main Menu");
@@ -161,13 +161,13 @@ public class MenuTests : World
 		Assert.False(android.PanelMenu.activeSelf);
 		Assert.Equal("Bt", android.bt_main_menu.GetComponent<Image>().sprite.name);
 
-		Host.Click("Interface/GameInterface/Interface_Android/Bt_Main_Menu");
+		Host.Click("Interface/Interface_Android/Bt_Main_Menu");
 		ClickAndroid(android, "Options");
 		Assert.True(android.panel_options.activeSelf);
 		Assert.False(android.PanelMenu.activeSelf);
 		android.Panel_MenuOptions_photoplayer_toogle.isOn = true;
 		Assert.True(android.Panel_photoplayer.activeSelf);
-		Host.Click("Interface/GameInterface/Interface_Android/Panel_Options/Bt_Time");
+		Host.Click("Interface/Interface_Android/Panel_Options/Bt_Time");
 		Assert.Equal("Sky_Soir", RenderSettings.skybox.name);
 	}
 
@@ -183,15 +183,15 @@ public class MenuTests : World
 		Peer.Register("Cec", "pw", "M", "Centralisateur"); // the spell keys button stands on the removables page
 		Inworld.Arrive("Cec", offline: true, password: "pw");
 		Inworld.ClickMenu("Options");
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_MenuOptions/Bt_Time");
+		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Time");
 		Assert.Equal("Sky_Nuit", RenderSettings.skybox.name);
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_MenuOptions/Bt_Time");
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_MenuOptions/Bt_Time");
+		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Time");
+		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Time");
 		Assert.Equal("Sky_Jour", RenderSettings.skybox.name); // round
 
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_MenuOptions/Bt_Profile");
+		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Profile");
 		Assert.True(Pc.Panel_profile.activeSelf);
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_MenuOptions/Bt_Profile");
+		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Profile");
 		Assert.False(Pc.Panel_profile.activeSelf);
 		Pc.Panel_MenuOptions_photoplayer_toogle.isOn = true;
 		Assert.True(Pc.Panel_photoplayer.activeSelf);
@@ -210,10 +210,10 @@ public class MenuTests : World
 		Assert.NotNull(GameObject.Find("GameInterface"));
 
 		Inworld.ClickMenu("Dashboard");
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_Dashboard/Panel_SpellKeys/Bt_SpellKeys");
+		Host.Click("Interface/Interface_PC/Panel_Dashboard/Panel_SpellKeys/Bt_SpellKeys");
 		Assert.True(ItemsSpellsController.spells__actifs);
 		Assert.Equal("Spell Keys Off", Pc.TXT_Button_s_spellkeys.GetComponent<Text>().text);
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_Dashboard/Panel_SpellKeys/Bt_SpellKeys");
+		Host.Click("Interface/Interface_PC/Panel_Dashboard/Panel_SpellKeys/Bt_SpellKeys");
 		Assert.False(ItemsSpellsController.spells__actifs);
 		Assert.Equal("Spell Keys On", Pc.TXT_Button_s_spellkeys.GetComponent<Text>().text);
 	}
@@ -243,11 +243,11 @@ public class MenuTests : World
 
 		var peer = new Peer("Spy");
 		ia.question_field.text = "   ";
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_IA/Bt_Ok");
+		Host.Click("Interface/Interface_PC/Panel_IA/Bt_Ok");
 		Frames(2);
 		Assert.Equal("", ia.reponse_text.text);
 		ia.question_field.text = "What does the sky teach me today?";
-		Host.Click("Interface/GameInterface/Interface_PC/Panel_IA/Bt_Ok");
+		Host.Click("Interface/Interface_PC/Panel_IA/Bt_Ok");
 		Frames(2);
 		Assert.StartsWith("Take a moment to look at the sky today", ia.reponse_text.text);
 		Assert.Empty(peer.Replies("IAResp"));

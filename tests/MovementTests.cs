@@ -8,7 +8,7 @@ using Xunit;
 
 public class MovementTests : World
 {
-	const string Menu = "Interface/GameInterface/Interface_PC/";
+	const string Menu = "Interface/Interface_PC/";
 
 	static void Arrive(string name = "Ada", bool offline = true, string password = "", System.Action atBase = null)
 	{

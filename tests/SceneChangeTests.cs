@@ -11,7 +11,7 @@ using Xunit;
 
 public class SceneChangeTests : World
 {
-	const string Pc = "Interface/GameInterface/Interface_PC/";
+	const string Pc = "Interface/Interface_PC/";
 	static MultiSceneControler Msc { get { return GameObject.FindWithTag("ntwkCtrl").GetComponent<MultiSceneControler>(); } }
 	static InterfaceMenuController_PC Menu { get { return GameObject.FindWithTag("GlobalInterfaceController").GetComponent<GlobalInterfaceController>().contr_PC; } }
 	static AccessSceneController Access { get { return Menu.Panel_AccessScene.GetComponent<AccessSceneController>(); } }
