@@ -19,6 +19,7 @@ public static partial class Host
 		Engine.RegisterScene("Centrale", BuildCentrale);
 		Engine.RegisterScene("LegacyAvatars", BuildLegacyAvatars);
 		Engine.RegisterScene("Spatioport", BuildSpatioport); Engine.RegisterScene("Hangar", BuildHangar);
+		Engine.RegisterScene("Plage", BuildPointCom); // a second world scene laid out as PointCom
 	}
 
 	// ---- scene_multi_00 ----
@@ -42,6 +43,7 @@ public static partial class Host
 		BuildCloakroomAndProfile(GameObject.FindWithTag("GlobalInterfaceController"));
 		BuildMovement(camera, player);
 		AddVessels(camera);
+		BuildSpells(camera);
 		Add<InitLoadScene>("LoadSceneInit");
 	}
 

@@ -171,16 +171,29 @@ namespace UnityEngine
 		public Avatar avatar { get; set; }
 		public float speed { get; set; } = 1f;
 		public bool applyRootMotion { get; set; }
-		public string currentState { get; private set; } = "";
+		/// <summary>The states of its controller (host setting), the first the entry state: when a parameter is set, the
+		/// first other state whose condition holds is entered, as the controller's transitions do, and triggers are used up.</summary>
+		public readonly List<KeyValuePair<string, Func<Animator, bool>>> States = new List<KeyValuePair<string, Func<Animator, bool>>>();
+		string state;
+		readonly List<string> triggers = new List<string>();
+		public string currentState { get { return state ?? (States.Count > 0 ? States[0].Key : ""); } private set { state = value; } }
+		void Transit()
+		{
+			var next = States.FirstOrDefault(s => s.Key != currentState && s.Value(this));
+			if (next.Key == null) return;
+			currentState = next.Key;
+			foreach (string t in triggers) values.Remove(t);
+			triggers.Clear();
+		}
 		T Get<T>(string n) { return values.TryGetValue(n, out var v) && v is T t ? t : default(T); }
-		public void SetFloat(string n, float v) { values[n] = v; }
-		public void SetFloat(string n, float v, float dampTime, float deltaTime) { values[n] = v; }
+		public void SetFloat(string n, float v) { values[n] = v; Transit(); }
+		public void SetFloat(string n, float v, float dampTime, float deltaTime) { SetFloat(n, v); }
 		public float GetFloat(string n) { return Get<float>(n); }
-		public void SetBool(string n, bool v) { values[n] = v; }
+		public void SetBool(string n, bool v) { values[n] = v; Transit(); }
 		public bool GetBool(string n) { return Get<bool>(n); }
-		public void SetInteger(string n, int v) { values[n] = v; }
+		public void SetInteger(string n, int v) { values[n] = v; Transit(); }
 		public int GetInteger(string n) { return Get<int>(n); }
-		public void SetTrigger(string n) { values[n] = true; played.Add("trigger:" + n); }
+		public void SetTrigger(string n) { values[n] = true; triggers.Add(n); played.Add("trigger:" + n); Transit(); }
 		public void ResetTrigger(string n) { values.Remove(n); }
 		public void Play(string state) { Play(state, -1, 0f); }
 		public void Play(string state, int layer) { Play(state, layer, 0f); }

@@ -145,9 +145,15 @@ namespace UnityEngine
 			if (obj.destroyed) return;
 			if (obj is GameObject go)
 			{
-				foreach (Transform t in go.transform.SelfAndDescendants().Reverse().ToList())
-				{
+				// as Unity: every OnDisable, then every OnDestroy, parents before children
+				var all = go.transform.SelfAndDescendants().ToList();
+				foreach (Transform t in all)
+					foreach (MonoBehaviour mb in t.gameObject.components.OfType<MonoBehaviour>().ToList())
+						if (mb.onEnableCalled) { mb.onEnableCalled = false; Message(mb, "OnDisable"); }
+				foreach (Transform t in all)
 					foreach (Component c in t.gameObject.components.ToList()) DestroyComponent(c);
+				foreach (Transform t in all)
+				{
 					t.gameObject.destroyed = true;
 					objects.Remove(t.gameObject);
 				}

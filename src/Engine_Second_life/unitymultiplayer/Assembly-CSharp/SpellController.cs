@@ -62,7 +62,7 @@ public class Liste_Position_spell_scene {
 			if (pos_spell_scene.nom_scene.Equals(scene)) {
 				Spell_monture spell = pos_spell_scene.spell;
 				if (spell != null) {
-					Player_properties player_prop = new Player_properties(instance.get_local_player().transform.gameObject, StaticSwitches.sfs_id, StaticSwitches.avatarName, StaticSwitches.avatarType, StaticSwitches.avatarGenre);
+					Player_properties player_prop = new Player_properties(instance.get_local_player().transform.gameObject, StaticSwitches.sfs_id, StaticSwitches.avatarName, StaticSwitches.levelCode, StaticSwitches.avatarGenre);
 
 					Spell_properties spell_prop = new Spell_properties(pos_spell_scene.pos_spell, 0, false);
 					
