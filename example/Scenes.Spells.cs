@@ -1,8 +1,10 @@
 // The host's part: spells, mounts and the out-of-body experience on the base scene, as the inspector set them:
 // the SpellController lists (effects, avatar parts, personal spells, mounts and a personal shuttle) and their
-// prefabs, the obe bodies, the camera's OBE effect and flash, the menus these scenes allow. No logic.
+// prefabs, the obe bodies, the camera's OBE effect and flash, the menus these scenes allow, and "Plage" in the
+// scenes menu. No logic.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,8 +15,8 @@ public static partial class Host
 	{
 		GameObject ntwk = GameObject.FindWithTag("ntwkCtrl");
 		MultiSceneControler msc = ntwk.GetComponent<MultiSceneControler>();
-		msc.liste_scenes = new[] { msc.liste_scenes[0], new SceneObject { nom_scene_UNITY = "Plage", nom_scene_AFFICHEENGAME = "Plage", nom_scenes_complementaires_UNITY = new string[0],
-			image_chargement_scene_PC_WebGL = Sprite("Loading_Plage"), options_scene = new SceneInterfaceProperties { liste_noms_vestiaires = new string[0] } } };
+		msc.liste_scenes = msc.liste_scenes.Append(new SceneObject { nom_scene_UNITY = "Plage", nom_scene_AFFICHEENGAME = "Plage", nom_scenes_complementaires_UNITY = new string[0],
+			image_chargement_scene_PC_WebGL = Sprite("Loading_Plage"), options_scene = new SceneInterfaceProperties { liste_noms_vestiaires = new string[0] } }).ToArray();
 		SceneInterfaceProperties options = msc.options_scenes_defaut;
 		options.Menu_OBE_actif = options.Menu_SpellsClassiques_actif = options.Menu_SpellsAvatarAActiver_actif = options.Menu_Spells_Perso_actif = true;
 
