@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Host
 {
@@ -26,14 +25,19 @@ public static partial class Host
 			if (f.FieldType == typeof(Transform)) Obj("Wings", ((Transform)f.GetValue(psc)), false);
 
 		SpellController sc = ntwk.GetComponent<SpellController>();
-		sc.liste_spells_classiques.liste_spells_classiques = new[] { new Spell_classique { nom = "Aura", spell_prefab = SpellPrefab("Aura"), compatible_OBE = true } };
-		sc.liste_spells_avatar_a_activer.liste_spells_avatar_a_activer = new[] { new Spell_avatar_a_activer { nom = "Wings", code = "Wings", nom_GO_avatar = "Wings" } };
+		sc.liste_spells_classiques.liste_spells_classiques = sc.liste_spells_classiques.liste_spells_classiques
+			.Append(new Spell_classique { nom = "Aura", spell_prefab = SpellPrefab("Aura"), compatible_OBE = true }).ToArray();
+		sc.liste_spells_avatar_a_activer.liste_spells_avatar_a_activer = sc.liste_spells_avatar_a_activer.liste_spells_avatar_a_activer
+			.Append(new Spell_avatar_a_activer { nom = "Wings", code = "Wings", nom_GO_avatar = "Wings" }).ToArray();
 		GameObject sparks = SpellPrefab("Sparks");
 		sparks.AddComponent<SpellPersoFugace>().duree = 2f;
 		var perso = new[] { new Spell_perso_avatar { nom = "Halo", spell_prefab = SpellPrefab("Halo") }, new Spell_perso_avatar { nom = "Sparks", spell_prefab = sparks } };
 		foreach (FieldInfo f in typeof(Spells_perso_avatar).GetFields())
-			((Liste_Spell_perso_avatar)f.GetValue(sc.spells_perso_avatar)).liste_spells_perso = perso;
-		sc.liste_montures.liste_spells_montures = new[]
+		{
+			Liste_Spell_perso_avatar liste = (Liste_Spell_perso_avatar)f.GetValue(sc.spells_perso_avatar);
+			liste.liste_spells_perso = liste.liste_spells_perso.Concat(perso).ToArray();
+		}
+		sc.liste_montures.liste_spells_montures = sc.liste_montures.liste_spells_montures.Concat(new[]
 		{
 			new Spell_monture
 			{
@@ -45,7 +49,7 @@ public static partial class Host
 				nom = "Shuttle", spell_prefab = ShuttlePrefab(), spell_Offset = new Vector3(4f, 0f, 0f),
 				parametres_vitesse_vehicule = new Parametre_vitesse_vehicule { speed_f1 = 8f, rotateSpeed_f1 = 1f, verticMagnitude_f1 = 1f },
 			},
-		};
+		}).ToArray();
 
 		// the out-of-body experience: the etheric bodies, the flash and the camera effect
 		obe o = ntwk.GetComponent<obe>();
@@ -56,15 +60,6 @@ public static partial class Host
 		o.flashPrefab.AddComponent<ParticleSystem>();
 		o.etherOffset = new Vector3(0f, 0.5f, 0f);
 		camera.AddComponent<Effet_OBE>().enabled = false;
-
-		// the pictures panel shows the picture and name of what is clicked
-		GameObject pictures = GameObject.FindWithTag("GlobalInterfaceController").GetComponent<GlobalInterfaceController>().contr_PC.Panel_photoplayer;
-		if (pictures.GetComponent<PicturePlayersController>() == null)
-		{
-			PicturePlayersController ppc = pictures.AddComponent<PicturePlayersController>();
-			ppc.image_profil = Add<Image>("Image_Profil", pictures.transform).gameObject;
-			ppc.txt_player_name = Label("Txt_Player_Name", pictures.transform);
-		}
 	}
 
 	static GameObject SpellPrefab(string name)

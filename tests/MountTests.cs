@@ -75,7 +75,7 @@ public class MountTests : SpellWorld
 		Frames(2);
 		Assert.Equal(6f, Vector3.Distance(from, horse.transform.position), 1);
 		Assert.Equal(horse.transform.position + new Vector3(0f, 1f, 0f), Player.transform.position);
-		var sent = bea.Events.Where(e => e.Type == "objectMessage").Select(e => (Sfs2X.Entities.Data.ISFSObject)e.Params["message"]).Last(m => m.GetUtfString("_obj") == "Horse_M");
+		var sent = bea.Messages("t").Last(m => m.GetUtfString("_obj") == "Horse_M");
 		Assert.Equal(horse.transform.position.z, sent.GetFloat("z"), 2);
 
 		Menu("Vehicule_seat");
@@ -106,7 +106,7 @@ public class MountTests : SpellWorld
 		Assert.Equal(new Vector3(3f, 0f, 9f), horse.transform.position);
 		Assert.Equal("walk", horse.GetComponent<Animator>().currentState);
 
-		bea.Send("AnimMont", "sid", bea.Sfs.MySelf.Id, "spell_code", "Horse_F", "anim_on", true, "no_anim", 2f, "nom_anim", "Prance");
+		bea.Send("AnimMont", "sid", bea.Id, "spell_code", "Horse_F", "anim_on", true, "no_anim", 2f, "nom_anim", "Prance");
 		Frames(3);
 		Assert.Equal(("Animations", 2f), (horse.GetComponent<Animator>().currentState, horse.GetComponent<Animator>().GetFloat("NoAnim")));
 		Assert.True(horse.transform.Find("Plume").gameObject.activeSelf);
@@ -142,8 +142,7 @@ public class MountTests : SpellWorld
 
 		Menu("Player Anims", "Rear");
 		Assert.Equal(("Animations", 1f, "Rear"), (animator.currentState, animator.GetFloat("NoAnim"), audio.clip.name));
-		var sent = bea.Events.Where(e => e.Type == "objectMessage").Select(e => (Sfs2X.Entities.Data.ISFSObject)e.Params["message"]);
-		Assert.Equal(101, sent.Last(m => m.GetUtfString("_obj") == "Horse_M").GetInt("anim"));
+		Assert.Equal(101, bea.Messages("t").Last(m => m.GetUtfString("_obj") == "Horse_M").GetInt("anim"));
 
 		Menu("Prance");
 		Assert.Equal(2f, animator.GetFloat("NoAnim"));

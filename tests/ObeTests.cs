@@ -54,7 +54,7 @@ public class ObeTests : SpellWorld
 		Moves(bea, new Vector3(5f, 0f, 5f));
 		Splits(bea, new Vector3(5f, 0f, 5f));
 		Frames(3);
-		GameObject formal = GameObject.Find("formalRemote_" + bea.Sfs.MySelf.Id), ether = Remote(bea);
+		GameObject formal = GameObject.Find("formalRemote_" + bea.Id), ether = Remote(bea);
 		Assert.Equal(new Vector3(5f, 0f, 5f), formal.transform.position);
 		Assert.Equal(new Vector3(5f, 0.5f, 5f), ether.transform.position);
 		Assert.True(formal.GetComponent<Animator>().GetBool("Obe"));
@@ -63,7 +63,7 @@ public class ObeTests : SpellWorld
 
 		bea.Send("ObSo");
 		Frames(130); // 2.5 s
-		Assert.Null(GameObject.Find("formalRemote_" + bea.Sfs.MySelf.Id));
+		Assert.Null(GameObject.Find("formalRemote_" + bea.Id));
 		Assert.Equal(formal, Remote(bea));
 		Assert.False(formal.GetComponent<Animator>().GetBool("Obe"));
 	}
@@ -74,10 +74,10 @@ public class ObeTests : SpellWorld
 		Peer bea = Other();
 		Splits(bea, new Vector3(5f, 0f, 5f));
 		Arrive();
-		Assert.Equal(new Vector3(5f, 0f, 5f), GameObject.Find("formalRemote_" + bea.Sfs.MySelf.Id).transform.position);
+		Assert.Equal(new Vector3(5f, 0f, 5f), GameObject.Find("formalRemote_" + bea.Id).transform.position);
 		Assert.Equal(new Vector3(5f, 0.5f, 5f), Remote(bea).transform.position);
 
-		int id = bea.Sfs.MySelf.Id;
+		int id = bea.Id;
 		bea.Sfs.Disconnect();
 		Frames(3);
 		Assert.Null(GameObject.Find("formalRemote_" + id));
@@ -87,7 +87,7 @@ public class ObeTests : SpellWorld
 	[Fact]
 	public void An_admins_OBE_for_all_switches_the_player_and_his_menu_button()
 	{
-		Peer admin = Other("Una", "111111");
+		Peer admin = Other("Una");
 		Arrive();
 		admin.Send("ObAll", "activer", true);
 		Frames(3);

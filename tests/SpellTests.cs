@@ -1,7 +1,6 @@
 // Spells from the Effects menu, as the player and the others see them. SpellWorld: the player in PointCom with
 // another user ("Bea", a bare SmartFox client) in the same room; the base of MountTests and ObeTests too.
 using System.Linq;
-using Sfs2X.Entities.Data;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,7 +9,7 @@ using Xunit;
 public abstract class SpellWorld : World
 {
 	protected static GameObject Player { get { return GameObject.Find("LocalPlayer"); } }
-	protected static GameObject Remote(Peer p) { return GameObject.Find("remote_" + p.Sfs.MySelf.Id); }
+	protected static GameObject Remote(Peer p) { return GameObject.Find("remote_" + p.Id); }
 
 	/// <summary>Logs in from the login scene (online unless offline) and stands in PointCom.</summary>
 	protected static void Arrive(string name = "Ada", string button = "Bt_Avatar_MB", bool offline = false, string password = "")
@@ -28,22 +27,12 @@ public abstract class SpellWorld : World
 	}
 
 	/// <summary>Another user, a woman of type C, in PointCom.</summary>
-	protected static Peer Other(string name = "Bea", string level = "")
-	{
-		var p = new Peer(name);
-		p.Send("nwLg", "username", name, "password", "", "avatar", "C", "gender", "F", "levelcode", level);
-		p.Sfs.Send(new Sfs2X.Requests.JoinRoomRequest("PointCom"));
-		return p;
-	}
+	protected static Peer Other(string name = "Bea") { return Peer.InRoom(name, "C", "F"); }
 
 	/// <summary>The other user's client sends the transform of its player, or of the vehicle it drives.</summary>
-	protected static void Moves(Peer p, Vector3 position, string obj = "LocalPlayer", int anim = 2)
+	protected static void Moves(Peer p, Vector3 at, string obj = "LocalPlayer", int anim = 2)
 	{
-		var o = new SFSObject();
-		o.PutUtfString("_cmd", "t");
-		o.PutUtfString("_obj", obj);
-		new NetworkTransform(position, Quaternion.identity, anim).ToSFSObject(o);
-		p.Sfs.Send(new Sfs2X.Requests.ObjectMessageRequest(o, p.Sfs.LastJoinedRoom));
+		p.Message("t", "_obj", obj, "x", at.x, "y", at.y, "z", at.z, "rw", 1f, "anim", anim);
 		Frames(60);
 	}
 

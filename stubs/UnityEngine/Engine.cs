@@ -421,7 +421,8 @@ namespace UnityEngine.SceneManagement
 		public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 		public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
 		internal static void ClearHandlers() { sceneLoaded = null; sceneUnloaded = null; }
-		internal static void RaiseLoaded(Scene s, LoadSceneMode m) { sceneLoaded?.Invoke(s, m); }
+		// as Unity: an exception of a handler is logged, the load goes on
+		internal static void RaiseLoaded(Scene s, LoadSceneMode m) { try { sceneLoaded?.Invoke(s, m); } catch (Exception e) { Debug.LogException(e); } }
 		internal static void RaiseUnloaded(Scene s) { sceneUnloaded?.Invoke(s); }
 		public static int sceneCount { get { return Engine.loaded.Count; } }
 		public static Scene GetActiveScene() { return new Scene(Engine.ActiveScene); }
