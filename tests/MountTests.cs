@@ -132,10 +132,10 @@ public class MountTests : SpellWorld
 
 		Input.SetAxis("Vertical", 1f);
 		Frames(10);
-		Assert.Equal(("flywalk", "FlyWalk"), (animator.currentState, audio.clip.name));
+		Assert.Equal(("walk", "Walk"), (animator.currentState, audio.clip.name));
 		Input.SetKey("f3", true);
 		Frames(10);
-		Assert.Equal(("flygalop", "FlyGallop"), (animator.currentState, audio.clip.name));
+		Assert.Equal(("galop", "Gallop"), (animator.currentState, audio.clip.name));
 		Input.SetKey("f3", false);
 		Input.SetAxis("Vertical", 0f);
 		Frames(5);
