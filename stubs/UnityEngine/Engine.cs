@@ -145,8 +145,12 @@ namespace UnityEngine
 			if (obj.destroyed) return;
 			if (obj is GameObject go)
 			{
-				// as Unity: the parent is told first, and nothing of the hierarchy is gone before every OnDestroy has run
+				// as Unity: every OnDisable, then every OnDestroy, parents first, and nothing of the hierarchy is gone
+				// before every OnDestroy has run
 				List<Transform> all = go.transform.SelfAndDescendants().ToList();
+				foreach (Transform t in all)
+					foreach (MonoBehaviour mb in t.gameObject.components.OfType<MonoBehaviour>().ToList())
+						if (mb.onEnableCalled) { mb.onEnableCalled = false; Message(mb, "OnDisable"); }
 				List<Component> components = all.SelectMany(t => t.gameObject.components).ToList();
 				foreach (Component c in components) if (!c.destroyed) DestroyComponent(c, false);
 				foreach (Component c in components) c.destroyed = true;
@@ -419,7 +423,8 @@ namespace UnityEngine.SceneManagement
 		public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 		public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
 		internal static void ClearHandlers() { sceneLoaded = null; sceneUnloaded = null; }
-		internal static void RaiseLoaded(Scene s, LoadSceneMode m) { sceneLoaded?.Invoke(s, m); }
+		// as Unity: an exception of a handler is logged, the load goes on
+		internal static void RaiseLoaded(Scene s, LoadSceneMode m) { try { sceneLoaded?.Invoke(s, m); } catch (Exception e) { Debug.LogException(e); } }
 		internal static void RaiseUnloaded(Scene s) { sceneUnloaded?.Invoke(s); }
 		public static int sceneCount { get { return Engine.loaded.Count; } }
 		public static Scene GetActiveScene() { return new Scene(Engine.ActiveScene); }
