@@ -208,6 +208,32 @@ public class VesselTests : World
 	}
 
 	[Fact]
+	public void Pilot_of_a_small_vessel_leaving_takes_it_away_with_its_passenger_set_free()
+	{
+		Peer zed = InSpatioport("Zed");
+		Arrive("Ada");
+		zed.Send("AdTSp", "effect", "Shuttle", "destinary", "", "fugace", false);
+		string ship = "Shuttle_" + zed.Id;
+		Frames(3);
+		Seat(zed, ship, 0);
+		Frames(3);
+		GameObject shuttle = GameObject.Find(ship);
+		Assert.False(shuttle.GetComponent<VesselControllerScript>().is_great_flyship);
+		Assert.True(On(Remote(zed), shuttle.transform.Find("chair00")));
+		shuttle.transform.Find("chair01").SendMessage("OnMouseUp");
+		Frames(20);
+		Assert.True(On(Player, shuttle.transform.Find("chair01")));
+
+		zed.Sfs.Disconnect();
+		Frames(5);
+		Assert.Null(GameObject.Find(ship));
+		Assert.Null(Player.transform.parent);
+		Assert.Null(VehiculeSeatController.vehicule_linked_to_player);
+		Assert.True(Player.GetComponent<MoveController>().enabled);
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void Vessel_dashboard_drives_the_beam_its_camera_nudges_and_lists_the_tours_once()
 	{
 		Arrive("Ada", true);
