@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static partial class Host
 {
-	static void BuildMovement(GameObject camera, GameObject player)
+	static void BuildMovement(GameObject camera)
 	{
 		WowCamera_003 wow = camera.GetComponent<WowCamera_003>();
 		Transform ui = GameObject.Find("Interface").transform;

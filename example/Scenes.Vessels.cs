@@ -10,7 +10,7 @@ public static partial class Host
 	public static readonly string[] VesselScenes = { "Spatioport", "Hangar" };
 
 	// called from the base scene's builder, once its objects stand
-	static void AddVessels(GameObject camera)
+	static void AddVessels()
 	{
 		GameObject ntwk = GameObject.Find("NetworkController");
 		MultiSceneControler msc = ntwk.GetComponent<MultiSceneControler>();

@@ -41,8 +41,8 @@ public static partial class Host
 		BuildInterface(player, camera);
 		BuildNetworkController();
 		BuildCloakroomAndProfile(GameObject.FindWithTag("GlobalInterfaceController"));
-		BuildMovement(camera, player);
-		AddVessels(camera);
+		BuildMovement(camera);
+		AddVessels();
 		BuildSpells(camera);
 		WorldSettings?.Invoke(GameObject.FindWithTag("ntwkCtrl").GetComponent<MultiSceneControler>()); // once every part stands
 		Add<InitLoadScene>("LoadSceneInit");
