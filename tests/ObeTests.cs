@@ -47,6 +47,28 @@ public class ObeTests : SpellWorld
 	}
 
 	[Fact]
+	public void Out_of_body_in_another_scene_the_OBE_button_takes_the_ether_back_to_its_body()
+	{
+		Peer bea = Other();
+		Arrive();
+		Vector3 left = Host.LocalAvatar().position;
+		Menu("Effects", "OBE");
+		Menu("Effects", "Scenes", "Plage");
+		Assert.True(Until(() => Active == "Plage" && Host.LoadingPanel() != null && !Host.LoadingPanel().activeSelf, 1000));
+		Frames(700);
+		Assert.Null(GameObject.FindWithTag("localAvatar")); // the body stayed in PointCom
+		Assert.NotNull(Ether);
+
+		Menu("Scenes", "Effects", "OBE");
+		Assert.True(Until(() => Active == "PointCom" && Ether == null, 1500));
+		Transform formal = Host.LocalAvatar();
+		Assert.Equal(left, formal.position);
+		Assert.Equal(formal.position, Player.transform.position);
+		Assert.False(CameraEffect.enabled);
+		Assert.Single(bea.Replies("obo"));
+	}
+
+	[Fact]
 	public void The_others_see_the_other_user_split_and_come_back()
 	{
 		Peer bea = Other();

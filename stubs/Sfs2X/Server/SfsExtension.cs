@@ -393,7 +393,7 @@ namespace Sfs2X
 				Send(InRoom(s.Room), "oball", Obj("activer", p.GetBool("activer")));
 				break;
 			case "formal":
-				if (s.Obe != null)
+				if (s.Obe != null && s.Obe.Room == s.Room)
 					Reply(s, "formal", ObeObj(s, true));
 				break;
 

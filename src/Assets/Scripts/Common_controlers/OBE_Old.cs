@@ -409,7 +409,7 @@ public class obe : MonoBehaviour
 
     public void RequestFormalBodyInScene()
     {
-        GameObject etherBody = Tools_modele.FindInChildrenwithTag(this.gameObject, "LocalEther");
+        GameObject etherBody = Tools_modele.FindInChildrenwithTag(local_player, "LocalEther");
         if (etherBody != null)
         {
             SFSObject sfsObject = new SFSObject();
@@ -469,7 +469,7 @@ public class obe : MonoBehaviour
                     Transform new_local_formal_transform = GetComponent<PlayersSpawnController>().CreateLocalFormal(genre, type, px, py, pz, rx, ry, rz, rw);
                     formal = new_local_formal_transform.gameObject;
                     formalSimpleScrpt = formal.GetComponent<AvatarAnimController>();
-                    playerMavUnvMove_script = GetComponent<MoveController>();
+                    playerMavUnvMove_script = local_player.GetComponent<MoveController>();
                     formalSimpleScrpt.Obe_avatar(true);
                     formalSimpleScrpt.enabled = false;
                     playerMavUnvMove_script.start_stop_Obe();

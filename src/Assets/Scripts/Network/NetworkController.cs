@@ -53,6 +53,7 @@ public class NetworkController : MonoBehaviour
 		spells.RequestMissingRemotesPersonalVehicles();
 
 		GetComponent<VesselController>().Get_Vessels_Scene();
+		GetComponent<obe>().RequestFormalBodyInScene();
 		GetComponent<MultiSceneControler>().fermer_panel_chargement_et_rematerialiser_joueur();
 		GetComponent<CentralizationController>().finish_centralisation();
 	}
