@@ -39,6 +39,24 @@ public class MountTests : SpellWorld
 	}
 
 	[Fact]
+	public void A_womans_or_a_unitors_mount_dismissed_goes_from_the_players_screen()
+	{
+		Peer bea = Other();
+		Peer.Register("Una", "pw", "F", "111111");
+		Peer una = Peer.InRoom("Una", "A", "F");
+		Arrive();
+		foreach ((Peer p, string variant) in new[] { (bea, "Horse_F"), (una, "Horse_U") })
+		{
+			p.Send("AdTSp", "effect", variant, "destinary", "", "fugace", false);
+			Frames(3);
+			Assert.NotNull(GameObject.Find(variant));
+			p.Send("DlSp", "effect", variant);
+			Frames(3);
+			Assert.Null(GameObject.Find(variant));
+		}
+	}
+
+	[Fact]
 	public void Offline_a_unitors_mount_is_kept_in_its_scene_and_comes_back_there()
 	{
 		Peer.Register("Una", "pw", "F", "111111");

@@ -170,7 +170,7 @@ namespace Sfs2X
 				s.Spells.RemoveAll(sp => sp.Effect == effect);
 				if (cmd == "DlVessel")
 					ships.Remove(ShipKey(p.GetUtfString("base"), p.GetUtfString("idvessel")));
-				Send(Others(s), "DSp", Obj("sid", s.Id, "snme", s.Name, "effect", effect));
+				Send(Others(s), "DSp", Obj("sid", s.Id, "snme", s.Name, "effect", effect, "levelcode", Levelcode(s), "genre", Gender(s)));
 				break;
 			}
 			case "SpVPl":

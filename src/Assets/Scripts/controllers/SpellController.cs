@@ -855,7 +855,7 @@ public class SpellController : MonoBehaviour {
 				GlobalSpell spell = liste_generale_spells.get_spell_by_code(spell_code_1);
 				if((playerRemote != null)&&(spell!=null))
 				{
-					Player_properties playerRemotePlayer_properties = new Player_properties (playerRemote, id, snme, string.Empty, string.Empty);
+					Player_properties playerRemotePlayer_properties = new Player_properties (playerRemote, id, snme, dataObj.GetUtfString ("levelcode"), dataObj.GetUtfString ("genre"));
 					spell.desactiver_spell(playerRemotePlayer_properties,null); 
 				}
 			}
