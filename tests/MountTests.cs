@@ -73,6 +73,18 @@ public class MountTests : SpellWorld
 	}
 
 	[Fact]
+	public void Offline_after_riding_and_getting_off_the_player_travels_to_another_scene()
+	{
+		Arrive(offline: true);
+		Ride(Summon());
+		Menu("Vehicule_seat");
+		Debug.Logged.Clear();
+		Menu("Mounts", "Scenes", "Plage");
+		Assert.True(Until(() => Active == "Plage" && Host.InWorld(), 1000));
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void Riding_the_mount_with_the_movement_keys_then_the_Seat_button_takes_the_player_off()
 	{
 		Peer bea = Other();

@@ -312,6 +312,8 @@ public class MultiSceneControler : MonoBehaviour
 		{
 			DontDestroyOnLoadManager.DontDestroyOnLoad(Vehicule);
 		}
+		else
+			DontDestroyOnLoadManager.DontDestroyOnLoad(localplayer);
 
 		string scene_to_load = scene_name;
 		string room_to_load=null;	
