@@ -64,7 +64,7 @@ public class MovementTests : World
 	}
 
 	[Fact]
-	public void Speed_gears_F1_to_F5_set_the_pace_and_an_unknown_vehicle_keeps_the_avatars()
+	public void Speed_gears_F1_to_F5_set_the_pace()
 	{
 		Arrive();
 		Press("f3");
@@ -78,12 +78,6 @@ public class MovementTests : World
 		Assert.InRange(Walk(50), 14.9f, 15.1f);
 		Press("f1");
 		Assert.InRange(Walk(50), 2.9f, 3.1f);
-
-		Vitesse vitesse = GameObject.FindWithTag("ntwkCtrl").GetComponent<Vitesse>();
-		vitesse.activate_vitesse_vehicule("Tapis volant");
-		Assert.InRange(Walk(50), 2.9f, 3.1f);
-		Press("f2");
-		Assert.InRange(Walk(50), 5.9f, 6.1f);
 	}
 
 	[Fact]

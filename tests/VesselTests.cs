@@ -124,8 +124,14 @@ public class VesselTests : World
 		Frames(50);
 		Input.SetAxis("Vertical", 0f);
 		Frames(5);
-		Vector3 moved = vessel.transform.position - start;
-		Assert.True(Vector3.Dot(moved, forward) > 2f);
+		Assert.InRange(Vector3.Dot(vessel.transform.position - start, forward), 9.9f, 10.1f); // the flyship's F1: 10 m/s
+		Input.SetKey("f3", true); Frames(1); Input.SetKey("f3", false);
+		start = vessel.transform.position;
+		Input.SetAxis("Vertical", 1f);
+		Frames(50);
+		Input.SetAxis("Vertical", 0f);
+		Frames(5);
+		Assert.InRange(Vector3.Dot(vessel.transform.position - start, forward), 29.9f, 30.1f); // F3
 		Assert.True(On(Remote(zed), Chair(1)));
 		Assert.True(Near(zed.Messages("t").Last().GetFloat("z") * Vector3.forward + zed.Messages("t").Last().GetFloat("x") * Vector3.right, new Vector3(Player.transform.position.x, 0f, Player.transform.position.z)));
 

@@ -337,7 +337,6 @@ public class Vitesse : MonoBehaviour
                 break;
             }
         }
-        if (!liste_parametres_vehicules[i].get_nom_vehicule().Equals(nom_vehicule)) i = 0; // monture inconnue : vitesses de l'avatar
         int j = liste_nom_vitesses.IndexOf(nom_vitesse);
 
         //on retourne les valeurs du tableau a ces indexes
