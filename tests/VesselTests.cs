@@ -169,7 +169,7 @@ public class VesselTests : World
 	}
 
 	[Fact]
-	public void Pilot_changing_scene_takes_the_passengers_along()
+	public void Pilot_changing_scene_takes_the_passengers_and_the_vessel_to_the_new_room()
 	{
 		Peer zed = InSpatioport("Zed");
 		Arrive("Una", level: "111111");
@@ -182,6 +182,12 @@ public class VesselTests : World
 		Assert.Contains(zed.Messages("CSc"), m => m.GetUtfString("_scene") == "Hangar");
 		Assert.Equal(Player.transform, GameObject.Find("Vessel_Alpha").transform.parent);
 		Assert.Equal("Hangar", SFS2X_Connection.Connection.LastJoinedRoom.Name);
+
+		Menu("Seat Off");
+		Peer yan = Peer.InRoom("Yan", "C", "F", "Hangar");
+		foreach (Peer p in new[] { yan, zed }) p.Send("GtVsslSc");
+		Assert.Contains(yan.Replies("VsslSc"), r => r.GetUtfString("vesselId") == "Vessel_Alpha");
+		Assert.DoesNotContain(zed.Replies("VsslSc"), r => r.GetUtfString("vesselId") == "Vessel_Alpha");
 	}
 
 	[Fact]

@@ -52,6 +52,7 @@ public class NetworkController : MonoBehaviour
 		spells.RequestPlayerPersonalSpells();
 		spells.RequestMissingRemotesPersonalVehicles();
 
+		GetComponent<VesselController>().MAJ_room_vessel_in_translation();
 		GetComponent<VesselController>().Get_Vessels_Scene();
 		GetComponent<obe>().RequestFormalBodyInScene();
 		GetComponent<MultiSceneControler>().fermer_panel_chargement_et_rematerialiser_joueur();
