@@ -248,20 +248,26 @@ public class VesselTests : World
 	[Fact]
 	public void Vessel_dashboard_drives_the_beam_its_camera_nudges_and_lists_the_tours_once()
 	{
-		Arrive("Ada", true);
-		Chair(0).SendMessage("OnMouseUp");
+		Peer zed = InSpatioport("Zed");
+		Arrive("Una", level: "111111");
+		DashboardController dash = GameObject.Find("Interface_PC").transform.Find("Panel_Dashboard").GetComponent<DashboardController>();
+		System.Func<string> last_page = () => { Host.Click("Dashboard"); Frames(2); Host.Click("Bt_Prev"); Frames(2); return dash.title_list.text; };
+		Assert.Equal("Destroy Vehicules", last_page()); // on foot
+		Host.Click("Dashboard");
+		Enter("Embarquement_Alpha");
 		Frames(20);
 		GameObject vessel = GameObject.Find("Vessel_Alpha"), beam = vessel.transform.Find("Rayon/RayonTracteur").gameObject;
 		Camera cam = vessel.transform.Find("CameraRayon").GetComponent<Camera>();
 		GameObject panel = GameObject.Find("Interface_PC").transform.Find("Panel_Dashboard_Vessel").gameObject;
 		System.Func<string[]> tours = () => panel.transform.Find("Visites").Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.GetComponentInChildren<Text>().text).ToArray();
-		panel.SetActive(true);
-		Frames(2);
+		Assert.Equal("Dashboard Vehicule", last_page());
+		Assert.True(panel.activeInHierarchy);
 		Assert.True(cam.enabled && cam.gameObject.activeSelf);
 		Assert.Equal(new[] { "Tour des quais", "Tour du port" }, tours());
 
 		Host.Click(panel.transform.Find("Bt_Rayon").GetComponent<Button>());
 		Assert.True(beam.activeSelf);
+		Assert.True(zed.Replies("ActRemObj").Single().GetBool("Active"));
 		Host.Click(panel.transform.Find("Bt_Rayon").GetComponent<Button>());
 		Assert.False(beam.activeSelf);
 
@@ -273,10 +279,11 @@ public class VesselTests : World
 		Frames(10);
 		Assert.InRange(vessel.transform.position.y - start.y, 4.5f, 5.5f);
 
-		panel.SetActive(false);
+		Host.Click("Bt_Next");
+		Frames(2);
 		Assert.False(cam.enabled);
-		panel.SetActive(true);
-		Frames(1);
+		Host.Click("Bt_Prev");
+		Frames(2);
 		Assert.Equal(new[] { "Tour des quais", "Tour du port" }, tours());
 		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
 	}

@@ -219,6 +219,12 @@ public class DashboardController : MonoBehaviour
             liste_panneaux.Add(new PanneauDeBord(nom_liste_vehicules, liste_noms_vehicules));
         }
 
+        //on rajoute le dashboard du vaisseau si le joueur est a bord d'un vaisseau qui en a un
+        if (VehiculeSeatController.vehicule_linked_to_player != null && VehiculeSeatController.vehicule_linked_to_player.GetComponent<VesselDashboardController>() != null)
+        {
+            liste_panneaux.Add(new PanneauDeBord(nom_panneau_dashboard_vessel, new List<Dashboard_element>()));
+        }
+
 
         //init au panneau global spells
         index_panneau = 0;
