@@ -10,10 +10,10 @@ public static partial class Host
 	{
 		SceneManager.LoadScene("Login");
 		Engine.RunFrames(2);
-		InterfaceController ui = GameObject.Find("Interface_PC").GetComponent<InterfaceController>();
+		InterfaceController ui = GameObject.Find(Application.platform == RuntimePlatform.Android ? "Interface_Android" : "Interface_PC").GetComponent<InterfaceController>();
 		if (offline) ui.isOffline.isOn = true;
 		ui.usernameField.text = name;
-		Console.WriteLine("Login scene: typed the name \"" + name + "\"" + (offline ? ", offline" : ", online"));
+		Console.WriteLine("Login scene (" + ui.name + "): typed the name \"" + name + "\"" + (offline ? ", offline" : ", online"));
 		Click("Bt_Avatar_MB");
 		bool arrived = Engine.RunUntil(() => SceneManager.GetActiveScene().name == "scene_multi_00", 1000);
 		Console.WriteLine(arrived ? "Loaded scene_multi_00 as " + StaticSwitches.avatarName + " (type " + StaticSwitches.avatarType
@@ -35,6 +35,7 @@ public static partial class Host
 			+ (spawn != null ? " (" + spawn.parent.name + "/" + spawn.name + ")" : "") + " after " + Engine.FrameCount + " frames");
 		Console.WriteLine("Loading panel " + (LoadingPanel().activeSelf ? "open" : "closed") + "; kept from the base scene: "
 			+ string.Join(", ", Array.FindAll(BaseObjects, n => GameObject.Find(n) != null)));
+		Console.WriteLine("In-world menus: " + GameObject.FindWithTag("GlobalInterfaceController").GetComponent<GlobalInterfaceController>().current_interface_controller.name);
 		return true;
 	}
 

@@ -85,9 +85,10 @@ public class ChatTests : World
 	[Fact]
 	public void Android_chat_sends_shows_the_other_and_the_ai_message_and_flashes_the_tab()
 	{
+		Inworld.Android();
 		Inworld.Login("Ada", false, language: 1);
-		InterfaceMenuController_Android android = Inworld.Android();
 		Inworld.InPointCom();
+		InterfaceMenuController_Android android = Inworld.Global.contr_Android;
 		var chat = android.GetComponent<InterfaceChatController>();
 		Peer bob = PeerInRoom("Bob");
 		Host.Click("Interface/Interface_Android/Bt_Chat");

@@ -16,7 +16,7 @@ public static class Inworld
 	{
 		SceneManager.LoadScene("Login");
 		Engine.RunFrames(3);
-		InterfaceController ui = GameObject.Find("Interface_PC").GetComponent<InterfaceController>();
+		InterfaceController ui = GameObject.Find(Application.platform == RuntimePlatform.Android ? "Interface_Android" : "Interface_PC").GetComponent<InterfaceController>();
 		ui.isOffline.isOn = offline;
 		ui.usernameField.text = name;
 		if (password != null) ui.user_passwordField.text = password;
@@ -34,15 +34,8 @@ public static class Inworld
 		InPointCom();
 	}
 
-	/// <summary>A phone: the Android interface shown instead of the PC one.</summary>
-	public static InterfaceMenuController_Android Android()
-	{
-		Global.Panel_interface_PC_WebGL.SetActive(false);
-		Global.Panel_interface_Android.SetActive(true);
-		Global.current_interface_controller = Global.contr_Android;
-		Engine.RunFrames(2);
-		return Global.contr_Android;
-	}
+	/// <summary>A phone: the device the player runs on, before the login scene is loaded.</summary>
+	public static void Android() { Application.platform = RuntimePlatform.Android; }
 
 	public static Transform MenuButton(string name) { return Pc.Panel_MenuMain.transform.Find("Content/" + name); }
 	public static string[] Buttons(Transform menu)
@@ -130,9 +123,16 @@ public class MenuTests : World
 	public void Android_menu_slides_in_with_its_submenus()
 	{
 		Host.WorldSettings = msc => msc.GetComponent<SpellController>().liste_montures.liste_spells_montures = new[] { new Spell_monture { nom = "Hoverboard", inclure_dans_menu_mount = true } };
+		Inworld.Android();
+		SceneManager.LoadScene("Login");
+		Frames(3);
+		Assert.Null(GameObject.Find("Interface_PC")); // the login panel of a phone
+		Assert.NotNull(GameObject.Find("Interface_Android"));
 		Inworld.Login("Ada", true);
-		InterfaceMenuController_Android android = Inworld.Android();
 		Inworld.InPointCom();
+		InterfaceMenuController_Android android = Inworld.Global.contr_Android;
+		Assert.Same(android, Inworld.Global.current_interface_controller);
+		Assert.False(Inworld.Global.Panel_interface_PC_WebGL.activeSelf);
 		Assert.True(android.PanelJoystick.activeSelf);
 		Host.Click("Interface/Interface_Android/Bt_Main_Menu");
 		Assert.True(android.PanelMenu.activeSelf);
@@ -183,11 +183,8 @@ public class MenuTests : World
 		Peer.Register("Cec", "pw", "M", "Centralisateur"); // the spell keys button stands on the removables page
 		Inworld.Arrive("Cec", offline: true, password: "pw");
 		Inworld.ClickMenu("Options");
-		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Time");
-		Assert.Equal("Sky_Nuit", RenderSettings.skybox.name);
-		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Time");
-		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Time");
-		Assert.Equal("Sky_Jour", RenderSettings.skybox.name); // round
+		string[] skies = Enumerable.Range(0, 3).Select(i => { Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Time"); return RenderSettings.skybox.name; }).ToArray();
+		Assert.Equal(new[] { "Sky_Soir", "Sky_Nuit", "Sky_Jour" }, skies); // round
 
 		Host.Click("Interface/Interface_PC/Panel_MenuOptions/Bt_Profile");
 		Assert.True(Pc.Panel_profile.activeSelf);

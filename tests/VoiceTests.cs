@@ -148,6 +148,22 @@ public class VoiceTests : World, IClassFixture<Murmur>
 	}
 
 	[Fact]
+	public void On_a_phone_the_salon_moves_the_user_between_channels()
+	{
+		Inworld.Android();
+		Inworld.Arrive("Ada");
+		InterfaceChatController chat = Inworld.Global.contr_Android.GetComponent<InterfaceChatController>();
+		chat.Mumble_component.GetComponent<MumbleComponent>().port = murmur.Port;
+		chat.Panel_MenuOptions_mumble_toogle.isOn = true;
+		Assert.True(murmur.Sees(() => murmur.ChannelOf("Ada") == "PointCom"));
+		GameObject salon = GameObject.Find("Salon_Mumble");
+		salon.SendMessage("OnTriggerEnter", Avatar);
+		Assert.True(murmur.Sees(() => murmur.ChannelOf("Ada") == "Salon"));
+		salon.SendMessage("OnTriggerExit", Avatar);
+		Assert.True(murmur.Sees(() => murmur.ChannelOf("Ada") == "PointCom"));
+	}
+
+	[Fact]
 	public void Mumble_refuses_a_name_with_spaces_and_a_missing_server_is_only_logged()
 	{
 		Inworld.Arrive("Ada Lovelace");

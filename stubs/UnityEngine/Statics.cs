@@ -189,10 +189,14 @@ namespace UnityEngine
 		public static bool QuitCalled { get; set; }
 		public static string productName { get; set; } = "Program";
 		public static bool runInBackground { get; set; }
+		/// <summary>The device the player runs on, set by the host as the device would.</summary>
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("Application.OpenURL: " + url); }
 		public static void Quit() { QuitCalled = true; }
-		public static void Reset() { OpenedURLs.Clear(); QuitCalled = false; productName = "Program"; runInBackground = false; }
+		public static void Reset() { OpenedURLs.Clear(); QuitCalled = false; productName = "Program"; runInBackground = false; platform = RuntimePlatform.LinuxPlayer; }
 	}
+
+	public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
 	public static class Screen
 	{

@@ -13,7 +13,7 @@ public class MumbleSaloon : MonoBehaviour {
 		GameObject globUi = GameObject.FindWithTag ("GlobalInterfaceController");
 		GlobalInterfaceController globInterface = globUi.GetComponent<GlobalInterfaceController> ();
 		InterfaceMenuController currUi = globInterface.current_interface_controller;
-		mumble_object = currUi.GetComponent<ChatController> ().Mumble_component;
+		mumble_object = currUi.get_mumble_object ();
 		mblecpnt = mumble_object.GetComponent<MumbleComponent> ();
 	}
 

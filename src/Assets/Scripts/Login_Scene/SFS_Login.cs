@@ -150,9 +150,9 @@ public class SFS_Login : MonoBehaviour
         // default to PC interface
         interface_PC.SetActive(true);
 
-        interface_PC.SetActive(true);
-        interface_android.SetActive(false);
-        current_controller = controller_PC;
+        interface_PC.SetActive(Application.platform != RuntimePlatform.Android);
+        interface_android.SetActive(Application.platform == RuntimePlatform.Android);
+        current_controller = Application.platform == RuntimePlatform.Android ? controller_Android : controller_PC;
 
         DemanderListePlayersRegistered(false);
 

@@ -22,13 +22,13 @@ public class GlobalInterfaceController : MonoBehaviour
 
     void Awake()
     {
-        Panel_interface_PC_WebGL.SetActive(true);
-        Panel_interface_Android.SetActive(false);
+        Panel_interface_PC_WebGL.SetActive(Application.platform != RuntimePlatform.Android);
+        Panel_interface_Android.SetActive(Application.platform == RuntimePlatform.Android);
         GetComponent<CanvasScaler>().matchWidthOrHeight = 1;
 
 
-        Current_panel = Panel_interface_PC_WebGL;
-        current_interface_controller = contr_PC;
+        Current_panel = Application.platform == RuntimePlatform.Android ? Panel_interface_Android : Panel_interface_PC_WebGL;
+        current_interface_controller = Application.platform == RuntimePlatform.Android ? contr_Android : contr_PC;
 
     }
 

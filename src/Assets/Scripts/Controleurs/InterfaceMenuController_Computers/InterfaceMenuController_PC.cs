@@ -663,7 +663,6 @@ public class InterfaceMenuController_PC : InterfaceMenuController
     public void launch_time()
     {
         classe_time.next_time();
-        classe_time.next_time();
 
     }
 

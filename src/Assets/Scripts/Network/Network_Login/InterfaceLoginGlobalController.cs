@@ -12,7 +12,7 @@ public class InterfaceLoginGlobalController : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        interface_PC.SetActive(true);
-        interface_android.SetActive(false);
+        interface_PC.SetActive(Application.platform != RuntimePlatform.Android);
+        interface_android.SetActive(Application.platform == RuntimePlatform.Android);
     }
 }
