@@ -3,6 +3,8 @@
 // controllers, the loading canvas, the in-world interface and the camera; those that live on from scene to scene
 // carry DontDestroyOnLoadManager. "PointCom" is the start world scene with its spawn points. The avatars are
 // prefabs (local and remote, for every race and gender). No logic: only objects, fields and wiring.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -254,7 +256,7 @@ public static partial class Host
 	{
 		GameObject av = Engine.CreatePrefab(name);
 		av.tag = local ? "localAvatar" : "Humanoid";
-		av.AddComponent<Animator>();
+		AvatarStates(av.AddComponent<Animator>());
 		av.AddComponent<AvatarAnimController>();
 		av.AddComponent<CapsuleCollider>();
 		GameObject body = Obj("Body", av.transform);
@@ -267,6 +269,23 @@ public static partial class Host
 		}
 		Clothes(av, name);
 		return av.transform;
+	}
+
+	// the avatar's animator controller: a gait for each Speed, on the ground or in the air; lotus and sitting while their
+	// bool holds; "PlayerAnims" (small anims and dances), played by name, lasts while one of them is set
+	static void AvatarStates(Animator a)
+	{
+		string[] gaits = { "idle", "walkB", "walk", "jog", "run", "flyidle", "fly" };
+		float[] from = { 0f, -9f, 0.1f, 0.4f, 0.7f, -9f, 0.5f }, to = { 0.1f, 0f, 0.4f, 0.7f, 9f, 0.5f, 9f };
+		for (int i = 0; i < gaits.Length; i++)
+		{
+			int g = i;
+			a.States.Add(new KeyValuePair<string, Func<Animator, bool>>(gaits[g], x => !x.GetBool("Lotus") && !x.GetBool("SitOnSeat") && x.GetFloat("NoPAnim") == 0f
+				&& x.GetFloat("NoDanse") == 0f && x.GetBool("Grounded") == g < 5 && x.GetFloat("Speed") >= from[g] && x.GetFloat("Speed") < to[g]));
+		}
+		a.States.Add(new KeyValuePair<string, Func<Animator, bool>>("lotus", x => x.GetBool("Lotus")));
+		a.States.Add(new KeyValuePair<string, Func<Animator, bool>>("sit", x => x.GetBool("SitOnSeat")));
+		a.States.Add(new KeyValuePair<string, Func<Animator, bool>>("PlayerAnims", x => false));
 	}
 
 	// ---- PointCom: the start world scene ----

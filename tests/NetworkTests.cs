@@ -86,4 +86,29 @@ public class NetworkTests : World
 		Frames(20);
 		Assert.Equal(count + 1, zed.Messages("t").Count);
 	}
+
+	[Fact]
+	public void The_other_user_receives_the_walk_run_fly_and_lotus_of_the_player()
+	{
+		Peer zed = Peer.InRoom("Zed", "C", "F");
+		ArriveOnline("Ada");
+		Frames(700);
+		int arrival = zed.Messages("t").Count;
+		System.Action<string, int> hold = (key, frames) => { Input.SetKey(key, true); Frames(frames); Input.SetKey(key, false); Frames(2); };
+		Input.SetAxis("Vertical", 1f);
+		Frames(20); // walks at F1
+		hold("f3", 20); // runs
+		Input.SetAxis("Vertical", 0f);
+		hold("space", 50); // hovers
+		Input.SetAxis("Vertical", 1f);
+		Frames(20); // flies
+		Input.SetAxis("Vertical", 0f);
+		Input.SetKey(KeyCode.JoystickButton1, true); // down
+		Frames(100);
+		Input.SetKey(KeyCode.JoystickButton1, false);
+		hold("x", 1); // lotus
+		Frames(20);
+		int[] anims = zed.Messages("t").Skip(arrival).Select(m => m.GetInt("anim")).ToArray();
+		Assert.Equal(new[] { 2, 3, 5, 6, 7, 6, 2, 8 }, anims.Where((a, i) => i == 0 || anims[i - 1] != a));
+	}
 }
