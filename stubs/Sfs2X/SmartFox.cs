@@ -128,7 +128,7 @@ namespace Sfs2X
 				}
 				catch (Exception ex)
 				{
-					Console.Error.WriteLine("[Sfs2X] error in a listener of " + evt.Type + ": " + ex);
+					UnityEngine.Debug.LogException(ex); // as Unity logs a script's exception
 				}
 			}
 		}
