@@ -126,7 +126,7 @@ public static partial class Host
 		}
 	}
 
-	// a personal shuttle: a small vessel, labelled with its owner's name
+	// a personal shuttle: a small vessel piloted from chair00, moved and sent as a mount is, labelled with its owner's name
 	static GameObject ShuttlePrefab()
 	{
 		GameObject s = Engine.CreatePrefab("Shuttle");
@@ -134,10 +134,14 @@ public static partial class Host
 		s.AddComponent<MA_SpellOwner>();
 		VesselControllerScript vcs = s.AddComponent<VesselControllerScript>();
 		vcs.vessel = s; vcs.Nb_Seats = 2; vcs.is_great_flyship = false;
+		s.AddComponent<CharacterController>().enabled = false;
+		s.AddComponent<NetworkTransformSender>().enabled = false;
+		s.AddComponent<NetworkTransformReceiver>().enabled = false;
 		for (int i = 0; i < 2; i++)
 		{
 			VesselSeatController chair = Add<VesselSeatController>("chair0" + i, s.transform);
 			chair.vehicule = s; chair.isPilotSeat = i == 0;
+			if (i == 0) chair.gameObject.tag = "pilotSeat";
 		}
 		DynamicOwnerLabel label = Add<DynamicOwnerLabel>("OwnerLabel", s.transform);
 		label.gameObject.AddComponent<TextMesh>();

@@ -150,6 +150,49 @@ public class MountTests : SpellWorld
 		Assert.Null(remote.transform.parent);
 	}
 
+	static void Seat(Peer p, string ship, int seat) { p.Send("AdSt", "choosenSeat", seat.ToString(), "shipID", ship, "base", Application.productName); Frames(3); }
+
+	[Fact]
+	public void The_owner_pilots_his_Shuttle_with_the_keys_with_a_passenger_and_the_other_user_sees_it_move()
+	{
+		Peer bea = Other();
+		Arrive();
+		Debug.Logged.Clear();
+		Menu("Mounts", "Shuttle");
+		GameObject shuttle = GameObject.Find("Shuttle_" + StaticSwitches.sfs_id);
+		shuttle.transform.Find("chair00").SendMessage("OnMouseUp");
+		Frames(20);
+		Assert.True(Player.transform.IsChildOf(shuttle.transform.Find("chair00")));
+		Seat(bea, shuttle.name, 1);
+		Assert.True(Remote(bea).transform.IsChildOf(shuttle.transform.Find("chair01")));
+
+		Vector3 from = shuttle.transform.position;
+		Input.SetAxis("Vertical", 1f);
+		Frames(50);
+		Input.SetAxis("Vertical", 0f);
+		Frames(5);
+		Assert.True(Vector3.Distance(from, shuttle.transform.position) > 2f);
+		Assert.True(Remote(bea).transform.IsChildOf(shuttle.transform.Find("chair01")));
+		Assert.Equal(shuttle.transform.position.z, bea.Messages("t").Last(m => m.GetUtfString("_obj") == shuttle.name).GetFloat("z"), 2);
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void The_other_users_Shuttle_moves_on_the_players_screen()
+	{
+		Peer bea = Other();
+		Arrive();
+		Debug.Logged.Clear();
+		bea.Send("AdTSp", "effect", "Shuttle", "destinary", "", "fugace", false);
+		Frames(3);
+		string ship = "Shuttle_" + bea.Id;
+		Seat(bea, ship, 0);
+		Moves(bea, new Vector3(3f, 2f, 9f), ship);
+		Assert.Equal(new Vector3(3f, 2f, 9f), GameObject.Find(ship).transform.position);
+		Assert.True(Remote(bea).transform.IsChildOf(GameObject.Find(ship).transform.Find("chair00")));
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
 	[Fact]
 	public void Mount_animations_from_the_Anims_menu_reach_the_others_and_each_gait_has_its_sound()
 	{
