@@ -59,7 +59,7 @@ public static partial class Host
 		ia.reponse_text = Label("Reponse", pc.Panel_IA.transform);
 		Button("Bt_Exit", pc.Panel_IA.transform, ia.exit_pannel);
 
-		CartePlayerController carte = pc.panel_carte.AddComponent<CartePlayerController>();
+		CartePlayerController carte = pc.gameObject.AddComponent<CartePlayerController>(); // above its panel, where afficher_carte looks
 		carte.panel_carte = pc.panel_carte;
 		carte.titre = Label("Titre", pc.panel_carte.transform);
 		carte.image_carte = Add<RawImage>("Image_Carte", pc.panel_carte.transform);

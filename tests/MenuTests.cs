@@ -292,6 +292,17 @@ public class MenuTests : World
 	}
 
 	[Fact]
+	public void A_players_card_shows_its_title_and_image()
+	{
+		Inworld.Arrive("Ada", offline: true);
+		var image = new Texture2D(4, 4);
+		Inworld.Global.current_interface_controller.afficher_carte("Carte de Bea", image, 1);
+		Assert.True(Pc.panel_carte.activeSelf);
+		Assert.Equal("Carte de Bea", Pc.panel_carte.transform.Find("Titre").GetComponent<Text>().text);
+		Assert.Same(image, Pc.panel_carte.transform.Find("Image_Carte").GetComponent<RawImage>().texture);
+	}
+
+	[Fact]
 	public void Quit_asks_then_quits()
 	{
 		Inworld.Arrive("Ada", offline: true);
