@@ -143,10 +143,11 @@ public class DashboardTests : World
 	}
 
 	[Fact]
-	public void A_centraliser_sees_the_requests_gathers_a_player_from_the_list_and_a_request_clears()
+	public void A_centraliser_sees_the_requests_of_the_scene_or_the_game_and_a_gathered_players_request_clears()
 	{
 		Peer zed = Peer.InRoom("Zed", "C", "F");
 		Peer yan = Peer.InRoom("Yan", "E", "M");
+		Peer.InRoom("Eve", "D", "F", "Centrale"); // in another scene
 		Arrive("Cid", "Centralisateur");
 		zed.Send("AskCtr", "pl_name", "Zed", "base", "Program");
 		Frames(50);
@@ -156,14 +157,19 @@ public class DashboardTests : World
 		Assert.Equal("Centralize ( 2 players in scene)", Next());
 		Assert.Equal(Orange, Profile("Zed").transform.Find("PlayerPhoto").GetComponent<Image>().color);
 		Assert.Equal(Color.white, Profile("Yan").transform.Find("PlayerPhoto").GetComponent<Image>().color);
+		Assert.DoesNotContain(Object.FindObjectsOfType<PlayerProfile>(), p => p.player_name.text == "Eve");
+		Dash.toggle_choix_mode_players_profile_modegame.isOn = true; // the whole game
+		Frames(2);
+		Assert.Equal("Centralize ( 3 players in game)", Title);
+		Assert.NotNull(Profile("Eve"));
+		Dash.toggle_choix_mode_players_profile_modegame.isOn = false;
+		Frames(2);
 		Vector3 cid = GameObject.Find("LocalPlayer").transform.position;
 		Host.Click(Profile("Zed").GetComponent<Button>());
 		var r = zed.Replies("Rctr").Single();
 		Assert.Equal((zed.Id, SFS2X_Connection.Connection.LastJoinedRoom.Id), (r.GetInt("pl_s"), r.GetInt("ct_r")));
 		Assert.InRange(r.GetInt("x_c") - cid.x, 0f, 3f);
 		Assert.InRange(r.GetInt("z_c") - cid.z, 0f, 3f);
-
-		yan.Send("Src", "x_c", 1, "y_c", 0, "z_c", 1, "pl_s", zed.Id, "ct_r", yan.Sfs.LastJoinedRoom.Id);   // another centraliser gathers him
 		Frames(2);
 		Assert.Empty(DashboardController.list_demandes_centralisations);
 		Assert.Equal(Color.white, Profile("Zed").transform.Find("PlayerPhoto").GetComponent<Image>().color);

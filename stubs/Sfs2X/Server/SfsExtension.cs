@@ -400,7 +400,7 @@ namespace Sfs2X
 			// ---- centralisation and AI ----
 			case "ListP":
 			{
-				List<Session> list = Zone(s);
+				List<Session> list = p.GetUtfString("mode") == "mono" ? Others(s) : Zone(s);
 				foreach (Session o in list)
 					Reply(s, "ListP", "name_p", o.Name, "id_p", o.Id, "room", RoomId(o.Room), "option", p.GetUtfString("option"),
 						"size", list.Count, "avtype", AvType(o), "genre", Gender(o));
@@ -412,7 +412,7 @@ namespace Sfs2X
 				if (target == null)
 					break;
 				Reply(target, "Rctr", Copy(p));
-				Send(Zone(s), "PlCentr", Obj("pl_name", target.Name));
+				Send(sessions.Where(x => x.LoggedIn).ToList(), "PlCentr", Obj("pl_name", target.Name));
 				break;
 			}
 			case "AskCtr":
