@@ -188,7 +188,8 @@ public class SceneChangeTests : World
 	public void Centraliser_sends_the_player_to_a_room_by_id_and_the_formal_body_brings_him_back()
 	{
 		Arrive(true);
-		var guide = new Peer("guide");
+		Peer.Register("Guide", "pw", "F", "", "English", "C"); // a player with an avatar, seen when both stand in Jardin
+		var guide = new Peer("Guide");
 		int me = SFS2X_Connection.Connection.MySelf.Id;
 		guide.Send("Src", "x_c", 5, "y_c", 0, "z_c", 5, "pl_s", me, "ct_r", 999);
 		Frames(20);

@@ -123,13 +123,7 @@ public class VoiceTests : World, IClassFixture<Murmur>
 		Chat.Mumble_component.GetComponent<MumbleComponent>().port = murmur.Port;
 		Chat.Panel_MenuOptions_mumble_toogle.isOn = true;
 		Assert.True(Chat.bt_micro.activeSelf);
-		Assert.True(murmur.Sees(() => murmur.ChannelOf("Ada") == "PointCom"));
-
-		GameObject salon = GameObject.Find("Salon_Mumble");
-		salon.SendMessage("OnTriggerEnter", Avatar);
-		Assert.True(murmur.Sees(() => murmur.ChannelOf("Ada") == "Salon"));
-		salon.SendMessage("OnTriggerExit", Avatar);
-		Assert.True(murmur.Sees(() => murmur.ChannelOf("Ada") == "PointCom"));
+		SalonMovesTheUserBetweenChannels();
 
 		// push to talk: the micro button holds the key down while pressed
 		InputInterfaceManager inputs = Inworld.Global.GetComponent<InputInterfaceManager>();
@@ -155,6 +149,12 @@ public class VoiceTests : World, IClassFixture<Murmur>
 		InterfaceChatController chat = Inworld.Global.contr_Android.GetComponent<InterfaceChatController>();
 		chat.Mumble_component.GetComponent<MumbleComponent>().port = murmur.Port;
 		chat.Panel_MenuOptions_mumble_toogle.isOn = true;
+		SalonMovesTheUserBetweenChannels();
+	}
+
+	// connected in the scene's channel, the salon's trigger takes "Ada" to its channel and back
+	void SalonMovesTheUserBetweenChannels()
+	{
 		Assert.True(murmur.Sees(() => murmur.ChannelOf("Ada") == "PointCom"));
 		GameObject salon = GameObject.Find("Salon_Mumble");
 		salon.SendMessage("OnTriggerEnter", Avatar);
