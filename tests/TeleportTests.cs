@@ -70,12 +70,13 @@ public class TeleportTests : World
 		Assert.Same(horse, VehiculeSeatController.vehicule_linked_to_player);
 
 		CameraAnim.Stop();
+		Vector3 horse_at = horse.transform.position; // beside the destination, at random
 		Enter("Teleport_v2_Walkers");
 		Frames(2);
 		Assert.Null(CameraAnim.playing);
 		Assert.Null(VehiculeSeatController.vehicule_linked_to_player);
 		Assert.Equal(dest, Player.transform.position);
-		Assert.NotEqual(dest, horse.transform.position);
+		Assert.Equal(horse_at, horse.transform.position); // the mount stays
 		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
 	}
 
