@@ -10,7 +10,7 @@ public static partial class Host
 	{
 		SceneManager.LoadScene("Login");
 		Engine.RunFrames(2);
-		InterfaceController ui = GameObject.Find(Application.platform == RuntimePlatform.Android ? "Interface_Android" : "Interface_PC").GetComponent<InterfaceController>();
+		InterfaceController ui = LoginPanel();
 		if (offline) ui.isOffline.isOn = true;
 		ui.usernameField.text = name;
 		Console.WriteLine("Login scene (" + ui.name + "): typed the name \"" + name + "\"" + (offline ? ", offline" : ", online"));
@@ -38,6 +38,9 @@ public static partial class Host
 		Console.WriteLine("In-world menus: " + GameObject.FindWithTag("GlobalInterfaceController").GetComponent<GlobalInterfaceController>().current_interface_controller.name);
 		return true;
 	}
+
+	/// <summary>The login panel the device shows: the Android one on a phone, else the PC one.</summary>
+	public static InterfaceController LoginPanel() { return GameObject.Find(Application.platform == RuntimePlatform.Android ? "Interface_Android" : "Interface_PC").GetComponent<InterfaceController>(); }
 
 	/// <summary>The objects of the base scene that live on in the world scenes.</summary>
 	public static readonly string[] BaseObjects = { "LocalPlayer", "NetworkController", "Interface", "CanvasLoadingImage", "Main Camera" };

@@ -16,7 +16,7 @@ public static class Inworld
 	{
 		SceneManager.LoadScene("Login");
 		Engine.RunFrames(3);
-		InterfaceController ui = GameObject.Find(Application.platform == RuntimePlatform.Android ? "Interface_Android" : "Interface_PC").GetComponent<InterfaceController>();
+		InterfaceController ui = Host.LoginPanel();
 		ui.isOffline.isOn = offline;
 		ui.usernameField.text = name;
 		if (password != null) ui.user_passwordField.text = password;

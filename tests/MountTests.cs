@@ -150,8 +150,6 @@ public class MountTests : SpellWorld
 		Assert.Null(remote.transform.parent);
 	}
 
-	static void Seat(Peer p, string ship, int seat) { p.Send("AdSt", "choosenSeat", seat.ToString(), "shipID", ship, "base", Application.productName); Frames(3); }
-
 	[Fact]
 	public void The_owner_pilots_his_Shuttle_with_the_keys_with_a_passenger_and_the_other_user_sees_it_move()
 	{
@@ -163,7 +161,8 @@ public class MountTests : SpellWorld
 		shuttle.transform.Find("chair00").SendMessage("OnMouseUp");
 		Frames(20);
 		Assert.True(Player.transform.IsChildOf(shuttle.transform.Find("chair00")));
-		Seat(bea, shuttle.name, 1);
+		VesselTests.Seat(bea, shuttle.name, 1);
+		Frames(3);
 		Assert.True(Remote(bea).transform.IsChildOf(shuttle.transform.Find("chair01")));
 
 		Vector3 from = shuttle.transform.position;
@@ -186,7 +185,8 @@ public class MountTests : SpellWorld
 		bea.Send("AdTSp", "effect", "Shuttle", "destinary", "", "fugace", false);
 		Frames(3);
 		string ship = "Shuttle_" + bea.Id;
-		Seat(bea, ship, 0);
+		VesselTests.Seat(bea, ship, 0);
+		Frames(3);
 		Moves(bea, new Vector3(3f, 2f, 9f), ship);
 		Assert.Equal(new Vector3(3f, 2f, 9f), GameObject.Find(ship).transform.position);
 		Assert.True(Remote(bea).transform.IsChildOf(GameObject.Find(ship).transform.Find("chair00")));

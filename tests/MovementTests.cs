@@ -14,7 +14,7 @@ public class MovementTests : World
 	{
 		SceneManager.LoadScene("Login");
 		Frames(3);
-		InterfaceController ui = Find<InterfaceController>(Application.platform == RuntimePlatform.Android ? "Interface_Android" : "Interface_PC");
+		InterfaceController ui = Host.LoginPanel();
 		ui.isOffline.isOn = offline;
 		ui.usernameField.text = name;
 		ui.user_passwordField.text = password;
@@ -147,7 +147,7 @@ public class MovementTests : World
 	[Fact]
 	public void Android_buttons_fly_zoom_and_gear_and_chat_menu_and_joystick_stay_exclusive_and_freeze_moves()
 	{
-		Application.platform = RuntimePlatform.Android; // a phone
+		Inworld.Android();
 		Arrive();
 		GameObject android = Find<GlobalInterfaceController>("Interface").Panel_interface_Android;
 		InterfaceMenuController_Android menu = android.GetComponent<InterfaceMenuController_Android>();

@@ -38,7 +38,7 @@ public class VesselTests : World
 	static Transform Chair(int i, string v = "Vessel_Alpha") { return GameObject.Find(v).transform.Find("chair0" + i); }
 	static bool On(GameObject who, Transform seat) { return who.transform.IsChildOf(seat); }
 	static Peer InSpatioport(string name) { return Peer.InRoom(name, "C", "F", "Spatioport"); }
-	static void Seat(Peer p, string ship, int seat) { p.Send("AdSt", "choosenSeat", seat.ToString(), "shipID", ship, "base", Application.productName); }
+	public static void Seat(Peer p, string ship, int seat) { p.Send("AdSt", "choosenSeat", seat.ToString(), "shipID", ship, "base", Application.productName); }
 	static GameObject Remote(Peer p) { return GameObject.Find("remote_" + p.Id); }
 	static bool Near(Vector3 a, Vector3 b, float d = 0.5f) { return Vector3.Distance(a, b) < d; }
 
