@@ -34,6 +34,10 @@ public class TeleportTests : World
 	{
 		Peer zed = Peer.InRoom("Zed", "C", "F");
 		Arrive(false);
+		Vector3 start = Player.transform.position;
+		Enter("Teleport_Trigger", GameObject.Find("remote_" + zed.Id).GetComponent<Collider>());
+		Frames(60);
+		Assert.Equal(start, Player.transform.position);
 		Enter("Teleport_Trigger");
 		Frames(2);
 		Assert.Equal("Teleport", CameraAnim.playing);
@@ -88,7 +92,11 @@ public class TeleportTests : World
 		GameObject.Find("chair01").SendMessage("OnMouseUp");
 		Frames(2);
 		Assert.Same(ship, VehiculeSeatController.vehicule_linked_to_player);
-		Vector3 ship_at = ship.transform.position;
+		Vector3 ship_at = ship.transform.position, seated = Player.transform.position;
+		Enter("Teleport_v2_Walkers", GameObject.Find("Cheval").GetComponent<Collider>()); // a mount nobody rides
+		Frames(2);
+		Assert.Same(ship, VehiculeSeatController.vehicule_linked_to_player);
+		Assert.Equal(seated, Player.transform.position);
 
 		Enter("Teleport_v2_Riders");
 		Frames(52);

@@ -22,7 +22,8 @@ public class TeleportTrigger : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other)
 	{
-		StartCoroutine(this.deplacer_joueur());
+		if (other.transform.IsChildOf(localPlayer.transform) || localPlayer.transform.IsChildOf(other.transform))
+			StartCoroutine(this.deplacer_joueur());
 	}
 
 	IEnumerator deplacer_joueur()

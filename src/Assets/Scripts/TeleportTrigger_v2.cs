@@ -41,7 +41,8 @@ public class TeleportTrigger_v2 : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other)
 	{
-		StartCoroutine(this.deplacer_joueur());
+		if (other.transform.IsChildOf(localPlayer.transform) || localPlayer.transform.IsChildOf(other.transform))
+			StartCoroutine(this.deplacer_joueur());
 	}
 	
 	IEnumerator deplacer_joueur()
