@@ -81,6 +81,19 @@ public class SceneChangeTests : World
 	}
 
 	[Fact]
+	public void Dematerialisation_with_the_mounts_fades_the_avatar_of_a_player_on_foot()
+	{
+		Arrive(false);
+		PlayerTeleportFadeGlobal fade = GameObject.Find("LocalPlayer").GetComponent<PlayerTeleportFadeGlobal>();
+		fade.inclure_montures = true;
+		Travel("Le Jardin");
+		Assert.True(Until(() => Host.LoadingPanel().activeSelf, 400));
+		Assert.True(fade.demat_en_cours);
+		Assert.True(Until(() => ArrivedIn("Jardin"), 600));
+		AssertNoException();
+	}
+
+	[Fact]
 	public void Lofts_button_lists_the_lofts_and_one_is_chosen()
 	{
 		Arrive(false);

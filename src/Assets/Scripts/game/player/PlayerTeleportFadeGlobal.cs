@@ -93,7 +93,7 @@ public class PlayerTeleportFadeGlobal : MonoBehaviour
 	{
 		if (inclure_montures) {
 			Transform myvehicule = Tools_modele.findInParents_ContainInTag (transform, "myVehicule");
-			GameObject fadeObj = myvehicule.gameObject;
+			GameObject fadeObj = myvehicule != null ? myvehicule.gameObject : null;
 			if (fadeObj != null) {
 				fadeObject = fadeObj;
 			} else {
@@ -347,8 +347,9 @@ public class PlayerTeleportFadeGlobal : MonoBehaviour
 	/* supprimer l'emetteur de particule demateri une fois demateri terminee */
 	private IEnumerator finir_process()
 	{
+		ParticleSystem particule = fadeParticle;
 		yield return new WaitForSeconds (1f);
-		DestroyImmediate(fadeParticle.gameObject);
+		DestroyImmediate(particule.gameObject);
 	}
 
 
