@@ -194,6 +194,19 @@ public class MountTests : SpellWorld
 	}
 
 	[Fact]
+	public void A_vessel_mount_named_apart_from_its_prefab_announced_twice_stands_once()
+	{
+		Peer bea = Other();
+		Arrive();
+		GameObject.FindWithTag("ntwkCtrl").GetComponent<SpellController>().liste_montures.liste_spells_montures.First(m => m.nom == "Shuttle").nom = "Navette";
+		bea.Send("AdTSp", "effect", "Shuttle", "destinary", "", "fugace", false);
+		Frames(3);
+		bea.Send("AdTSp", "effect", "Shuttle", "destinary", "", "fugace", false);
+		Frames(3);
+		Assert.Single(Object.FindObjectsOfType<VesselControllerScript>(), v => v.name == "Navette_" + bea.Id);
+	}
+
+	[Fact]
 	public void Mount_animations_from_the_Anims_menu_reach_the_others_and_each_gait_has_its_sound()
 	{
 		Peer bea = Other();
