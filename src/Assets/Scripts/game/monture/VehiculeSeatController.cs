@@ -286,7 +286,7 @@ public class VehiculeSeatController : MonoBehaviour {
         }
 
         //on prévient les animations
-        VehiculeAnimatorController anim_ctrl = vehicule.GetComponent<VehiculeAnimatorController>() as VehiculeAnimatorController;
+        VehiculeAnimController anim_ctrl = vehicule.GetComponent<VehiculeAnimController>() as VehiculeAnimController;
         if (anim_ctrl != null) {
             anim_ctrl.setdriver_vehicule(false);
         }
