@@ -169,6 +169,18 @@ public class VesselTests : World
 	}
 
 	[Fact]
+	public void A_shared_vehicle_takes_the_lost_connection_without_an_error()
+	{
+		Arrive("Ada");
+		GameObject car = new GameObject("Charrette");
+		car.AddComponent<VehiculelControllerScript>().vessel = car;
+		Frames(2);
+		SFS2X_Connection.Connection.Disconnect();
+		Frames(5);
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void Pilot_changing_scene_takes_the_passengers_and_the_vessel_to_the_new_room()
 	{
 		Peer zed = InSpatioport("Zed");

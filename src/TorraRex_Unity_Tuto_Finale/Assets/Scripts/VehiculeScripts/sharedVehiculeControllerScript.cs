@@ -48,6 +48,13 @@ public class VehiculelControllerScript : MonoBehaviour {
         }
     }
 
+    void OnDestroy() {
+        if(smartFox != null) {
+            smartFox.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+            smartFox.RemoveEventListener(SFSEvent.CONNECTION_LOST, OnConnectionLost);
+        }
+    }
+
     void Start() {
         init_seats();
 
@@ -344,8 +351,8 @@ public class VehiculelControllerScript : MonoBehaviour {
     }
 
     public void OnConnectionLost(BaseEvent evt) {
-        User deconnectedUser = (User)evt.Params["user"];
-        if(deconnectedUser.Id!=StaticSwitches.sfs_id) {
+        User deconnectedUser = evt.Params.ContainsKey("user") ? (User)evt.Params["user"] : null;
+        if(deconnectedUser != null && deconnectedUser.Id!=StaticSwitches.sfs_id) {
             string remote_player_name = "remote_"+deconnectedUser.Id;
             GameObject RdelPlayer = GameObject.Find(remote_player_name);
             if(RdelPlayer) {
