@@ -286,8 +286,6 @@ public class VesselControllerScript : VehiculeControllerScript
                     }
 
                     // puis on detache le joueur local, qu'il soit pilote ou passager
-                    update_position_quand_seatoff = status;
-
                     GameObject gicGO = GameObject.FindWithTag("GlobalInterfaceController");
                     if (gicGO != null)
                     {
@@ -297,6 +295,7 @@ public class VesselControllerScript : VehiculeControllerScript
                             gicScript.current_interface_controller.Clic_bt_seatOff();
                         }
                     }
+                    update_position_quand_seatoff = status;
                 }
                 else
                 {
