@@ -23,7 +23,7 @@ public class AmISit : MonoBehaviour {
 
 			}
 			else{
-				if(transform.Find("chair00") != false){
+				if(transform.parent.name.Equals("chair00")){
 					print("dans AmISit, i am on chair 00 !!");
 				}
 			}
