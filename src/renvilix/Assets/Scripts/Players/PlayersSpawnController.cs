@@ -273,7 +273,7 @@ public class PlayersSpawnController : MonoBehaviour
 		init_spawn_points();
 		
 		Transform spawnpoint ;
-		GameObject arriveeVessel = GameObject.Find ( "ArriveeVessel" );
+		GameObject arriveeVessel = GameObject.Find ( nom_arrivee_vessel );
 		if (arriveeVessel == null) {
 			spawnpoint = spawnPoint1;
 		}else{
