@@ -69,6 +69,12 @@ public class VisiteGuidee : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        if (smartFox != null)
+            smartFox.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+    }
+
     void Start()
     {
 

@@ -39,6 +39,12 @@ public class MonterDansVehicule : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        if (smartFox != null)
+            smartFox.RemoveEventListener(Sfs2X.Core.SFSEvent.EXTENSION_RESPONSE, new Sfs2X.Core.EventListenerDelegate(OnExtensionResponse));
+    }
+
 
     private void OnTriggerEnter(Collider other)
     {
