@@ -229,7 +229,12 @@ public class VesselSeatController : VehiculeSeatController {
 
         if (worldAvatar !=null)
         {
+            Transform offsetRotation = worldAvatar.transform.parent;
             worldAvatar.transform.parent = null;
+            if (offsetRotation != null && offsetRotation.parent == transform)
+            {
+                Destroy(offsetRotation.gameObject);
+            }
 
             AvatarAnimController AAC = worldAvatar.GetComponentInChildren<AvatarAnimController>();
             if (AAC)
