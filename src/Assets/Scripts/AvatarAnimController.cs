@@ -200,7 +200,8 @@ public class AvatarAnimController : AnimController {
 		if (lotus) {			
 			lotus = false;
 			thisAnim.SetBool ("Lotus", lotus);
-		} else if (sit) {
+		}
+		if (sit) {
 			sit = false;
 			thisAnim.SetBool ("SitOnSeat", sit);				
 		}
