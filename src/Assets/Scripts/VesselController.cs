@@ -482,7 +482,7 @@ public class VesselController : MonoBehaviour {
                     if (vessel == null)
                     {
                         GameObject vessel_prefab = get_PrefabVessel(vesselId);
-                        vessel = Instantiate(vessel_prefab, new Vector3(100000, 100000, 100000), new Quaternion(0,0,0,0)) as GameObject; // init static pos
+                        vessel = Instantiate(vessel_prefab, new Vector3(100000, 100000, 100000), Quaternion.identity) as GameObject; // init static pos
                         vessel.name = vesselId;
 
                         int no_seat = -1;
