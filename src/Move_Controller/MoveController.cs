@@ -687,7 +687,7 @@ public class MoveController : MonoBehaviour {
 
 	public void set_speed(float sp){
 		speed = sp;
-		verticalSpeed = sp;
+		verticMagnitude = sp;
 	}
 
 	public void set_speed(float sp, float rotateSp, float verticMag){
