@@ -64,7 +64,10 @@ public class Profil_monture : MonoBehaviour {
 			playerprofil.GetComponent<PicturePlayersController>().image_profil.GetComponent<Image>().sprite = image_profil_localplayer ;
 			if ( image_profil_localplayer ) {
 				//on affiche la pp du player
-				GameObject.Find("LocalPlayer").GetComponent<Profil_avatar>().afficher_profil_localplayer ( );
+				GameObject localplayer = GameObject.Find("LocalPlayer");
+				if (localplayer != null) {
+					localplayer.GetComponent<Profil_avatar>().afficher_profil_localplayer ( );
+				}
 			}
 		}
 	}
