@@ -108,6 +108,24 @@ public class RemovablesTests : World
 	}
 
 	[Fact]
+	public void A_light_show_longer_than_a_minute_plays_its_late_steps_and_ends_by_itself()
+	{
+		Arrive("Ada", "111111");
+		GameObject[] show = GameObject.Find("Removables").GetComponent<RemovablesController>().removable_groups[1].removables;
+		SequenceSpells spells = show[0].GetComponent<SequenceSpells>();
+		SequenceRemovables lumieres = show[1].GetComponent<SequenceRemovables>();
+		spells.duree_totale_secondes = lumieres.duree_totale_secondes = 70;
+		spells.liste_spells[0].temps_declenchement_secondes = 62;
+		lumieres.liste_removables[0].temps_declenchement_secondes = 61;
+		SpellKeysOn();
+		Keys("left ctrl", "s");
+		Frames(3000);   // 1 min
+		Assert.False(On("Projecteur") || On("Eclair(Clone)"));
+		Assert.True(Until(() => On("Projecteur") && On("Eclair(Clone)"), 200));
+		Assert.True(Until(() => !On("Spectacle_Spells") && !On("Spectacle_Lumieres"), 500));
+	}
+
+	[Fact]
 	public void Activation_objects_switch_in_step_and_an_arrival_gets_their_state()
 	{
 		Peer zed = Peer.InRoom("Zed", "C", "F");

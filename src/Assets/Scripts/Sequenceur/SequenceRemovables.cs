@@ -34,7 +34,7 @@ public class SequenceRemovables : MonoBehaviour {
 			this.timer += Time.deltaTime;
 
 			// on calcul le nb de secondes arrondie
-			int secondesArrondies = Mathf.RoundToInt( this.timer % 60 );
+			int secondesArrondies = Mathf.RoundToInt( this.timer );
 
 
 			foreach(LancementRemovable removable_sequence in this.liste_removables)

@@ -37,7 +37,7 @@ public class SequenceSpells : MonoBehaviour {
 			this.timer += Time.deltaTime;
 			
 			// on calcul le nb de secondes arrondie
-			int secondesArrondies = Mathf.RoundToInt( this.timer % 60 );
+			int secondesArrondies = Mathf.RoundToInt( this.timer );
 			
 			
 			foreach(LancementSpell spell_sequence in this.liste_spells)
