@@ -357,6 +357,25 @@ public class VesselTests : World
 	}
 
 	[Fact]
+	public void A_route_set_on_a_post_drives_the_object_it_names_from_where_that_object_stands()
+	{
+		Arrive("Ada", true);
+		GameObject gondole = new GameObject("Gondole"), poste = new GameObject("Poste_Gondole");
+		gondole.AddComponent<CharacterController>();
+		poste.transform.position = new Vector3(-50f, 0f, -50f);
+		WaypointsQuabetra wq = poste.AddComponent<WaypointsQuabetra>();
+		wq.objet_a_deplacer = gondole; wq.tourner_en_boucle = wq.revenir_a_position_originale = false; wq.vitesse_objet_a_deplacer = 10f;
+		wq.Liste_waypoints = new[] { new Vector3(0f, 0f, 10f), new Vector3(10f, 0f, 20f), new Vector3(20f, 0f, 20f) }
+			.Select(p => { GameObject wp = new GameObject("WP"); wp.transform.position = p; return wp; }).ToArray();
+		for (int i = 0; i < 1500 && !Near(gondole.transform.position, new Vector3(20f, 0f, 20f)); i++)
+		{
+			Frames(1);
+			Assert.True(gondole.transform.position.z > -1f); // never off towards the post
+		}
+		Assert.True(Near(gondole.transform.position, new Vector3(20f, 0f, 20f)));
+	}
+
+	[Fact]
 	public void Ferry_post_relaunches_its_crossing_and_the_base_loops()
 	{
 		Arrive("Ada", true);

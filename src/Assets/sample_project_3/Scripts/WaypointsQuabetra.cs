@@ -49,7 +49,7 @@ public class WaypointsQuabetra : MonoBehaviour
 	void Start ()
 	{
 		if (demarrer_automatiquement) {
-			controller = GetComponent<CharacterController> (); // nécessaire si on utilise un character controller
+			controller = objet_a_deplacer.GetComponent<CharacterController> (); // nécessaire si on utilise un character controller
 			position_originale = objet_a_deplacer.transform.position;
 			rotation_originale = objet_a_deplacer.transform.rotation;
 			init_way_points ();
@@ -126,7 +126,7 @@ public class WaypointsQuabetra : MonoBehaviour
 
 				if (j == 0) {
 
-					GameObject wp_debut_nouveau_tronçon = this.gameObject;
+					GameObject wp_debut_nouveau_tronçon = objet_a_deplacer;
 					GameObject wp_fin_nouveau_tronçon = Liste_waypoints_interpoles [0];
 					
 					// on veut un point au début (extrapolé à partir de la position du  waypoint de début)
