@@ -126,6 +126,19 @@ public class RemovablesTests : World
 	}
 
 	[Fact]
+	public void Offline_with_no_server_reached_the_removables_leave_with_their_scene_quietly()
+	{
+		Host.LoginSettings = l => l.tester_en_local = false;   // the world's own server, out of reach here
+		Inworld.Arrive("Ada", offline: true);
+		Assert.False(SFS2X_Connection.IsInitialized);
+		Debug.Logged.Clear();
+		Inworld.ClickMenu("Scenes");
+		Host.Click(Inworld.Pc.Panel_MenuSceneTeleport.transform.Find("Content/Le Jardin").GetComponent<Button>());
+		Assert.True(Until(() => Active == "Jardin" && Host.InWorld(), 1000));
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void Activation_objects_switch_in_step_and_an_arrival_gets_their_state()
 	{
 		Peer zed = Peer.InRoom("Zed", "C", "F");

@@ -191,6 +191,7 @@ public class RemovablesController :MonoBehaviour {
 	void OnDestroy()
 	{
 		// Remove SFS2X listeners
-		this.UnSubscribeEvents();
+		if (smartFox != null)
+			this.UnSubscribeEvents();
 	}
 }
