@@ -233,6 +233,10 @@ public class MenuTests : World
 		MoveController move = GameObject.Find("LocalPlayer").GetComponent<MoveController>();
 		Collider avatar = Host.LocalAvatar().GetComponent<Collider>();
 		IAController ia = Pc.Panel_IA.GetComponent<IAController>();
+		GameObject.Find("Zone_IA").SendMessage("OnTriggerEnter", GameObject.Find("Ground").GetComponent<Collider>()); // not the player
+		Frames(15);
+		Assert.False(Pc.Panel_IA.activeSelf);
+		Assert.True(move.enabled);
 		GameObject.Find("Zone_IA").SendMessage("OnTriggerEnter", avatar);
 		Frames(15);
 		Assert.True(Pc.Panel_IA.activeSelf);
@@ -248,6 +252,10 @@ public class MenuTests : World
 		Frames(2);
 		Assert.StartsWith("Take a moment to look at the sky today", ia.reponse_text.text);
 		Assert.Empty(peer.Replies("IAResp"));
+		GameObject.Find("Zone_IA").SendMessage("OnTriggerExit", GameObject.Find("Ground").GetComponent<Collider>());
+		Frames(15);
+		Assert.True(Pc.Panel_IA.activeSelf);
+		Assert.False(move.enabled);
 
 		GameObject.Find("Zone_IA").SendMessage("OnTriggerExit", avatar);
 		Frames(15);

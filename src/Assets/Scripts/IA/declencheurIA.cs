@@ -38,7 +38,7 @@ public class declencheurIA : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider other) { //La collision est definie comme un contact et non pas une collision physique.
-		if (actif) {
+		if (actif && other.transform.IsChildOf (GameObject.FindGameObjectWithTag ("Player").transform)) {
 			StartCoroutine(ControlMove(false));
 			imc.ouvrir_pannel_IA ();
 		}
@@ -50,7 +50,7 @@ public class declencheurIA : MonoBehaviour {
 	}
 
 	void OnTriggerExit(Collider other) { //La collision est definie comme un contact et non pas une collision physique.
-		if (actif) {
+		if (actif && other.transform.IsChildOf (GameObject.FindGameObjectWithTag ("Player").transform)) {
 			exit();
 		}
 	}
