@@ -231,6 +231,10 @@ public class SpellController : MonoBehaviour {
 		if(playerRemote != null)
 		{
 			GlobalSpell spell = liste_generale_spells.get_spell_by_code(nom_spell);
+			if(spell == null)
+			{
+				spell = liste_generale_spells.get_spell_by_nom(nom_spell);
+			}
 			if((spell != null)&&(!liste_spells_owners.contient_spell(spell, spellOwnerId)))
 			{
 				Player_properties playerRemotePlayer_properties = new Player_properties (playerRemote, spellOwnerId, spellOwnerName, levelcode, genre);
