@@ -218,7 +218,11 @@ public class Liste_SpellOwner {
 										spos2.Add (spo);
 								}
 
+							} else {
+								spos2.Add (spo);
 							}
+						} else {
+							spos2.Add (spo);
 						}
 					} else {
 						spos2.Add (spo);
