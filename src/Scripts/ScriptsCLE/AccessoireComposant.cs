@@ -133,7 +133,7 @@ public class AccessoireComposant
         MeshRenderer mr_list = obj.GetComponent<MeshRenderer>();
         if (mr_list != null)
         {
-            return mr_list.material;
+            return mr_list.sharedMaterial;
             
         }
         return null;
@@ -144,7 +144,7 @@ public class AccessoireComposant
         SkinnedMeshRenderer skinmr_list = obj.GetComponent<SkinnedMeshRenderer>();
         if (skinmr_list != null)
         {
-            return skinmr_list.material;
+            return skinmr_list.sharedMaterial;
           
         }
         return null;
