@@ -207,6 +207,7 @@ public class AvatarClothesController : MonoBehaviour
         } else
         {
             
+            set_object_material(emplacement_cape, cape_courte_material);
             activer_cape_courte(true);
         }
     }
