@@ -33,6 +33,7 @@ public class Accessoire_Material_Controller : MonoBehaviour
             {
                 composant.attribuer_meshs_et_materials();
             }
+            init_nb_modeles();
         }
     }
 
