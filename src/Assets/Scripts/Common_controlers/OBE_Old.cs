@@ -541,8 +541,11 @@ public class obe : MonoBehaviour
                             string nomPlayerConnected = "remote_" + obuOwnerId;
                             GameObject actualPlayerConnected = GameObject.Find(nomPlayerConnected);
 
-                            AvatarAnimController actualPlayerConnectedWings = actualPlayerConnected.GetComponent<AvatarAnimController>();
-                            actualPlayerConnectedWings.playAnimation_remote(forwardMvnt);
+                            if (actualPlayerConnected != null)
+                            {
+                                AvatarAnimController actualPlayerConnectedWings = actualPlayerConnected.GetComponent<AvatarAnimController>();
+                                actualPlayerConnectedWings.playAnimation_remote(forwardMvnt);
+                            }
                             StartCoroutine(DelayedRemoteSplit(2f, obuOwnerId, obuOwnerId, type, genre, RemPos, RemRot));
                         }
                         else
