@@ -79,7 +79,7 @@ public class ActivateGameObjects : MonoBehaviour
     {
         // si l'avatar local touche la boite
         // ou si le vehicule sur lequel est monte l'avatar local passe dans la boite
-        if (other.gameObject == local_player || other.gameObject == VehiculeSeatController.vehicule_linked_to_player)
+        if (activer_par_trigger && (other.gameObject == local_player || other.gameObject == VehiculeSeatController.vehicule_linked_to_player))
         {
             foreach (GroupObjectsToActivate gota in groupes_objets_a_activer)
             {
