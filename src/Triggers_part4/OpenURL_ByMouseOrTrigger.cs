@@ -29,7 +29,7 @@ public class OpenURL_ByMouseOrTrigger: MonoBehaviour
 						other.transform.position = destination.transform.position;	  
 					}
 
-					if (URL_ToOpen != null) {
+					if (!string.IsNullOrEmpty (URL_ToOpen)) {
 						Application.OpenURL (URL_ToOpen);
 					}
 					yield return new WaitForSeconds (0.05f);
@@ -52,7 +52,7 @@ public class OpenURL_ByMouseOrTrigger: MonoBehaviour
 					player.transform.position = destination.transform.position; 
 				}
 
-				if (URL_ToOpen != null) {
+				if (!string.IsNullOrEmpty (URL_ToOpen)) {
 					Application.OpenURL (URL_ToOpen);
 				}
 				yield return new WaitForSeconds (0.05f);
