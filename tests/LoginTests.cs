@@ -45,6 +45,9 @@ public class LoginTests : World
 	public void Registered_player_gets_the_password_field_and_needs_the_right_password()
 	{
 		Peer.Register("Bob", "secret", "F", "", "English");
+		var peer = new Peer("reader");
+		peer.Send("AskPR", "CSpec", false, "base", Application.productName, "JustCentr", false);
+		Assert.Null(peer.Replies("AskPR").Single().GetUtfString("pass"));
 		Open();
 		Ui.usernameField.text = "Bob";
 		Assert.True(Ui.password_GO.activeSelf);
@@ -175,9 +178,14 @@ public class LoginTests : World
 		Peer.Register("Gus", "pw");
 		Action<SFS_Login> owner = l => { l.centralisateurs_specifiques_pour_le_monde = true; l.nom_responsable_monde = "Owner"; l.definir_password_scene_depart = true; l.nom_scene_depart = "PointCom"; };
 		Open(owner);
-		Ui.user_passwordField.text = "master";
+		Ui.user_passwordField.text = "guess";
 		Ui.usernameField.text = "Owner";
 		Assert.True(Ui.bt_params.activeSelf);
+		Host.Click("Bt_Params");
+		Frames(5);
+		Assert.False(Ui.panel_centralisateurs.activeSelf);
+		Assert.Equal("Password for Owner \n is not correct !", Ui.messageText.text);
+		Ui.user_passwordField.text = "master";
 
 		Host.Click("Bt_Params");
 		Frames(5);
@@ -192,11 +200,19 @@ public class LoginTests : World
 		peer.Send("AskPR", "CSpec", true, "base", Application.productName, "JustCentr", false);
 		Assert.True(peer.Replies("AskPR").Single(r => r.GetUtfString("user") == "Gus").GetBool("is_centr"));
 		Assert.False(peer.Replies("AskPR").Single(r => r.GetUtfString("user") == "Owner").GetBool("is_centr"));
-		peer.Send("PassSc", "nom_sc", "PointCom");
-		Assert.Equal("open sesame", peer.Replies("PassSc").Single().GetUtfString("passwd"));
+		peer.Send("PassSc", "nom_sc", "PointCom", "passwd", "open sesame");
+		Assert.True(peer.Replies("PassSc").Single().GetBool("passOk"));
 
 		Open(owner);
-		Assert.Equal("open sesame", Ui.panel_centralisateurs.GetComponent<CentralisatorsControllers>().password_scene.text);
+		Ui.user_passwordField.text = "master";
+		Ui.usernameField.text = "Owner";
+		Host.Click("Bt_Params");
+		Frames(5);
+		Assert.Equal("", Ui.panel_centralisateurs.GetComponent<CentralisatorsControllers>().password_scene.text);
+		Host.Click("Bt_Enregistrer");
+		Frames(5);
+		peer.Send("PassSc", "nom_sc", "PointCom", "passwd", "open sesame");
+		Assert.True(peer.Replies("PassSc").Last().GetBool("passOk"));
 	}
 
 	[Fact]

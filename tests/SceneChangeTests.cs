@@ -108,6 +108,9 @@ public class SceneChangeTests : World
 		Frames(3);
 		Assert.Equal("Wrong password for scene :\nLe Temple", Access.info.text);
 		Assert.Equal("PointCom", Active);
+		var reader = new Peer("reader");
+		reader.Send("PassSc", "nom_sc", "Temple");
+		Assert.Null(reader.Replies("PassSc").Single().GetUtfString("passwd"));
 
 		Access.password_field.text = "sesame ";
 		Click("Panel_AccessScene", "Ok");

@@ -60,7 +60,7 @@ namespace Sfs2X
 			{
 				List<string> centr = Centralisers(p.GetUtfString("base"));
 				foreach (Player pl in players.Values.ToList())
-					Reply(s, "AskPR", "user", pl.Name, "pass", pl.Password, "genre", pl.Gender, "levelcode", pl.Levelcode,
+					Reply(s, "AskPR", "user", pl.Name, "genre", pl.Gender, "levelcode", pl.Levelcode,
 						"langue", pl.Langue, "type", pl.Avatar, "is_centr", centr.Contains(pl.Name));
 				break;
 			}
@@ -77,7 +77,7 @@ namespace Sfs2X
 			{
 				string scene = p.GetUtfString("nom_sc") ?? "";
 				string pw;
-				Reply(s, "PassSc", "nom_scene", scene, "passwd", scenePasswords.TryGetValue(scene, out pw) ? pw : "");
+				Reply(s, "PassSc", "nom_scene", scene, "passOk", (scenePasswords.TryGetValue(scene, out pw) ? pw : "") == (p.GetUtfString("passwd") ?? ""));
 				break;
 			}
 			case "ChPswdSc":

@@ -234,7 +234,11 @@ public class SFS_Login : MonoBehaviour
         if ((bool)evt.Params["success"])
         {
             SFS2X_Connection.Connection = sfs;
-            sfs.Send(new LoginRequest(getrandomstring(), "temporary_user"));
+            // le panneau du responsable du monde se connecte sous son nom : le serveur verifie son mot de passe
+            if (seulement_centralisateurs || send_centralisateur)
+                sfs.Send(new LoginRequest(current_controller.usernameField.text.Trim(), current_controller.user_passwordField.text));
+            else
+                sfs.Send(new LoginRequest(getrandomstring(), "temporary_user"));
         }
         else
         {
@@ -308,11 +312,18 @@ public class SFS_Login : MonoBehaviour
         if (message.Contains("nobody"))
         {
             message = "There is nobody \nwith this username \nand/or password, \nPlease retry or\nCreate a New Player !";
+            if (is_player_registered(current_controller.usernameField.text) != null)
+                message = "Password for " + current_controller.usernameField.text + " \n is not correct !";
         }
         else
             message = SplitToLines(message, 20);
 
         current_controller.messageText.text = message;
+        if (seulement_centralisateurs || send_centralisateur)
+        {
+            ask_liste_players_registered = seulement_centralisateurs = send_centralisateur = false;
+            current_controller.panel_centralisateurs.SetActive(false);
+        }
     }
 
     private void onUdpInit(BaseEvent evt)
@@ -396,7 +407,8 @@ public class SFS_Login : MonoBehaviour
         if (play_reg != null)
         {
             password = current_controller.user_passwordField.text;
-            if (password.Equals(play_reg.password))
+            // sans mot de passe recu du serveur (AskPR), c'est le serveur qui le verifie au login (OnLoginError)
+            if (play_reg.password == null || password.Equals(play_reg.password))
             {
                 levelCode = get_level_code_player(play_reg);
                 genre_avatar = play_reg.avatar_genre;

@@ -56,7 +56,8 @@ public class CentralisatorsControllers : MonoBehaviour
             }
         }
         string password = null;
-        if (sfs_login.definir_password_scene_depart)
+        // le serveur ne renvoie pas le mot de passe de la scene : un champ vide garde celui enregistre
+        if (sfs_login.definir_password_scene_depart && password_scene.text != string.Empty)
         {
             password = password_scene.text;
             password_scene_depart = password;

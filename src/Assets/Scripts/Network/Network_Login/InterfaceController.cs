@@ -160,8 +160,7 @@ public class InterfaceController : MonoBehaviour
         {
             if (sfs_login.centralisateurs_specifiques_pour_le_monde &&
                 !sfs_login.nom_responsable_monde.Trim().Equals(string.Empty) &&
-                sfs_login.nom_responsable_monde.Trim().Equals(player_registered.username.Trim())&&
-                user_passwordField.text.Equals(player_registered.password))
+                sfs_login.nom_responsable_monde.Trim().Equals(player_registered.username.Trim()))
             {
                 bt_params.SetActive(true);
             }

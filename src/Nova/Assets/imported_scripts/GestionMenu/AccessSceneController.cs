@@ -75,6 +75,7 @@ public class AccessSceneController : MonoBehaviour
         SFSObject obj = new SFSObject();
         obj.PutUtfString("cmd", "PassSc");
         obj.PutUtfString("nom_sc", nom_scene_UNITY);
+        obj.PutUtfString("passwd", password_field.text.Trim());
         smartFox.Send(new ExtensionRequest("PassSc", obj));
     }
     public void OnExtensionResponse(BaseEvent evt)
@@ -85,16 +86,16 @@ public class AccessSceneController : MonoBehaviour
         {
             case "PassSc":
                 string nom_scene = objIn.GetUtfString("nom_scene");
-                string pass = objIn.GetUtfString("passwd");
+                bool pass = objIn.GetBool("passOk");
                 valider_password(nom_scene, pass);
                 break;
         }
     }
 
-    private void valider_password(string nom_scene, string pass)
+    private void valider_password(string nom_scene, bool pass)
     {
         if (nom_scene.Equals(nom_scene_UNITY)) {
-            if (password_field.text.Trim().Equals(pass)) {
+            if (pass) {
                 info.text = string.Empty;
                 panel_Access.SetActive(false);
                 if (SceneManager.GetActiveScene().name.Equals(SFS_Login.nom_scene_initiale_multiscene)) {
