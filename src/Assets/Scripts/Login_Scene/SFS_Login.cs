@@ -696,18 +696,6 @@ public class SFS_Login : MonoBehaviour
             string uploadURL = sfs.HttpUploadURI;
 
             UploadFile(fichier, uploadURL);
-
-            try
-            {
-                if (File.Exists(fichier))
-                {
-                    // If file found, delete it    
-                    File.Delete(fichier);
-                }
-            }
-            catch (IOException)
-            {
-            }
         }
     }
 
@@ -721,6 +709,17 @@ public class SFS_Login : MonoBehaviour
     {
         WWW localFile = new WWW("file:///" + localFileName);
         yield return localFile;
+        try
+        {
+            if (File.Exists(localFileName))
+            {
+                // If file found, delete it once read
+                File.Delete(localFileName);
+            }
+        }
+        catch (IOException)
+        {
+        }
         if (localFile.error != null)
         {
             Debug.Log("Open file error: " + localFile.error);
