@@ -119,6 +119,12 @@ public class WardrobeTests : World
 		Assert.True(sent.LoadImage(File.ReadAllBytes(uploaded)));
 		Assert.Equal((200, 270), (sent.width, sent.height));
 		Assert.Equal(new[] { "me.png" }, Directory.GetFiles(Path.Combine(http, "home")).Select(Path.GetFileName));
+		string own = Picture(Path.Combine(http, "home", "Ada.jpg"), 400, 540);
+		SimpleFileBrowser.FileBrowser.HostChoice = own;
+		Debug.Logged.Clear();
+		Host.Click("Bt_Load_Photo");
+		Assert.True(Wait(() => Debug.Logged.Any(l => l.StartsWith("Upload done"))));
+		Assert.True(File.Exists(own) && sent.LoadImage(File.ReadAllBytes(own)) && sent.width == 400);
 
 		Pc.Panel_MenuOptions_photoplayer_toogle.OnPointerClick(null);
 		Assert.True(Wait(() => Shown(PanelPicture).texture.width == 200));

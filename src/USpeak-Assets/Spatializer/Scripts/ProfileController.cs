@@ -399,18 +399,6 @@ public class ProfileController : MonoBehaviour
             string url = smartFox.HttpUploadURI;
             UploadFile(chemin_photo, url);
 
-            try
-            {
-
-                if (File.Exists(chemin_photo)) { File.Delete(chemin_photo); } // on supprime l'image precedente du repertoire temporaire
-
-
-            }
-            catch (IOException)
-            {
-
-            }
-
         }
 
     }
@@ -447,11 +435,11 @@ public class ProfileController : MonoBehaviour
             username = username.Replace(' ', '_'); // on remplace les espaces par des _
             string filename = Path.GetFileName(FileBrowser.Result); // on recupere le nom complet du fichier
             string file_dest = username + ".jpg";
-            string directory = Path.GetDirectoryName(FileBrowser.Result); // on recupere le chemin du repertoire source
+            string directory = Path.GetTempPath(); // on recupere le chemin du repertoire temporaire
             string dest_path = Path.Combine(directory, file_dest); //on recupere le chemin du fichier destination
 
-            resize_image(FileBrowser.Result, dest_path);  //on créé l'image sous le meme chemin que le fichier source mais avec le nom du joueur et une nouvelle dimension
-            string final_path = Path.Combine(Path.GetDirectoryName(FileBrowser.Result), file_dest);
+            resize_image(FileBrowser.Result, dest_path);  //on créé l'image dans le repertoire temporaire avec le nom du joueur et une nouvelle dimension
+            string final_path = Path.Combine(directory, file_dest);
             Sprite profile_image = LoadNewSprite(final_path);
             image_profil.GetComponent<Image>().sprite = profile_image;
 
@@ -517,6 +505,17 @@ public class ProfileController : MonoBehaviour
     {
         WWW localFile = new WWW("file:///" + localFileName);
         yield return localFile;
+        try
+        {
+
+            if (File.Exists(localFileName)) { File.Delete(localFileName); } // on supprime l'image du repertoire temporaire une fois lue
+
+
+        }
+        catch (IOException)
+        {
+
+        }
         if (localFile.error != null)
         {
             Debug.Log("Open file error: " + localFile.error);
