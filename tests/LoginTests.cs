@@ -134,6 +134,29 @@ public class LoginTests : World
 	}
 
 	[Fact]
+	public void Cancelled_second_photo_choice_registers_without_a_photo()
+	{
+		string photo = Path.Combine(Directory.CreateTempSubdirectory("login_photo").FullName, "me.png");
+		File.WriteAllBytes(photo, new Texture2D(40, 30).EncodeToPNG());
+		Open();
+		Host.Click("Bt_Register");
+		Ui.usernameField_reg.text = "Kim";
+		Ui.password_reg.text = "pw";
+		SimpleFileBrowser.FileBrowser.HostChoice = photo;
+		Host.Click("Bt_Photo");
+		Frames(3);
+		SimpleFileBrowser.FileBrowser.HostChoice = null;
+		Host.Click("Bt_Photo");
+		Frames(3);
+		Assert.Null(Ui.image_profil.GetComponent<UnityEngine.UI.Image>().sprite);
+		Debug.Logged.Clear();
+		Host.Click("Bt_Validate_Reg");
+		Frames(10);
+		Assert.Equal("The UserName has correctly been recorded. Please choose an avatar to log in!", Flat(Ui.messageText.text));
+		Assert.DoesNotContain(Debug.Logged, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void Subscription_check_lets_a_free_world_in_and_remembers_the_login()
 	{
 		Peer.Register("Eve", "pw");

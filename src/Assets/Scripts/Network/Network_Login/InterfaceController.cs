@@ -365,6 +365,8 @@ public class InterfaceController : MonoBehaviour
             catch (IOException)
             {
             }
+            chemin_photo = string.Empty;
+            image_profil.GetComponent<Image>().sprite = null;
         }
 
         yield return FileBrowser.WaitForLoadDialog(false, null, "Load File", "Load");
@@ -390,7 +392,7 @@ public class InterfaceController : MonoBehaviour
     {
         nom_avatar = nom_avatar.Replace(' ', '_');
         string new_name = nom_avatar + ".jpg";
-        string path_source = Path.GetDirectoryName(chemin_dir_photo);
+        string path_source = Path.GetTempPath();
         string path_dest = Path.Combine(path_source, new_name);
 
         if (!chemin_photo.Equals(path_dest))
