@@ -244,6 +244,7 @@ public class LoginTests : World
 		Peer.Register("Hal", "pw");
 		Open();
 		var reg = Find<SFS_AdvancedRegister>("SFS_Login");
+		Assert.Same(reg.guiStyleAvatarME, reg.panel_image_avatar.GetComponent<UnityEngine.UI.Image>().sprite);
 		reg.PrepareDataForAdvancedPlayer();
 		Assert.Equal("Please, fill entirely \nthe Username and \nPassword fields !", reg.messageText_1.text);
 

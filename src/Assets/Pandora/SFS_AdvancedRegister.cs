@@ -124,7 +124,11 @@ public class SFS_AdvancedRegister : MonoBehaviour
         print("transform.name = " + transform.name);
         scrpt_NwLog = transform.GetComponentInChildren<SFS_Login>();
 
-        SubscribeEvents();
+        if (sfs != null)
+        {
+            SubscribeEvents();
+            started = true;
+        }
 
         // set the picture avatars
         liste_images_types_avatars = new Sprite[,]{ { guiStyleAvatarMB, guiStyleAvatarFB }, { guiStyleAvatarMC, guiStyleAvatarFC }, { guiStyleAvatarMD, guiStyleAvatarFD }, { guiStyleAvatarME, guiStyleAvatarFE } };
@@ -361,5 +365,14 @@ public class SFS_AdvancedRegister : MonoBehaviour
     {
         if (sfs != null)
             sfs.RemoveAllEventListeners();
+    }
+
+    private void OnDestroy()
+    {
+        if (sfs != null)
+        {
+            sfs.RemoveEventListener(SFSEvent.LOGOUT, OnLogOut);
+            sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+        }
     }
 }
