@@ -34,6 +34,11 @@ public class AccessSceneController : MonoBehaviour
     {
         smartFox.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
     }
+    private void OnDestroy()
+    {
+        if (smartFox != null)
+            smartFox.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+    }
     // ////////////////////////     ////////////////////////////////
 
     void Update()
