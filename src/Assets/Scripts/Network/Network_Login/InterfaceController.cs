@@ -279,7 +279,7 @@ public class InterfaceController : MonoBehaviour
         username_changed_value();
         user_passwordField.text = password;
         select_gender(genre);
-        select_langue(dropdown_choix_langue_reg, langue);
+        select_langue(dropdown_choix_langue, langue);
     }
 
     public void register_clic()
@@ -433,6 +433,8 @@ public class InterfaceController : MonoBehaviour
         
         byte[] bytes = newtex.EncodeToJPG();
         File.WriteAllBytes(path_image_dest, bytes);
+        Destroy(texture);
+        Destroy(newtex);
     }
 
     public Texture2D LoadImageIntoTexture(string filePath)
@@ -458,6 +460,7 @@ public class InterfaceController : MonoBehaviour
         nTex.ReadPixels(new Rect(0, 0, newWidth, newHeight), 0, 0);
         nTex.Apply();
         RenderTexture.active = null;
+        RenderTexture.ReleaseTemporary(rt);
         return nTex;
     }
 
