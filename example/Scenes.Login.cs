@@ -148,7 +148,7 @@ public static partial class Host
 		reg.isGuilde_1 = Toggle("Guilde_1", adv, false, types);
 		reg.isTribe_1 = Toggle("Tribe_1", adv, false, types);
 		reg.isHorde_1 = Toggle("Horde_1", adv, false, types);
-		foreach (Toggle tg in new[] { reg.isMale_1, reg.isFemale_1, reg.isAlliance_1, reg.isGuilde_1, reg.isTribe_1, reg.isHorde_1 })
+		foreach (Toggle tg in new[] { reg.isMale_1, reg.isFemale_1, reg.isUnitaire_1, reg.isAlliance_1, reg.isGuilde_1, reg.isTribe_1, reg.isHorde_1 })
 			tg.onValueChanged.AddListener(v => reg.MAJ_gender_type());
 		reg.createNP_Button_1 = Button("CreateNP_Button_1", adv, reg.PrepareDataForAdvancedPlayer).gameObject;
 		reg.immLoginButton_1 = Button("ImmLoginButton_1", adv, reg.ImmediateLogin).gameObject;
