@@ -160,8 +160,7 @@ public class InterfaceController : MonoBehaviour
         {
             if (sfs_login.centralisateurs_specifiques_pour_le_monde &&
                 !sfs_login.nom_responsable_monde.Trim().Equals(string.Empty) &&
-                sfs_login.nom_responsable_monde.Trim().Equals(player_registered.username.Trim())&&
-                user_passwordField.text.Equals(player_registered.password))
+                sfs_login.nom_responsable_monde.Trim().Equals(player_registered.username.Trim()))
             {
                 bt_params.SetActive(true);
             }
@@ -280,7 +279,7 @@ public class InterfaceController : MonoBehaviour
         username_changed_value();
         user_passwordField.text = password;
         select_gender(genre);
-        select_langue(dropdown_choix_langue_reg, langue);
+        select_langue(dropdown_choix_langue, langue);
     }
 
     public void register_clic()
@@ -366,6 +365,8 @@ public class InterfaceController : MonoBehaviour
             catch (IOException)
             {
             }
+            chemin_photo = string.Empty;
+            image_profil.GetComponent<Image>().sprite = null;
         }
 
         yield return FileBrowser.WaitForLoadDialog(false, null, "Load File", "Load");
@@ -391,7 +392,7 @@ public class InterfaceController : MonoBehaviour
     {
         nom_avatar = nom_avatar.Replace(' ', '_');
         string new_name = nom_avatar + ".jpg";
-        string path_source = Path.GetDirectoryName(chemin_dir_photo);
+        string path_source = Path.GetTempPath();
         string path_dest = Path.Combine(path_source, new_name);
 
         if (!chemin_photo.Equals(path_dest))
@@ -432,6 +433,8 @@ public class InterfaceController : MonoBehaviour
         
         byte[] bytes = newtex.EncodeToJPG();
         File.WriteAllBytes(path_image_dest, bytes);
+        Destroy(texture);
+        Destroy(newtex);
     }
 
     public Texture2D LoadImageIntoTexture(string filePath)
@@ -457,6 +460,7 @@ public class InterfaceController : MonoBehaviour
         nTex.ReadPixels(new Rect(0, 0, newWidth, newHeight), 0, 0);
         nTex.Apply();
         RenderTexture.active = null;
+        RenderTexture.ReleaseTemporary(rt);
         return nTex;
     }
 
