@@ -104,6 +104,13 @@ public class MenuTests : World
 		Assert.Contains("Centralisers' hall", Inworld.Buttons(Pc.Panel_MenuSceneTeleport.transform));
 		Assert.DoesNotContain("Unitors' hall", Inworld.Buttons(Pc.Panel_MenuSceneTeleport.transform));
 		Assert.False(Pc.Panel_MenuOptions_init_vessels.activeSelf); // the unitors' only, online
+
+		GameObject.Find("Selle").SendMessage("OnMouseUp"); // the horse of PointCom, with no anims button in the menu
+		Engine.RunFrames(2);
+		Assert.NotNull(VehiculeSeatController.vehicule_linked_to_player);
+		GameObject.Find("Teleport_v2_Walkers").SendMessage("OnTriggerEnter", GameObject.Find("LocalPlayer").GetComponent<Collider>()); // off the horse
+		Engine.RunFrames(2);
+		Assert.Null(VehiculeSeatController.vehicule_linked_to_player);
 	}
 
 	[Fact]

@@ -574,9 +574,9 @@ public class InterfaceMenuController : MonoBehaviour {
 		if (VehiculeSeatController.vehicule_linked_to_player != null){
 			AnimsVehicule animScript = VehiculeSeatController.vehicule_linked_to_player.GetComponent <AnimsVehicule>();
 			if (animScript == null)
-				Menu_main.get_button (Menu_Main_bt_Player_Anims).SetActif (false);
+				Menu_main.get_button (Menu_Main_bt_Player_Anims)?.SetActif (false);
 		} else {
-			Menu_main.get_button (Menu_Main_bt_Player_Anims).SetActif (true);
+			Menu_main.get_button (Menu_Main_bt_Player_Anims)?.SetActif (true);
 		}
 
 	}
