@@ -81,6 +81,20 @@ public class TeleportTests : World
 	}
 
 	[Fact]
+	public void On_a_phone_whose_menu_was_never_opened_the_walkers_teleport_takes_the_player_off_the_horse()
+	{
+		Inworld.Android();
+		Inworld.Arrive("Ada", offline: true);
+		GameObject.Find("Selle").SendMessage("OnMouseUp");
+		Frames(2);
+		Assert.NotNull(VehiculeSeatController.vehicule_linked_to_player);
+		Enter("Teleport_v2_Walkers");
+		Frames(2);
+		Assert.Null(VehiculeSeatController.vehicule_linked_to_player);
+		Assert.Equal(At("Teleport_Destination_v2"), Player.transform.position);
+	}
+
+	[Fact]
 	public void Teleport_v2_takes_a_flyship_passenger_along_only_where_flyships_are_allowed()
 	{
 		Arrive(true);

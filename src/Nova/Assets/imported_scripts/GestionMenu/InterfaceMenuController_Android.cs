@@ -321,6 +321,7 @@ public class InterfaceMenuController_Android : InterfaceMenuController
     {
         Button_menu bt = Menu_main.get_button(Menu_Main_bt_Vehicule_seat);
         bt.SetIsOn(!bt.IsOn);
+        if (!menu_ouvert()) Current_Menu = Menu_main.getTypeMenu(); // le bouton Seat est celui du menu principal
         ButtonClicked(Menu_Main_bt_Vehicule_seat);
     }
     public override void Clic_bt_effect(string name)
