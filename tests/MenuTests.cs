@@ -178,6 +178,28 @@ public class MenuTests : World
 		Assert.Equal("Sky_Soir", RenderSettings.skybox.name);
 	}
 
+	[Fact]
+	public void Android_centralize_list_shows_the_others_only_in_its_own_menu()
+	{
+		Host.WorldSettings = msc => msc.options_scenes_defaut.Menu_Centralize_actif = true;
+		Peer.Register("Cec", "pw", "M", "Centralisateur");
+		Peer.InRoom("Zed", "C", "F");
+		Inworld.Android();
+		Inworld.Arrive("Cec", password: "pw");
+		InterfaceMenuController_Android android = Inworld.Global.contr_Android;
+		Host.Click("Interface/Interface_Android/Bt_Main_Menu");
+		ClickAndroid(android, "Centralise");
+		Frames(2);
+		Assert.Equal(new[] { "Zed", "Main Menu" }, Inworld.Buttons(android.PanelMenu.transform));
+		ClickAndroid(android, "Main Menu");
+		// the list asked again, then Main Menu and Player Anims clicked before it comes
+		foreach (string label in new[] { "Centralise", "Main Menu", "Player Anims" })
+			Host.Click(android.PanelMenu.GetComponentsInChildren<ButtonMenuController_Android>().Last(b => b.ButtonText.text == label).GetComponent<Button>());
+		Frames(3);
+		Assert.Equal("Player Anims", android.menu_title.text);
+		Assert.DoesNotContain("Zed", Inworld.Buttons(android.PanelMenu.transform));
+	}
+
 	static void ClickAndroid(InterfaceMenuController_Android android, string label)
 	{
 		Host.Click(android.PanelMenu.GetComponentsInChildren<ButtonMenuController_Android>().Single(b => b.ButtonText.text == label).GetComponent<Button>());

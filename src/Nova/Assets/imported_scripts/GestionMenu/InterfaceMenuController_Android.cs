@@ -401,7 +401,8 @@ public class InterfaceMenuController_Android : InterfaceMenuController
             }
         }
         Menu_centralize.Add_bt_menu(Menus_bt_Main_Menu, 3);
-        Display_Menu(Menu_centralize);
+        if (menu_ouvert() && Current_Menu == type_menu_centralize)
+            Display_Menu(Menu_centralize);
     }
     public override GameObject get_panel_player_profile()
     {
