@@ -200,6 +200,18 @@ public class MenuTests : World
 		Assert.DoesNotContain("Zed", Inworld.Buttons(android.PanelMenu.transform));
 	}
 
+	[Fact]
+	public void A_draggable_panel_follows_the_pointer_dragged_over_it()
+	{
+		GameObject panel = new GameObject("Panel_Draggable", typeof(RectTransform));
+		panel.AddComponent<MakeItDraggable>();
+		// the event system sends each move of the held pointer to the drag handlers under it
+		foreach (Vector2 move in new[] { new Vector2(30f, -10f), new Vector2(5f, 5f) })
+			foreach (UnityEngine.EventSystems.IDragHandler handler in panel.GetComponents<UnityEngine.EventSystems.IDragHandler>())
+				handler.OnDrag(new UnityEngine.EventSystems.PointerEventData(null) { delta = move });
+		Assert.Equal(new Vector3(35f, -5f, 0f), panel.transform.position);
+	}
+
 	static void ClickAndroid(InterfaceMenuController_Android android, string label)
 	{
 		Host.Click(android.PanelMenu.GetComponentsInChildren<ButtonMenuController_Android>().Single(b => b.ButtonText.text == label).GetComponent<Button>());

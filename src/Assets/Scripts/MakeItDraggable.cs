@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 [RequireComponent(typeof(RectTransform))]
 public class MakeItDraggable : MonoBehaviour, 
 								IPointerExitHandler,
-								IPointerClickHandler
+								IDragHandler
 {
 	private RectTransform rect;
 
@@ -12,7 +12,7 @@ public class MakeItDraggable : MonoBehaviour,
 		rect = GetComponent<RectTransform>();
 	}
 
-	public void OnPointerClick(PointerEventData eventData) {
+	public void OnDrag(PointerEventData eventData) {
 		print ("je rentre dans le Rect Transform");
 		PointerEventData ev = eventData as PointerEventData;
 		if(ev == null)
