@@ -52,6 +52,11 @@ public class CentralizationController : MonoBehaviour {
 		controller_menu = globUi.GetComponent<GlobalInterfaceController> ();
 	}
 
+	void OnDestroy () {
+		if (smartFox != null)
+			smartFox.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+	}
+
 
 	//DEMANDES
 

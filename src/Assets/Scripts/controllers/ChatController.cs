@@ -28,6 +28,12 @@ public class ChatController : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		if (sfs != null)
+			sfs.RemoveEventListener(SFSEvent.PUBLIC_MESSAGE, OnPublicMessage);
+	}
+
 	// le texte du bouton Chat du menu principal (recree a chaque affichage du menu)
 	public void setBTChatText(Text text)
 	{
@@ -71,7 +77,7 @@ public class ChatController : MonoBehaviour
 		User sender = (User)evt.Params["sender"];
 		bool moi = sender.Id == StaticSwitches.sfs_id;
 		printMessage(moi ? "You" : sender.Name, (string)evt.Params["message"]);
-		if (!moi) {
+		if (!moi && bt_chat_text != null) {
 			StopAllCoroutines();
 			StartCoroutine(Flash(2));
 		}

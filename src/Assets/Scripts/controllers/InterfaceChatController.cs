@@ -58,6 +58,14 @@ public class InterfaceChatController : MonoBehaviour
 
 		sfs.AddEventListener (SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
 	}
+
+	void OnDestroy ()
+	{
+		if (sfs != null) {
+			sfs.RemoveEventListener (SFSEvent.PUBLIC_MESSAGE, OnPublicMessage);
+			sfs.RemoveEventListener (SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+		}
+	}
 	
 
 	// Update is called once per frame
