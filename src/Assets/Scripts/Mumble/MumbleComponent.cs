@@ -99,6 +99,8 @@ public class MumbleComponent : MonoBehaviour
 			}
 		} catch (Exception) {
 			// connexion fermee
+			if (flux == flux_lu)
+				session = 0;
 		}
 	}
 
