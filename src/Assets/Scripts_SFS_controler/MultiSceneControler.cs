@@ -116,6 +116,7 @@ public class MultiSceneControler : MonoBehaviour
 	bool is_android;
 	AssetBundle current_bundle;
 	bool scene_en_chargement = false;
+	Coroutine timer_chargement;
 
 	bool dematerialisation=false;
 	bool dematerialisation_en_cours = false;
@@ -342,6 +343,7 @@ public class MultiSceneControler : MonoBehaviour
 
 		} catch(System.Exception ex)
 		{
+			Debug.LogException(ex);
 			fermer_panel_chargement_et_rematerialiser_joueur();
 		}
 	}
@@ -362,7 +364,9 @@ public class MultiSceneControler : MonoBehaviour
 					SceneManager.LoadScene(scene_comp,LoadSceneMode.Additive);
 				}
 			}
-			StartCoroutine(timer_scene_loading(duree_timer_detection_SceneNonChargee,so.nom_scene_AFFICHEENGAME));
+			if(timer_chargement!=null)
+			StopCoroutine(timer_chargement);
+			timer_chargement = StartCoroutine(timer_scene_loading(duree_timer_detection_SceneNonChargee,so.nom_scene_AFFICHEENGAME));
 		}
 	}
 
@@ -530,7 +534,7 @@ public class MultiSceneControler : MonoBehaviour
 				options_scene = get_options_scene_UNITY(scene_to_load);
 			}
 
-			if(options_scene.telechargement_scene_assetbundle)
+			if(options_scene!=null && options_scene.telechargement_scene_assetbundle)
 			{
 				StartCoroutine(Download_Scene_(scene_to_load, room_to_load, no_serveur));
 			}
@@ -548,6 +552,7 @@ public class MultiSceneControler : MonoBehaviour
 
 				} catch(System.Exception ex)
 				{
+					Debug.LogException(ex);
 					fermer_panel_chargement_et_rematerialiser_joueur();
 				}
 			}
@@ -612,9 +617,11 @@ public class MultiSceneControler : MonoBehaviour
 
 			} catch(System.Exception ex)
 			{
+				Debug.LogException(ex);
 				fermer_panel_chargement_et_rematerialiser_joueur();
 			}
 		}
+		www.Dispose();
 	}
 
 
