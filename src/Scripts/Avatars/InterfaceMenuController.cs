@@ -550,7 +550,7 @@ public class InterfaceMenuController : MonoBehaviour {
 				animText = Menu_Main_bt_Player_Anims;
 			}
 			Menu_Anims_button.SetText (animText);
-			Menu_anims.setTitle (Menu_Main_bt_Player_Anims);
+			Menu_anims?.setTitle (animText);
 		}
 	}
 
