@@ -103,7 +103,7 @@ public class ChatTests : World
 		Frames(50);
 		Assert.Equal(new[] { "Hello Bob", "Hi Ada" }, Received(bob));
 		Assert.Equal("<b>You : </b> Hello Bob\n<b>Bob : </b> Hi Ada\n", chat.chatText.text);
-		Assert.Equal(Orange, chat.image_tab_chat.color);
+		Assert.Equal(Color.white, chat.image_tab_chat.color); // the open panel shows it: no flash
 
 		Host.Click("Interface/Interface_Android/Bt_Chat");
 		Assert.False(chat.chatPanelAnim.GetBool("panelOpen"));

@@ -104,7 +104,8 @@ public class InterfaceChatController : MonoBehaviour
 	void WarnMessageArrived ()
 	{
 		// Flash
-		StartCoroutine (Flash (2));
+		if (!chatPanelAnim.GetBool ("panelOpen"))
+			StartCoroutine (Flash (2));
 	}
 
 	// Flash tab chat if new message is recevied and panel closed
