@@ -104,6 +104,13 @@ public class MenuTests : World
 		Assert.Contains("Centralisers' hall", Inworld.Buttons(Pc.Panel_MenuSceneTeleport.transform));
 		Assert.DoesNotContain("Unitors' hall", Inworld.Buttons(Pc.Panel_MenuSceneTeleport.transform));
 		Assert.False(Pc.Panel_MenuOptions_init_vessels.activeSelf); // the unitors' only, online
+
+		GameObject.Find("Selle").SendMessage("OnMouseUp"); // the horse of PointCom, with no anims button in the menu
+		Engine.RunFrames(2);
+		Assert.NotNull(VehiculeSeatController.vehicule_linked_to_player);
+		GameObject.Find("Teleport_v2_Walkers").SendMessage("OnTriggerEnter", GameObject.Find("LocalPlayer").GetComponent<Collider>()); // off the horse
+		Engine.RunFrames(2);
+		Assert.Null(VehiculeSeatController.vehicule_linked_to_player);
 	}
 
 	[Fact]
@@ -169,6 +176,40 @@ public class MenuTests : World
 		Assert.True(android.Panel_photoplayer.activeSelf);
 		Host.Click("Interface/Interface_Android/Panel_Options/Bt_Time");
 		Assert.Equal("Sky_Soir", RenderSettings.skybox.name);
+	}
+
+	[Fact]
+	public void Android_centralize_list_shows_the_others_only_in_its_own_menu()
+	{
+		Host.WorldSettings = msc => msc.options_scenes_defaut.Menu_Centralize_actif = true;
+		Peer.Register("Cec", "pw", "M", "Centralisateur");
+		Peer.InRoom("Zed", "C", "F");
+		Inworld.Android();
+		Inworld.Arrive("Cec", password: "pw");
+		InterfaceMenuController_Android android = Inworld.Global.contr_Android;
+		Host.Click("Interface/Interface_Android/Bt_Main_Menu");
+		ClickAndroid(android, "Centralise");
+		Frames(2);
+		Assert.Equal(new[] { "Zed", "Main Menu" }, Inworld.Buttons(android.PanelMenu.transform));
+		ClickAndroid(android, "Main Menu");
+		// the list asked again, then Main Menu and Player Anims clicked before it comes
+		foreach (string label in new[] { "Centralise", "Main Menu", "Player Anims" })
+			Host.Click(android.PanelMenu.GetComponentsInChildren<ButtonMenuController_Android>().Last(b => b.ButtonText.text == label).GetComponent<Button>());
+		Frames(3);
+		Assert.Equal("Player Anims", android.menu_title.text);
+		Assert.DoesNotContain("Zed", Inworld.Buttons(android.PanelMenu.transform));
+	}
+
+	[Fact]
+	public void A_draggable_panel_follows_the_pointer_dragged_over_it()
+	{
+		GameObject panel = new GameObject("Panel_Draggable", typeof(RectTransform));
+		panel.AddComponent<MakeItDraggable>();
+		// the event system sends each move of the held pointer to the drag handlers under it
+		foreach (Vector2 move in new[] { new Vector2(30f, -10f), new Vector2(5f, 5f) })
+			foreach (UnityEngine.EventSystems.IDragHandler handler in panel.GetComponents<UnityEngine.EventSystems.IDragHandler>())
+				handler.OnDrag(new UnityEngine.EventSystems.PointerEventData(null) { delta = move });
+		Assert.Equal(new Vector3(35f, -5f, 0f), panel.transform.position);
 	}
 
 	static void ClickAndroid(InterfaceMenuController_Android android, string label)

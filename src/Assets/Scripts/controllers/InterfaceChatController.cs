@@ -58,6 +58,14 @@ public class InterfaceChatController : MonoBehaviour
 
 		sfs.AddEventListener (SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
 	}
+
+	void OnDestroy ()
+	{
+		if (sfs != null) {
+			sfs.RemoveEventListener (SFSEvent.PUBLIC_MESSAGE, OnPublicMessage);
+			sfs.RemoveEventListener (SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
+		}
+	}
 	
 
 	// Update is called once per frame
@@ -96,7 +104,8 @@ public class InterfaceChatController : MonoBehaviour
 	void WarnMessageArrived ()
 	{
 		// Flash
-		StartCoroutine (Flash (2));
+		if (!chatPanelAnim.GetBool ("panelOpen"))
+			StartCoroutine (Flash (2));
 	}
 
 	// Flash tab chat if new message is recevied and panel closed

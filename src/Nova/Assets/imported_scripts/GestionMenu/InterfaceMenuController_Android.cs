@@ -321,6 +321,7 @@ public class InterfaceMenuController_Android : InterfaceMenuController
     {
         Button_menu bt = Menu_main.get_button(Menu_Main_bt_Vehicule_seat);
         bt.SetIsOn(!bt.IsOn);
+        if (!menu_ouvert()) Current_Menu = Menu_main.getTypeMenu(); // le bouton Seat est celui du menu principal
         ButtonClicked(Menu_Main_bt_Vehicule_seat);
     }
     public override void Clic_bt_effect(string name)
@@ -400,7 +401,8 @@ public class InterfaceMenuController_Android : InterfaceMenuController
             }
         }
         Menu_centralize.Add_bt_menu(Menus_bt_Main_Menu, 3);
-        Display_Menu(Menu_centralize);
+        if (menu_ouvert() && Current_Menu == type_menu_centralize)
+            Display_Menu(Menu_centralize);
     }
     public override GameObject get_panel_player_profile()
     {
