@@ -15,8 +15,8 @@ public class HomeController : MonoBehaviour
 	{
 	localplayer=GameObject.FindWithTag("Player");
 		cam=GameObject.FindWithTag("MainCamera");
-		GameObject goFVbtckctrl=GameObject.FindWithTag("GlobalInterfaceController");
-		GlobalInterfaceController gicscpt=goFVbtckctrl.GetComponent<GlobalInterfaceController>();
+		GameObject globalinterfacectrlr_go=GameObject.FindWithTag("GlobalInterfaceController");
+		GlobalInterfaceController gicscpt=globalinterfacectrlr_go.GetComponent<GlobalInterfaceController>();
 		imc=gicscpt.current_interface_controller;
 	
 	}
