@@ -79,7 +79,7 @@ public class PlayersSpawnController : MonoBehaviour
 		spawnPoints2 = get_spheres_in_spawngroup ( spawngroup2.transform );
 		
 		spawngroup3 = GameObject.Find("SpawnPointGroup_RaceJaune");
-		spawnPoints3 = spawnPoints3 =  get_spheres_in_spawngroup( spawngroup3.transform );
+		spawnPoints3 = get_spheres_in_spawngroup( spawngroup3.transform );
 		
 		spawngroup4 = GameObject.Find("SpawnPointGroup_RaceNoire");
 		spawnPoints4 = get_spheres_in_spawngroup( spawngroup4.transform );
@@ -157,12 +157,8 @@ public class PlayersSpawnController : MonoBehaviour
 	{
 		Transform av = get_Avatar ( db_avG , av_typ , true ) ;
 
-		float maPosX = localplayer.transform.position.x ;
-		float maPosY = localplayer.transform.position.y ;
-		float maPosZ = localplayer.transform.position.z ;
-
 		if (av != null) {
-			Transform player = (Transform) Instantiate (av, new Vector3 (maPosX, maPosY, maPosZ), new Quaternion (0f, 0f, 0f, 1f));
+			Transform player = Instantiate (av, localplayer.transform.position, Quaternion.identity);
 			player.transform.parent = localplayer.transform;
 			//on charge la scene initiale maintenant que le joueur a ete cree
 			GameObject load_scene_init = GameObject.Find ("LoadSceneInit");
@@ -177,7 +173,7 @@ public class PlayersSpawnController : MonoBehaviour
 		Transform av = get_Avatar ( db_avG , av_typ , true ) ;
 		Transform avFormal = null ;
 		if (av != null) {
-			avFormal = (Transform) Instantiate (av, new Vector3 (x,y,z), new Quaternion (t,u,v,w));
+			avFormal = Instantiate (av, new Vector3 (x,y,z), new Quaternion (t,u,v,w));
 		}
 		return avFormal;
 	}
@@ -425,7 +421,7 @@ public class PlayersSpawnController : MonoBehaviour
 			//2. on fait l instanciation (et ne pas oublier le name !)
 			Transform ava = get_Avatar ( rem_db_avG , rem_av_typ , false ) ;
 
-			Transform remote = (Transform) Instantiate (ava, new Vector3(-10000f, -10000f, -10000f),  new Quaternion (0f, 0f, 0f, 1f));
+			Transform remote = Instantiate (ava, new Vector3(-10000f, -10000f, -10000f),  Quaternion.identity);
 			remote.name = "remote_" + rem_UnitId;
 			remote.GetComponent<NetworkTransformReceiver>().StartReceiving();
 
