@@ -113,7 +113,7 @@ public class SFS_AdvancedRegister : MonoBehaviour
         if (SFS2X_Connection.IsInitialized)
             sfs = SFS2X_Connection.Connection;
 
-        scrp_sfsSupervisor = (SFS_Supervisor)canvas_UI_Log_Reg.GetComponentInChildren<SFS_Supervisor>();
+        scrp_sfsSupervisor = canvas_UI_Log_Reg.GetComponentInChildren<SFS_Supervisor>();
     }
 
     // Use this for initialization
