@@ -145,7 +145,6 @@ public class SFS_Login : MonoBehaviour
     {
         ipField = serverIP;
         portField = serverPort;
-        portField = serverPort;
 
         // default to PC interface
         interface_PC.SetActive(true);
