@@ -95,7 +95,7 @@ public class CentralizationController : MonoBehaviour {
 		int currentRoomId = currentRoom.Id;
 		int destDecId = int.Parse(destId);
 
-		//On construit l'objet uhlsc
+		//On construit l'objet dataSfs
 		ISFSObject dataSfs = new SFSObject();
 		dataSfs.PutUtfString("cmd", "Src");
 		dataSfs.PutInt("x_c", xc);
@@ -137,17 +137,17 @@ public class CentralizationController : MonoBehaviour {
 			string pid = string.Empty + playerId;
 			string playerRoom = string.Empty + dt.GetInt ("room");
 			string playerOptions = dt.GetUtfString ("option");
-			int sizedelist = dt.GetInt ("size");
+			int listSize = dt.GetInt ("size");
 
 			if (playerId != StaticSwitches.sfs_id) { //Il ne peut pas etre dans la liste
 				switch (playerOptions) {
 				case Option_afficher_profiles:
 					string playerAvType = dt.GetUtfString ("avtype");
-					string argenre = dt.GetUtfString ("genre");
-					controller_menu.contr_PC.ListProfiles_add_player_to_playerlist (playerName, pid, playerRoom, playerAvType, argenre, sizedelist);
+					string playerGenre = dt.GetUtfString ("genre");
+					controller_menu.contr_PC.ListProfiles_add_player_to_playerlist (playerName, pid, playerRoom, playerAvType, playerGenre, listSize);
 					break;
 				case Option_centralize:
-					controller_menu.current_interface_controller.Centralize_add_player_to_playerlist (playerName, pid, playerRoom, sizedelist);
+					controller_menu.current_interface_controller.Centralize_add_player_to_playerlist (playerName, pid, playerRoom, listSize);
 					break;
 				}
 			}
