@@ -131,33 +131,33 @@ public class DashboardVesselController : MonoBehaviour
     }
     public void vessel_move(string dir)
     {
-        Vector3 PosX;
+        Vector3 dir_locale;
         switch (dir)
         {
             case ("up"):
-                PosX = Vector3.forward;
+                dir_locale = Vector3.forward;
                 break;
             case ("down"):
-                PosX = Vector3.back;
+                dir_locale = Vector3.back;
                 break;
             case ("right"):
-                PosX = Vector3.right;
+                dir_locale = Vector3.right;
                 break;
             case ("left"):
-                PosX = Vector3.left;
+                dir_locale = Vector3.left;
                 break;
             case ("liftup"):
-                PosX = Vector3.up;
+                dir_locale = Vector3.up;
                 break;
             case ("liftdown"):
-                PosX = Vector3.down;
+                dir_locale = Vector3.down;
                 break;
             default:
-                PosX = Vector3.forward;
+                dir_locale = Vector3.forward;
                 break;
         }
         //transforme le vector en cordonnees universelles a partir du systeme de cordonnees local
-        Vector3 dir_GM = local_player.transform.TransformDirection(PosX);
+        Vector3 dir_GM = local_player.transform.TransformDirection(dir_locale);
         //application du mouvement sur le vaisseau
         controler_move.Move(dir_GM * vitesse_deplacement);
     }
