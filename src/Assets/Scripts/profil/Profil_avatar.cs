@@ -77,8 +77,8 @@ public class Profil_avatar : MonoBehaviour {
 			RaycastHit hit;
 			if (Physics.Raycast (ray, out hit)) {
 				
-				string srt = hit.collider.tag;
-				if( srt.Equals("Humanoid") || srt.Equals("RemEther") || srt.Equals("LocalEther") || srt.Equals("localAvatar") ) {
+				string tag_collider = hit.collider.tag;
+				if( tag_collider.Equals("Humanoid") || tag_collider.Equals("RemEther") || tag_collider.Equals("LocalEther") || tag_collider.Equals("localAvatar") ) {
 					//je catch le raycast dans collider.tag et je le redirige vers l 'avatar
 					hit.collider.SendMessage("OnMouseUp");
 				}
