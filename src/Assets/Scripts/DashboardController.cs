@@ -352,33 +352,33 @@ public class DashboardController : MonoBehaviour
         GameObject[] vehicules = GameObject.FindGameObjectsWithTag("myVehicule");
         //on stocke les correspondance de nom de vehicules en fonction du type de vehicule voulu
         List<Vehicule_GO> temp_liste_vehicules = new List<Vehicule_GO>();
-        foreach (GameObject nyv_vehicule in vehicules)
+        foreach (GameObject vehicule in vehicules)
         {
             switch (choix_type_vehicule_courant)
             {
                 //on recupere les shuttles
                 case choix_type_vehicule_shuttle:
-                    if (nyv_vehicule.name.Equals("151") || nyv_vehicule.name.Equals("151_1"))
+                    if (vehicule.name.Equals("151") || vehicule.name.Equals("151_1"))
                     {
-                        MA_SpellOwner ownerScript = nyv_vehicule.GetComponent<MA_SpellOwner>();
+                        MA_SpellOwner ownerScript = vehicule.GetComponent<MA_SpellOwner>();
                         if (ownerScript != null)
                         {
                             //on ne rajoute pas les vaisseaux sans joureurs aux commandes
                             if(ownerScript.ownerCode != 0)
-                                temp_liste_vehicules.Add(new Vehicule_GO(choix_type_vehicule_courant, nyv_vehicule, ownerScript.ownerName, ownerScript.ownerCode));
+                                temp_liste_vehicules.Add(new Vehicule_GO(choix_type_vehicule_courant, vehicule, ownerScript.ownerName, ownerScript.ownerCode));
                         }
                     }
                     break;
                 //on recupere les unicorns
                 case choix_type_vehicule_unicorn:
-                    if (nyv_vehicule.name.Equals("153") || nyv_vehicule.name.Equals("154"))
+                    if (vehicule.name.Equals("153") || vehicule.name.Equals("154"))
                     {
-                        MA_SpellOwner ownerScript = nyv_vehicule.GetComponent<MA_SpellOwner>();
+                        MA_SpellOwner ownerScript = vehicule.GetComponent<MA_SpellOwner>();
                         if (ownerScript != null)
                         {
                             //on ne rajoute pas les vaisseaux sans joureurs aux commandes
                             if (ownerScript.ownerCode != 0)
-                                temp_liste_vehicules.Add(new Vehicule_GO(choix_type_vehicule_courant, nyv_vehicule, ownerScript.ownerName, ownerScript.ownerCode));
+                                temp_liste_vehicules.Add(new Vehicule_GO(choix_type_vehicule_courant, vehicule, ownerScript.ownerName, ownerScript.ownerCode));
                         }
                     }
                     break;
@@ -388,9 +388,9 @@ public class DashboardController : MonoBehaviour
         //on trie la liste par ordre alphabetique
         temp_liste_vehicules.Sort(Vehicule_GO.CompareVehicule_GO);
         //on transfer la liste des noms
-        foreach (Vehicule_GO temp_item_vehy in temp_liste_vehicules)
+        foreach (Vehicule_GO item_vehicule in temp_liste_vehicules)
         {
-            liste_noms_vehicules.Add(new Dashboard_element(temp_item_vehy.owner_name + "´" + choix_type_vehicule_courant, true, temp_item_vehy.vehicule, temp_item_vehy.id_owner));
+            liste_noms_vehicules.Add(new Dashboard_element(item_vehicule.owner_name + "´" + choix_type_vehicule_courant, true, item_vehicule.vehicule, item_vehicule.id_owner));
         }
 
         //on set la liste courante par defaut a la premier
