@@ -280,7 +280,6 @@ public class MultiSceneControler : MonoBehaviour
 			// we teleport first
 			if(dematerialisation)
 			{
-				string[] tags = {"localAvatar", "LocalEther"};
 				GameObject local_player = GameObject.Find("LocalPlayer");
 
 				PlayerTeleportFadeGlobal teleport_script = local_player.GetComponent<PlayerTeleportFadeGlobal>();
@@ -499,7 +498,6 @@ public class MultiSceneControler : MonoBehaviour
 				// we teleport first
 				if(dematerialisation)
 				{
-					string[] tags = {"localAvatar", "LocalEther"};
 					GameObject local_player = GameObject.Find("LocalPlayer");
 
 					PlayerTeleportFadeGlobal teleport_script = local_player.GetComponent<PlayerTeleportFadeGlobal>();
@@ -571,7 +569,7 @@ public class MultiSceneControler : MonoBehaviour
 			case 3:url_serveur_assetbundle=url_assetbundle_3; break;
 			default:url_serveur_assetbundle=url_assetbundle_1; break;
 		}
-		string nom_base = Application.productName+"";
+		string nom_base = Application.productName;
 		string AssetURL= url_serveur_assetbundle + nom_base +"/" + plateforme+"/";
 
 		scene_to_load = scene_to_load.ToLower();
