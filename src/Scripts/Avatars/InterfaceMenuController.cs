@@ -113,7 +113,7 @@ public class InterfaceMenuController : MonoBehaviour {
 	public static string levelCod;
 
 	protected obe classe_obe;
-	protected SpellController classe_spells_2;
+	protected SpellController classe_spells;
 	protected SkyboxSwitch classe_time;
 	protected HomeController classe_home;
 	protected CentralizationController classe_centralize;
@@ -144,7 +144,7 @@ public class InterfaceMenuController : MonoBehaviour {
 	protected void Awake(){
 		network_controller = GameObject.FindWithTag ("ntwkCtrl");
 		classe_obe = network_controller.GetComponent <obe>();
-		classe_spells_2 = network_controller.GetComponent <SpellController> ();
+		classe_spells = network_controller.GetComponent <SpellController> ();
 		classe_time = main_camera.GetComponent <SkyboxSwitch> ();
 		classe_home = network_controller.GetComponent <HomeController>();
 		classe_centralize = network_controller.GetComponent<CentralizationController> ();
@@ -233,7 +233,7 @@ public class InterfaceMenuController : MonoBehaviour {
 			}
 		}
 		if (Menu_SpellsClassiques_actif) {
-			List<string> liste_noms_sc = classe_spells_2.liste_spells_classiques.get_noms_liste_spells_classiques ();
+			List<string> liste_noms_sc = classe_spells.liste_spells_classiques.get_noms_liste_spells_classiques ();
 			foreach (string nom_sc in liste_noms_sc) {
 				if (Menu_effects.get_button (nom_sc) != null) {
 					new_Menu_effects.Add (Menu_effects.get_button (nom_sc));
@@ -243,7 +243,7 @@ public class InterfaceMenuController : MonoBehaviour {
 			}
 		}
 		if (Menu_SpellsAvatarsAActiver_actif) {
-			List<string> liste_noms_saaa = classe_spells_2.liste_spells_avatar_a_activer.get_noms_liste_spells_avatar_a_activer ();
+			List<string> liste_noms_saaa = classe_spells.liste_spells_avatar_a_activer.get_noms_liste_spells_avatar_a_activer ();
 			foreach (string nom_saaa in liste_noms_saaa) {
 				if (Menu_effects.get_button (nom_saaa) != null) {
 					new_Menu_effects.Add (Menu_effects.get_button (nom_saaa));
@@ -268,7 +268,7 @@ public class InterfaceMenuController : MonoBehaviour {
         List_bt_menu new_Menu_effets_spells = new List_bt_menu();
         new_Menu_effets_spells.setTitle(Menu_Effects_bt_Spells);
         new_Menu_effets_spells.setTypeMenu(List_bt_menu.type_Menu_effets_spells);
-        string[] liste_spells_perso_localplayer = classe_spells_2.spells_perso_avatar.get_liste_noms_spells_perso_localplayer();
+        string[] liste_spells_perso_localplayer = classe_spells.spells_perso_avatar.get_liste_noms_spells_perso_localplayer();
         foreach (string nom in liste_spells_perso_localplayer)
             new_Menu_effets_spells.Add_bt_menu(nom, Button_menu.type_bt_toggle);
         Menu_effects_spells.clear_menu();
@@ -279,7 +279,7 @@ public class InterfaceMenuController : MonoBehaviour {
 		List_bt_menu new_Menu_mounts = new List_bt_menu ();
 		new_Menu_mounts.setTitle (Menu_Main_bt_Mounts);
 		new_Menu_mounts.setTypeMenu (List_bt_menu.type_Menu_mounts);
-		List<string> liste_noms_montures_avecdelais = classe_spells_2.liste_montures.get_noms_liste_spells_montures (true);
+		List<string> liste_noms_montures_avecdelais = classe_spells.liste_montures.get_noms_liste_spells_montures (true);
 		foreach (string nom_monture in liste_noms_montures_avecdelais) {
 			if (Menu_mounts.get_button (nom_monture) != null) {
 				new_Menu_mounts.Add (Menu_mounts.get_button (nom_monture));
@@ -287,7 +287,7 @@ public class InterfaceMenuController : MonoBehaviour {
 				new_Menu_mounts.Add_bt_menu (nom_monture, Button_menu.type_bt_toggle);
 			}
 		}
-		List<string> liste_noms_montures_persos = classe_spells_2.liste_montures_nominatives.get_noms_liste_spells_montures (true);
+		List<string> liste_noms_montures_persos = classe_spells.liste_montures_nominatives.get_noms_liste_spells_montures (true);
 		foreach (string nom_monture_perso in liste_noms_montures_persos) {
 			if (Menu_mounts.get_button (nom_monture_perso) != null) {
 				new_Menu_mounts.Add (Menu_mounts.get_button (nom_monture_perso));
@@ -613,22 +613,22 @@ public class InterfaceMenuController : MonoBehaviour {
 		if ((Menu_OBE_actif && !options_scene.Menu_OBE_actif && Menu_effects.Button_IsOn (Menu_Effects_bt_OBE)) || (Menu_effects.Button_IsOn (Menu_Effects_bt_OBE) && !options_scene.Menu_Effects_actif)) {
 			classe_obe.EtherOff ();
 		}
-		List<string> liste_noms_sc = classe_spells_2.liste_spells_classiques.get_noms_liste_spells_classiques ();
+		List<string> liste_noms_sc = classe_spells.liste_spells_classiques.get_noms_liste_spells_classiques ();
 		foreach (string nom_sc in liste_noms_sc) {
 			if ((Menu_SpellsClassiques_actif && !options_scene.Menu_SpellsClassiques_actif && Menu_effects.Button_IsOn (nom_sc)) || (Menu_effects.Button_IsOn (nom_sc) && !options_scene.Menu_Effects_actif)) { 
-				classe_spells_2.lancer_spell (nom_sc);
+				classe_spells.lancer_spell (nom_sc);
 			}
 		}
-		liste_noms_sc = classe_spells_2.liste_spells_avatar_a_activer.get_noms_liste_spells_avatar_a_activer ();
+		liste_noms_sc = classe_spells.liste_spells_avatar_a_activer.get_noms_liste_spells_avatar_a_activer ();
 		foreach (string nom_sc in liste_noms_sc) {
 			if ((Menu_SpellsAvatarsAActiver_actif && !options_scene.Menu_SpellsAvatarAActiver_actif && Menu_effects.Button_IsOn (nom_sc)) || (Menu_effects.Button_IsOn (nom_sc) && !options_scene.Menu_Effects_actif)) { 
-				classe_spells_2.lancer_spell (nom_sc);
+				classe_spells.lancer_spell (nom_sc);
 			}
 		}
 		if ((Menu_Spells_actif && !options_scene.Menu_Spells_Perso_actif) || !options_scene.Menu_Effects_actif) {
-			classe_spells_2.desactiver_Local_spells_perso ();
+			classe_spells.desactiver_Local_spells_perso ();
 		}
-		List<string> liste_noms_sc2 = classe_spells_2.liste_montures.get_noms_liste_spells_montures (true);
+		List<string> liste_noms_sc2 = classe_spells.liste_montures.get_noms_liste_spells_montures (true);
 		foreach (string nom_sc2 in liste_noms_sc2) {
 			if ((Menu_Mounts_actif && !options_scene.Menu_Mounts_actif && Menu_mounts.Button_IsOn (nom_sc2)) || (Menu_mounts.Button_IsOn (nom_sc2) && !options_scene.Menu_Mounts_actif)) { 
 				Clic_bt_menu_Mount (nom_sc2);

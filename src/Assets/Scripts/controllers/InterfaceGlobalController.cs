@@ -15,7 +15,7 @@ public class InterfaceGlobalController : MonoBehaviour
 	
 	bool Chat_on = false;
 	bool Menu_on = false;
-	bool Jojstick_on = false;
+	bool Joystick_on = false;
 	
 	InterfaceMenuController_Android controller_menu;
 	InterfaceChatController controller_chat;
@@ -43,7 +43,7 @@ public class InterfaceGlobalController : MonoBehaviour
 			if (Menu_on)
 				controller_menu.fermer_menu ();
 			
-			if (Jojstick_on)
+			if (Joystick_on)
 				controller_menu.fermer_joystick ();
 		}
 		
@@ -58,7 +58,7 @@ public class InterfaceGlobalController : MonoBehaviour
 			if (Chat_on)
 				controller_chat.OnChatTabClick ();
 			
-			if (Jojstick_on)
+			if (Joystick_on)
 				controller_menu.fermer_joystick ();
 		}
 		
@@ -68,7 +68,7 @@ public class InterfaceGlobalController : MonoBehaviour
 	
 	public void set_joystick_on (bool j_on)
 	{
-		Jojstick_on = j_on;
+		Joystick_on = j_on;
 		if (j_on) {
 			if (Chat_on)
 				controller_chat.OnChatTabClick ();
@@ -91,7 +91,7 @@ public class InterfaceGlobalController : MonoBehaviour
 	
 	void Update ()
 	{
-		if (Chat_on == false && Menu_on == false && Jojstick_on == false) {
+		if (Chat_on == false && Menu_on == false && Joystick_on == false) {
 			camera.GetComponent<WowCamera_003> ().allowMouseInputX = true;
 		} else {
 			camera.GetComponent<WowCamera_003> ().allowMouseInputX = false;

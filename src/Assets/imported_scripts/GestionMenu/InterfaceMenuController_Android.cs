@@ -571,7 +571,7 @@ public class InterfaceMenuController_Android : InterfaceMenuController
                         break;
                     default:
                         {
-                            classe_spells_2.lancer_spell(nom);
+                            classe_spells.lancer_spell(nom);
                             fermer_menu();
                             break;
                         }
@@ -587,7 +587,7 @@ public class InterfaceMenuController_Android : InterfaceMenuController
                         {
                             int no = Menu_effects_spells.get_no_button(nom);
                             MAJ_bts_spells(nom);
-                            classe_spells_2.lancer_spell_perso(no - 1);
+                            classe_spells.lancer_spell_perso(no - 1);
                             fermer_menu();
                             break;
                         }
@@ -601,7 +601,7 @@ public class InterfaceMenuController_Android : InterfaceMenuController
                         break;
 
                     default:
-                        classe_spells_2.lancer_spell(nom);
+                        classe_spells.lancer_spell(nom);
                         //Si c'était la selle associé: on désactive la selle
                         string bt_select_seat = Menu_Main_bt_Vehicule_seat;
                         if (Menu_main.get_button(bt_select_seat).IsActif())

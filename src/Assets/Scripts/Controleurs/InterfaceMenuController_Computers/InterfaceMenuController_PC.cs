@@ -1207,7 +1207,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                         Display_Menu(9);//Menu_effets_spells
                         break;
                     default:
-                        classe_spells_2.lancer_spell(nom);
+                        classe_spells.lancer_spell(nom);
                         break;
                 }
                 break;
@@ -1216,13 +1216,13 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 int num_spell = Menu_effects_spells.get_no_button(nom);
                 MAJ_bts_spells(nom);
 
-                classe_spells_2.lancer_spell_perso(num_spell - 1);
+                classe_spells.lancer_spell_perso(num_spell - 1);
 
                 break;
 
 
             case 6: //Menu mounts
-                classe_spells_2.lancer_spell(nom);
+                classe_spells.lancer_spell(nom);
                 if (Menu_main.get_button(InterfaceMenuController.Menu_Main_bt_Vehicule_seat).IsActif())
                 {
                     Menu_main.get_button(InterfaceMenuController.Menu_Main_bt_Vehicule_seat).SetActif(false);
