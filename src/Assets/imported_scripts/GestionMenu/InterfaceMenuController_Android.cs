@@ -76,10 +76,10 @@ public class InterfaceMenuController_Android : InterfaceMenuController
     {
         base.init_Main_Menu();
         //ajout du bouton Quit
-        Menu_main.Add_bt_menu(Menu_Main_bt_Quit, 3);
+        Menu_main.Add_bt_menu(Menu_Main_bt_Quit, Button_menu.type_bt_sousmenu);
         if (Menu_Centralize_actif && check_player_rights(Menu_Main_bt_Centralize) && !StaticSwitches.mode_monoplayer)
         {
-            Menu_main.Add_bt_menu(Menu_Main_bt_Centralize, 3);
+            Menu_main.Add_bt_menu(Menu_Main_bt_Centralize, Button_menu.type_bt_sousmenu);
         }
     }
 
@@ -87,30 +87,30 @@ public class InterfaceMenuController_Android : InterfaceMenuController
     {
         base.init_Anims_avatar_Menu();
         //Ajout du retour au Main Menu
-        Menu_anims_avatar.Add_bt_menu(Menus_bt_Main_Menu, 3);
+        Menu_anims_avatar.Add_bt_menu(Menus_bt_Main_Menu, Button_menu.type_bt_sousmenu);
     }
 
     protected override void init_Effects_Menu()
     {
         base.init_Effects_Menu();
-        Menu_effects.Add_bt_menu(Menus_bt_Main_Menu, 3);
+        Menu_effects.Add_bt_menu(Menus_bt_Main_Menu, Button_menu.type_bt_sousmenu);
     }
     protected override void init_menu_Spells()
     {
         base.init_menu_Spells();
-        Menu_effects_spells.Add_bt_menu(Menus_bt_Main_Menu, 3);
+        Menu_effects_spells.Add_bt_menu(Menus_bt_Main_Menu, Button_menu.type_bt_sousmenu);
     }
     protected override void init_Mounts_Menu()
     {
         base.init_Mounts_Menu();
         //Ajout du retour au Main menu
-        Menu_mounts.Add_bt_menu(Menus_bt_Main_Menu, 3);
+        Menu_mounts.Add_bt_menu(Menus_bt_Main_Menu, Button_menu.type_bt_sousmenu);
     }
     protected override void init_Anims_dance_avatar_Menu()
     {
         base.init_Anims_dance_avatar_Menu();
         //Ajout du retour au Main menu
-        Menu_anims_dance.Add_bt_menu(Menus_bt_Main_Menu, 3);
+        Menu_anims_dance.Add_bt_menu(Menus_bt_Main_Menu, Button_menu.type_bt_sousmenu);
     }
     protected override void init_Menu_Quit()
     {
@@ -158,16 +158,16 @@ public class InterfaceMenuController_Android : InterfaceMenuController
     {
         base.init_Centralize_Menu();
         //Ajout du retour au Main Menu
-        Menu_centralize.Add_bt_menu(Menus_bt_Main_Menu, 3);
+        Menu_centralize.Add_bt_menu(Menus_bt_Main_Menu, Button_menu.type_bt_sousmenu);
     }
 
     protected override void init_SceneTeleport_Menu()
     {
         base.init_SceneTeleport_Menu();
         if (Menu_SceneTeleport_Lofts.Count > 0) {
-          Menu_SceneTeleport_Lofts.Add_bt_menu(Menus_bt_Main_Menu, 3);
+          Menu_SceneTeleport_Lofts.Add_bt_menu(Menus_bt_Main_Menu, Button_menu.type_bt_sousmenu);
         }
-        Menu_SceneTeleport.Add_bt_menu(Menus_bt_Main_Menu, 3);
+        Menu_SceneTeleport.Add_bt_menu(Menus_bt_Main_Menu, Button_menu.type_bt_sousmenu);
     }
 
     protected override void init_Cloackroom()
@@ -284,7 +284,7 @@ public class InterfaceMenuController_Android : InterfaceMenuController
         RectTransform menu_rectTransform = PanelMenu.GetComponent<RectTransform>();
         RectTransform menu_vestiaire_rectTransform = Panel_MenuVestiaire.GetComponent<RectTransform>();
         RectTransform menu_zapette_rectTransform = Panel_zapette.GetComponent<RectTransform>();
-        if (current_orientation == 2) {
+        if (current_orientation == orientation_horizontal) {
           Hauteur_Menu -= 100;
         }
         menu_rectTransform.sizeDelta = new Vector2(menu_rectTransform.sizeDelta.x, Hauteur_Menu);
@@ -397,10 +397,10 @@ public class InterfaceMenuController_Android : InterfaceMenuController
         foreach (Player player in playerList)
         {
             {
-                Menu_centralize.Add_bt_menu(player.username, 2);
+                Menu_centralize.Add_bt_menu(player.username, Button_menu.type_bt_action);
             }
         }
-        Menu_centralize.Add_bt_menu(Menus_bt_Main_Menu, 3);
+        Menu_centralize.Add_bt_menu(Menus_bt_Main_Menu, Button_menu.type_bt_sousmenu);
         if (menu_ouvert() && Current_Menu == type_menu_centralize)
             Display_Menu(Menu_centralize);
     }
@@ -501,11 +501,11 @@ public class InterfaceMenuController_Android : InterfaceMenuController
                             Button_menu bt_anim = Menu_anims.get_button(nom);
                             switch (bt_anim.Type)
                             {
-                                case 2:
+                                case Button_menu.type_bt_action:
                                     VehiculeAnimController vehicule_AnimCtrlr_OneShot = VehiculeSeatController.vehicule_linked_to_player.GetComponent<VehiculeAnimController>();
                                     vehicule_AnimCtrlr_OneShot.Jouer_Animation("Anim", anim_number, false);
                                     break;
-                                case 1:
+                                case Button_menu.type_bt_toggle:
                                     VehiculeAnimController vehicule_AnimCtrlr = VehiculeSeatController.vehicule_linked_to_player.GetComponent<VehiculeAnimController>();
                                     if (bt_anim.IsOn)
                                     {
@@ -618,7 +618,7 @@ public class InterfaceMenuController_Android : InterfaceMenuController
             case type_menu_quit:
                 switch (nom)
                 {
-                    case "Cancel":
+                    case Menu_Confirm_Quit_bt_Cancel:
                         fermer_menu();
                         break;
                     case Menu_Confirm_Quit_bt_Confirm:
@@ -676,7 +676,7 @@ public class InterfaceMenuController_Android : InterfaceMenuController
                     case Menu_AccessScene_bt_Confirm:
                         scene_access_ctrl_aux.confirm();
                         break;
-                    case "Cancel":
+                    case Menu_AccessScene_bt_Cancel:
                         scene_access_ctrl_aux.cancel();
                         break;
                     case Menu_AccessScene_bt_Exit:

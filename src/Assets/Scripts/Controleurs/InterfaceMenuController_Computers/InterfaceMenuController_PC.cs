@@ -89,7 +89,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
         panel_carte.SetActive(false);
 
         init_Menu_Option();
-        Display_Menu(1);
+        Display_Menu(List_bt_menu.type_Menu_main);
     }
     #endregion	
 
@@ -115,7 +115,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
         Panel_Zappette.SetActive(false);
         Panel_Dashboard.SetActive(false);
         panel_carte.SetActive(false);
-        Display_Menu(1);
+        Display_Menu(List_bt_menu.type_Menu_main);
 
     }
     protected override void init_Main_Menu()
@@ -124,11 +124,11 @@ public class InterfaceMenuController_PC : InterfaceMenuController
 
         if (Menu_Chat_actif)
         {
-            Menu_main.Insert_bt_menu(Menu_Main_bt_Chat, 3, 0);
+            Menu_main.Insert_bt_menu(Menu_Main_bt_Chat, Button_menu.type_bt_sousmenu, 0);
         }
 
-        Menu_main.Insert_bt_menu(Menu_Main_bt_GlobalSpells, 3, Menu_main.Count - 2);
-        Menu_main.Add_bt_menu(Menu_Main_bt_Quit, 2);
+        Menu_main.Insert_bt_menu(Menu_Main_bt_GlobalSpells, Button_menu.type_bt_sousmenu, Menu_main.Count - 2);
+        Menu_main.Add_bt_menu(Menu_Main_bt_Quit, Button_menu.type_bt_action);
 
 
     }
@@ -266,7 +266,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
     void init_panel_access_scene(string type, string nom_affiche, string nom_scene_UNITY = null)
     {
         init_Menu_AccessScene(type);
-        Display_Menu(12);
+        Display_Menu(List_bt_menu.type_Menu_AccessScene);
         fermer_menus();
         AccessSceneController acess_controller = Panel_AccessScene.GetComponent<AccessSceneController>();
         switch (type)
@@ -303,20 +303,20 @@ public class InterfaceMenuController_PC : InterfaceMenuController
         //determiner le bouton template en fonction du type de menu
         switch (type_menu)
         {
-            case 1: //Main_Menu
+            case List_bt_menu.type_Menu_main: //Main_Menu
                 t_bt_menu = Menu_main;
                 Button_Template = Button_Template_MenuMain;
                 break;
-            case 3: //Menu_anims
+            case List_bt_menu.type_Menu_anims: //Menu_anims
                 t_bt_menu = Menu_anims;
                 Button_Template = Button_Template_MenuAnims;
                 break;
-            case 4: //Menu_anims_dance
+            case List_bt_menu.type_Menu_anims_dance: //Menu_anims_dance
                 t_bt_menu = Menu_anims_dance;
                 Button_Template = Button_Template_MenuAnims;
                 break;
 
-            case 5: // Effets
+            case List_bt_menu.type_Menu_effects: // Effets
                 t_bt_menu = Menu_effects;
                 Button_Template = Button_Template_MenuEffects;
                 if (Menu_effects.Count > 6)
@@ -329,7 +329,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 }
                 break;
 
-            case 9: // sous menu des spells dans les effets
+            case List_bt_menu.type_Menu_effets_spells: // sous menu des spells dans les effets
                 t_bt_menu = Menu_effects_spells;
                 Button_Template = Button_Template_MenuEffects;
                 if (Menu_effects_spells.Count > 6)
@@ -343,7 +343,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 break;
 
 
-            case 6: // Mounts
+            case List_bt_menu.type_Menu_mounts: // Mounts
                 t_bt_menu = Menu_mounts;
                 Button_Template = Button_Template_MenuMounts;
                 if (Menu_mounts.Count > 6)
@@ -356,17 +356,17 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 }
                 break;
 
-            case 7: // Quit
+            case List_bt_menu.type_Menu_quit_confirm: // Quit
                 t_bt_menu = Menu_quit;
                 Button_Template = Button_Template_MenuConfirm;
                 break;
 
-            case 8: // InitPosVessel
+            case List_bt_menu.type_Menu_init_pos_vessels: // InitPosVessel
                 t_bt_menu = Menu_init_pos_vessels;
                 Button_Template = Button_Template_MenuInitPosVessel;
                 break;
 
-            case 10: // SceneTeleport
+            case List_bt_menu.type_Menu_SceneTeleport: // SceneTeleport
                 t_bt_menu = Menu_SceneTeleport;
                 Button_Template = Button_Template_MenuSceneTeleport;
                 if (Menu_SceneTeleport.Count > 15)
@@ -379,7 +379,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 }
                 break;
 
-            case 11: // SousMenuLofts
+            case List_bt_menu.type_Menu_SceneTeleport_lofts: // SousMenuLofts
                 t_bt_menu = Menu_SceneTeleport_Lofts;
                 Button_Template = Button_Template_MenuSceneTeleport;
                 if (Menu_SceneTeleport_Lofts.Count > 15)
@@ -392,7 +392,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 }
                 break;
 
-            case 12: // Acces Scene
+            case List_bt_menu.type_Menu_AccessScene: // Acces Scene
                 t_bt_menu = Menu_AccessScene;
                 Button_Template = Button_Template_AccessScene;
                 break;
@@ -521,7 +521,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
             panel_carte.SetActive(false);
         }
 
-        Display_Menu(1);
+        Display_Menu(List_bt_menu.type_Menu_main);
     }
 
     void Clear_Menu(Transform parent)
@@ -564,13 +564,13 @@ public class InterfaceMenuController_PC : InterfaceMenuController
     {
         Button_menu seat_bt = Menu_main.get_button(InterfaceMenuController.Menu_Main_bt_Vehicule_seat);
         seat_bt.SetIsOn(!seat_bt.IsOn);
-        ButtonClicked(InterfaceMenuController.Menu_Main_bt_Vehicule_seat, new Integer(1));
+        ButtonClicked(InterfaceMenuController.Menu_Main_bt_Vehicule_seat, new Integer(List_bt_menu.type_Menu_main));
     }
     public override void Clic_bt_effect(string name)
     {
         Button_menu CurrenteffectButton = Menu_effects.get_button(name);
         CurrenteffectButton.SetIsOn(!CurrenteffectButton.IsOn);
-        ButtonClicked(name, new Integer(5));
+        ButtonClicked(name, new Integer(List_bt_menu.type_Menu_effects));
     }
 
 
@@ -579,7 +579,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
         base.MAJ_bts_spells(nom_bt_active);
         if (Panel_MenuEffects.activeSelf)
         {
-            Display_Menu(9); // Sous Menu Spells
+            Display_Menu(List_bt_menu.type_Menu_effets_spells); // Sous Menu Spells
         }
 
 
@@ -596,7 +596,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 Panel_MenuMounts.SetActive(false);
                 Mounts_bt.SetIsOn(!Mounts_bt.IsOn);
             }
-            Display_Menu(1); // Main_Menu
+            Display_Menu(List_bt_menu.type_Menu_main); // Main_Menu
         }
 
 
@@ -615,8 +615,8 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 Panel_MenuAnims.SetActive(false);
                 Menu_main.get_button(InterfaceMenuController.Menu_Main_bt_Player_Anims).SetIsOn(false);
             }
-            Display_Menu(3);// Menu_anims
-            Display_Menu(1);// Main_Menu
+            Display_Menu(List_bt_menu.type_Menu_anims);// Menu_anims
+            Display_Menu(List_bt_menu.type_Menu_main);// Main_Menu
         }
     }
     public override void acceder_a_scene(string nom_affiche)
@@ -644,7 +644,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
         base.MAJ_Bt_Mount(nom, on);
         if (Panel_MenuMounts.activeSelf)
         {
-            Display_Menu(6);//Menu mounts
+            Display_Menu(List_bt_menu.type_Menu_mounts);//Menu mounts
         }
     }
 
@@ -653,7 +653,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
         base.MAJ_Bt_Effect(nom, on);
         if (Panel_MenuEffects.activeSelf)
         {
-            Display_Menu(5);//Menu Effects
+            Display_Menu(List_bt_menu.type_Menu_effects);//Menu Effects
         }
 
     }
@@ -728,8 +728,8 @@ public class InterfaceMenuController_PC : InterfaceMenuController
 
     public void init_and_display_PosVessels_Menu(string nom_vessel)
     {
-        Menu_init_pos_vessels.Add_bt_menu(nom_vessel, 2);
-        Display_Menu(8);//Menu init_pos_vessel
+        Menu_init_pos_vessels.Add_bt_menu(nom_vessel, Button_menu.type_bt_action);
+        Display_Menu(List_bt_menu.type_Menu_init_pos_vessels);//Menu init_pos_vessel
     }
 
     void afficher_menu_init_vessels()
@@ -737,7 +737,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
         Menu_init_pos_vessels.Clear();
         Button_Template_MenuInitPosVessel.SetActive(false);
         Menu_init_pos_vessels.setTitle("Vessels :");
-        Menu_init_pos_vessels.setTypeMenu(8);
+        Menu_init_pos_vessels.setTypeMenu(List_bt_menu.type_Menu_init_pos_vessels);
 
         VesselController ntwk_vsl_ctrlr = GameObject.FindGameObjectWithTag("ntwkCtrl").GetComponent<VesselController>();
         ntwk_vsl_ctrlr.ask_list_vessels_in_zone();
@@ -937,7 +937,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
         Debug.Log(nom + " button clicked.");
         switch (menu_parent_int.nb)
         {
-            case 1: //Menu main
+            case List_bt_menu.type_Menu_main: //Menu main
                 switch (nom)
                 {
                     case Menu_Main_bt_Chat:
@@ -948,7 +948,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                             {
                                 fermer_menus();
                                 Menu_main.get_button(InterfaceMenuController.Menu_Main_bt_Options).SetIsOn(false);
-                                Display_Menu(1);//Main_Menu
+                                Display_Menu(List_bt_menu.type_Menu_main);//Main_Menu
                             }
 
                             Panel_Chat.SetActive(true);
@@ -968,7 +968,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                         if (Menu_main.get_button(InterfaceMenuController.Menu_Main_bt_SceneTeleport).IsOn)
                         {
                             init_SceneTeleport_Menu();
-                            Display_Menu(10);//Menu Scene Teleport
+                            Display_Menu(List_bt_menu.type_Menu_SceneTeleport);//Menu Scene Teleport
                             fermer_menus();
                             Panel_MenuSceneTeleport.SetActive(true);
                         }
@@ -998,7 +998,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
 
                             MAJ_menu_anims();
                             fermer_menus();
-                            Display_Menu(3);//Menu_anims
+                            Display_Menu(List_bt_menu.type_Menu_anims);//Menu_anims
                             Panel_MenuAnims.SetActive(true);
                         }
                         else
@@ -1012,7 +1012,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                         if (Menu_main.get_button(InterfaceMenuController.Menu_Main_bt_Effects).IsOn)
                         {
                             fermer_menus();
-                            Display_Menu(5);//Menu Effects
+                            Display_Menu(List_bt_menu.type_Menu_effects);//Menu Effects
                             Panel_MenuEffects.SetActive(true);
 
                         }
@@ -1026,7 +1026,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                         if (Menu_main.get_button(InterfaceMenuController.Menu_Main_bt_Mounts).IsOn)
                         {
                             fermer_menus();
-                            Display_Menu(6);//Menu Mounts
+                            Display_Menu(List_bt_menu.type_Menu_mounts);//Menu Mounts
                             Panel_MenuMounts.SetActive(true);
 
                         }
@@ -1084,17 +1084,17 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                         {
                             fermer_menus();
                             init_Menu_Quit();
-                            Display_Menu(7);//Menu_quit
+                            Display_Menu(List_bt_menu.type_Menu_quit_confirm);//Menu_quit
                             Panel_Confirm.SetActive(true);
                         }
                         break;
                 }
                 break;
-            case 3: //Anims
+            case List_bt_menu.type_Menu_anims: //Anims
                 switch (nom)
                 {
                     case Menu_Anims_AV_bt_Anim1://bouton sous menu danse
-                        Display_Menu(4); // Sous Menu Anims Dance
+                        Display_Menu(List_bt_menu.type_Menu_anims_dance); // Sous Menu Anims Dance
                         break;
                     default:
                         //find the name of animation assiged to the button
@@ -1104,11 +1104,11 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                             Button_menu boutton = Menu_anims.get_button(nom);
                             switch (boutton.Type)
                             {
-                                case 2: //single anim
+                                case Button_menu.type_bt_action: //single anim
                                     VehiculeAnimController vehicule_avatar_anim_ctrl = VehiculeSeatController.vehicule_linked_to_player.GetComponent<VehiculeAnimController>();
                                     vehicule_avatar_anim_ctrl.Jouer_Animation("Anim", num_anim, false, string.Empty);
                                     break;
-                                case 1: //transit anim
+                                case Button_menu.type_bt_toggle: //transit anim
                                         //n'envoyer un évènement que si l'état du bouton est == Ison
 
                                     VehiculeAnimController vehicule_avatar_anim_ctrl_ = VehiculeSeatController.vehicule_linked_to_player.GetComponent<VehiculeAnimController>();
@@ -1137,7 +1137,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
 
                 break;
 
-            case 4: //Anims Dance
+            case List_bt_menu.type_Menu_anims_dance: //Anims Dance
                 int num_anim_dance = Menu_anims_dance.get_no_button(nom);
                 AvatarAnimController ctrl_avatar_anims_dance_PC = GameObject.Find("LocalPlayer").GetComponentInChildren<AvatarAnimController>();
                 if (ctrl_avatar_anims_dance_PC)
@@ -1148,11 +1148,11 @@ public class InterfaceMenuController_PC : InterfaceMenuController
 
                 break;
 
-            case 10: //Scene Teleport
+            case List_bt_menu.type_Menu_SceneTeleport: //Scene Teleport
                 switch (nom)
                 {
                     case Menu_Scenes_bt_SceneTeleport_Lofts:
-                        Display_Menu(11); // Scene Teleport Lofts
+                        Display_Menu(List_bt_menu.type_Menu_SceneTeleport_lofts); // Scene Teleport Lofts
                         break;
                     default:
                         acceder_a_scene(nom);
@@ -1160,19 +1160,19 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 }
                 break;
 
-            case 11: //Scene SousMenu Lofts
+            case List_bt_menu.type_Menu_SceneTeleport_lofts: //Scene SousMenu Lofts
                 acceder_a_scene(nom);
 
                 break;
 
-            case 12: //Menu Acces Scene
+            case List_bt_menu.type_Menu_AccessScene: //Menu Acces Scene
                 AccessSceneController acce_ctlr = Panel_AccessScene.GetComponent<AccessSceneController>();
                 switch (nom)
                 {
                     case InterfaceMenuController.Menu_AccessScene_bt_Confirm:
                         acce_ctlr.confirm();
                         break;
-                    case "Cancel":
+                    case InterfaceMenuController.Menu_AccessScene_bt_Cancel:
                         acce_ctlr.cancel();
                         break;
                     case InterfaceMenuController.Menu_AccessScene_bt_Exit:
@@ -1182,13 +1182,13 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 }
                 break;
 
-            case 8: //Menu init pos vessels
+            case List_bt_menu.type_Menu_init_pos_vessels: //Menu init pos vessels
                 VesselController ntwk_vsl_ctrlr = GameObject.FindGameObjectWithTag("ntwkCtrl").GetComponent<VesselController>();
                 ntwk_vsl_ctrlr.initialiserPositionVessel(nom);
 
                 break;
 
-            case 5: //Menu effects
+            case List_bt_menu.type_Menu_effects: //Menu effects
                 //bt OBE
                 switch (nom)
                 {
@@ -1204,7 +1204,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                         break;
                     //Spells
                     case InterfaceMenuController.Menu_Effects_bt_Spells:
-                        Display_Menu(9);//Menu_effets_spells
+                        Display_Menu(List_bt_menu.type_Menu_effets_spells);//Menu_effets_spells
                         break;
                     default:
                         classe_spells.lancer_spell(nom);
@@ -1212,7 +1212,7 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 }
                 break;
 
-            case 9: //Menu effects_spells
+            case List_bt_menu.type_Menu_effets_spells: //Menu effects_spells
                 int num_spell = Menu_effects_spells.get_no_button(nom);
                 MAJ_bts_spells(nom);
 
@@ -1221,20 +1221,20 @@ public class InterfaceMenuController_PC : InterfaceMenuController
                 break;
 
 
-            case 6: //Menu mounts
+            case List_bt_menu.type_Menu_mounts: //Menu mounts
                 classe_spells.lancer_spell(nom);
                 if (Menu_main.get_button(InterfaceMenuController.Menu_Main_bt_Vehicule_seat).IsActif())
                 {
                     Menu_main.get_button(InterfaceMenuController.Menu_Main_bt_Vehicule_seat).SetActif(false);
                     MAJ_menu_anims();
-                    Display_Menu(1); //Menu main
+                    Display_Menu(List_bt_menu.type_Menu_main); //Menu main
                 }
 
                 break;
-            case 7: //Menu Quit
+            case List_bt_menu.type_Menu_quit_confirm: //Menu Quit
                 switch (nom)
                 {
-                    case "Cancel":
+                    case InterfaceMenuController.Menu_Confirm_Quit_bt_Cancel:
                         Panel_Confirm.SetActive(false);
                         break;
                     case InterfaceMenuController.Menu_Confirm_Quit_bt_Confirm:
