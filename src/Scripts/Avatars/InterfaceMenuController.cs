@@ -766,7 +766,7 @@ public class InterfaceMenuController : MonoBehaviour {
 		return null;
 	}
 
-	public virtual void afficher_carte(String no_carte,Texture2D text_carte,int type_carte){
+	public virtual void afficher_carte(String titre_carte,Texture2D texture_carte,int type_carte){
 	}
 
 	public virtual void ouvrir_vestiaire(){

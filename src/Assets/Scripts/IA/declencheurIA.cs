@@ -24,8 +24,8 @@ public class declencheurIA : MonoBehaviour {
 	}
 
 	IEnumerator ControlMove(bool inv){
-		GameObject enterKey = GameObject.FindGameObjectWithTag ("Player");
-		MoveController mytargetScript = enterKey.GetComponent<MoveController>();	
+		GameObject player = GameObject.FindGameObjectWithTag ("Player");
+		MoveController mytargetScript = player.GetComponent<MoveController>();	
 		mytargetScript.enterKey = !inv;
 		yield return new WaitForSeconds(0.2f);
 		if(inv){

@@ -8,10 +8,10 @@ public class CartePlayerController : MonoBehaviour
     public Text titre;
     public RawImage image_carte;
 
-    public void afficher_carte(string titre_carte, Texture2D text_carte, int type_carte)
+    public void afficher_carte(string titre_carte, Texture2D texture_carte, int type_carte)
     {
         titre.text = titre_carte;
-        image_carte.texture = text_carte;
+        image_carte.texture = texture_carte;
         panel_carte.SetActive(true);
     }
 }

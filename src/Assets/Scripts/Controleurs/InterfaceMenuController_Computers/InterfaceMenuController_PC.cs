@@ -884,10 +884,10 @@ public class InterfaceMenuController_PC : InterfaceMenuController
     }
 
 
-    public override void afficher_carte(string titre_carte, Texture2D text_carte, int type_carte)
+    public override void afficher_carte(string titre_carte, Texture2D texture_carte, int type_carte)
     {
         CartePlayerController carte_ctrl = panel_carte.GetComponentInParent<CartePlayerController>();
-        carte_ctrl.afficher_carte(titre_carte, text_carte, type_carte);
+        carte_ctrl.afficher_carte(titre_carte, texture_carte, type_carte);
 
 
 
