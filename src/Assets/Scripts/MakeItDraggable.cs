@@ -14,13 +14,12 @@ public class MakeItDraggable : MonoBehaviour,
 
 	public void OnDrag(PointerEventData eventData) {
 		print ("je rentre dans le Rect Transform");
-		PointerEventData ev = eventData as PointerEventData;
-		if(ev == null)
+		if(eventData == null)
 			return;
 		
 		Vector3 pos = rect.position;
-		pos.x += ev.delta.x;
-		pos.y += ev.delta.y;
+		pos.x += eventData.delta.x;
+		pos.y += eventData.delta.y;
 		rect.position = pos;
 	} 
 	

@@ -89,13 +89,11 @@ public class IAMessageController : MonoBehaviour {
 
 	public static void DemandeAmiChaqueJourScene_00() {
 		if (!StaticSwitches.mode_monoplayer && SFS2X_Connection.IsInitialized) {
-			SmartFox smartFox2;
-			smartFox2 = SFS2X_Connection.Connection;
 			ISFSObject dataSfs = new SFSObject ();
 			dataSfs.PutUtfString ("cmd", "IAMessage");
 			dataSfs.PutUtfString ("document", "AmiDeChaqueJour");
 			dataSfs.PutUtfString ("langue", StaticSwitches.langue);
-			smartFox2.Send (new ExtensionRequest ("IAMessage", dataSfs));
+			SFS2X_Connection.Connection.Send (new ExtensionRequest ("IAMessage", dataSfs));
 		}
 
 	}

@@ -262,14 +262,13 @@ public class SpellController : MonoBehaviour {
 	//-------------------- DESTRUCTION INSTANCE D´UN SPELL -----------------------
 	public static GameObject instancier_spell(GameObject prefab, Vector3 position, Quaternion rotation)
 	{
-		GameObject instanceTrail = (GameObject) Instantiate(prefab, position, rotation);
-		return instanceTrail;
+		return Instantiate(prefab, position, rotation);
 	}
-	public static void detruire_spell(GameObject prefab)
+	public static void detruire_spell(GameObject spell)
 	{ 
-		if(prefab != null)
+		if(spell != null)
 		{ 
-			Destroy(prefab);
+			Destroy(spell);
 		}
 	}
 
@@ -675,7 +674,7 @@ public class SpellController : MonoBehaviour {
 	private void SendNetworkPersonalSpell(GlobalSpell spell, Player_properties pp)
 	{
 		// Pour certains spells il faut que la position soit envoyé dès l´initialisation.
-		NetworkController networkGO_controller = (NetworkController)gameObject.GetComponent(typeof(NetworkController));
+		NetworkController networkGO_controller = gameObject.GetComponent<NetworkController>();
 		networkGO_controller.ForceSendTransform();
 
 		// Pour les Vessels.
