@@ -628,10 +628,10 @@ public class InterfaceMenuController : MonoBehaviour {
 		if ((Menu_Spells_actif && !options_scene.Menu_Spells_Perso_actif) || !options_scene.Menu_Effects_actif) {
 			classe_spells.desactiver_Local_spells_perso ();
 		}
-		List<string> liste_noms_sc2 = classe_spells.liste_montures.get_noms_liste_spells_montures (true);
-		foreach (string nom_sc2 in liste_noms_sc2) {
-			if ((Menu_Mounts_actif && !options_scene.Menu_Mounts_actif && Menu_mounts.Button_IsOn (nom_sc2)) || (Menu_mounts.Button_IsOn (nom_sc2) && !options_scene.Menu_Mounts_actif)) { 
-				Clic_bt_menu_Mount (nom_sc2);
+		List<string> liste_noms_montures = classe_spells.liste_montures.get_noms_liste_spells_montures (true);
+		foreach (string nom_monture in liste_noms_montures) {
+			if ((Menu_Mounts_actif && !options_scene.Menu_Mounts_actif && Menu_mounts.Button_IsOn (nom_monture)) || (Menu_mounts.Button_IsOn (nom_monture) && !options_scene.Menu_Mounts_actif)) { 
+				Clic_bt_menu_Mount (nom_monture);
 			}
 		}
 	}

@@ -323,8 +323,8 @@ public class SpellController : MonoBehaviour {
 		else
 		{
 			// Cas où le player est un player monture avec un véhicule Monture (Spell_monture) - Dont le Vessel !
-			List<SpellOwner> liste = liste_spells_owners.get_liste_spells_type(ID_player,"Spell_monture");
-			foreach(SpellOwner sp in liste)
+			List<SpellOwner> owners_montures = liste_spells_owners.get_liste_spells_type(ID_player,"Spell_monture");
+			foreach(SpellOwner sp in owners_montures)
 			{
 				Spell_monture monture_modele = (Spell_monture) sp.spell_modele;
 				GameObject vehicule_monture = sp.spell;
@@ -337,8 +337,8 @@ public class SpellController : MonoBehaviour {
 		}
 
 		// Cas où le player porte un spell de type Effet en dehors d´une monture : Spell_classique
-		List<SpellOwner> liste2 = liste_spells_owners.get_liste_spells_type(ID_player,"Spell_classique");
-		foreach(SpellOwner sp_own in liste2)
+		List<SpellOwner> owners_classiques = liste_spells_owners.get_liste_spells_type(ID_player,"Spell_classique");
+		foreach(SpellOwner sp_own in owners_classiques)
 		{
 			Spell_classique spell_modele = (Spell_classique) sp_own.spell_modele;
 			GameObject spell = sp_own.spell;
@@ -363,8 +363,8 @@ public class SpellController : MonoBehaviour {
 		}
 
 		// Cas où le player porte un spell à activer dans son avatar : Spell_avatar_a_activer	
-		List<SpellOwner> liste3 = liste_spells_owners.get_liste_spells_type(ID_player,"Spell_avatar_a_activer");
-		foreach(SpellOwner sp_own in liste3)
+		List<SpellOwner> owners_avatar_a_activer = liste_spells_owners.get_liste_spells_type(ID_player,"Spell_avatar_a_activer");
+		foreach(SpellOwner sp_own in owners_avatar_a_activer)
 		{
 			Spell_avatar_a_activer spell_modele = (Spell_avatar_a_activer) sp_own.spell_modele;
 			string nom_GO = spell_modele.nom_GO_avatar;
@@ -383,8 +383,8 @@ public class SpellController : MonoBehaviour {
 		}
 
 		// Cas où le player porte un spell classique : Spell_perso_avatar	
-		List<SpellOwner> liste4 = liste_spells_owners.get_liste_spells_type(ID_player,"Spell_perso_avatar");
-		foreach(SpellOwner sp_own in liste4)
+		List<SpellOwner> owners_perso_avatar = liste_spells_owners.get_liste_spells_type(ID_player,"Spell_perso_avatar");
+		foreach(SpellOwner sp_own in owners_perso_avatar)
 		{
 			Spell_perso_avatar spell_modele = (Spell_perso_avatar) sp_own.spell_modele;
 			GameObject spell = sp_own.spell;
