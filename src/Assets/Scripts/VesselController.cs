@@ -135,7 +135,7 @@ public class VesselController : MonoBehaviour {
     {
         GameObject vessel_prefab = get_PrefabVessel(vesselId);
 
-        GameObject vessel = Instantiate(vessel_prefab, pos, rot) as GameObject;
+        GameObject vessel = Instantiate(vessel_prefab, pos, rot);
 
         return vessel;
     }
@@ -412,7 +412,7 @@ public class VesselController : MonoBehaviour {
 
                     GameObject vessel_prefab = get_PrefabVessel(id_vessel);
 
-                    GameObject vessel = Instantiate(vessel_prefab, new Vector3(o1, o2, o3), new Quaternion(r1, r2, r3, r4)) as GameObject;
+                    GameObject vessel = Instantiate(vessel_prefab, new Vector3(o1, o2, o3), new Quaternion(r1, r2, r3, r4));
                     vessel.name = id_vessel;
 
                 }
@@ -460,7 +460,7 @@ public class VesselController : MonoBehaviour {
                 {
                     GameObject vessel_prefab = get_PrefabVessel(shipID);
 
-                    GameObject vessel = Instantiate(vessel_prefab, new Vector3(f1, f2, f3), new Quaternion(h1, h2, h3, h4)) as GameObject;
+                    GameObject vessel = Instantiate(vessel_prefab, new Vector3(f1, f2, f3), new Quaternion(h1, h2, h3, h4));
                     vessel.name = shipID;
                 }
                     
@@ -482,7 +482,7 @@ public class VesselController : MonoBehaviour {
                     if (vessel == null)
                     {
                         GameObject vessel_prefab = get_PrefabVessel(vesselId);
-                        vessel = Instantiate(vessel_prefab, new Vector3(100000, 100000, 100000), Quaternion.identity) as GameObject; // init static pos
+                        vessel = Instantiate(vessel_prefab, new Vector3(100000, 100000, 100000), Quaternion.identity); // init static pos
                         vessel.name = vesselId;
 
                         int no_seat = -1;

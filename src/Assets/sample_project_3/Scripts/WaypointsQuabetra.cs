@@ -133,7 +133,7 @@ public class WaypointsQuabetra : MonoBehaviour
 					Vector3 direction_vector = (wp_fin_nouveau_tronçon.transform.position - wp_debut_nouveau_tronçon.transform.position) * facteur_interpolation_fin_trajectoire;
 					Vector3 position_waypoint_intermediaire_début_trajectoire = wp_debut_nouveau_tronçon.transform.position + direction_vector;					
 					
-					GameObject new_waypoint = (GameObject)Instantiate (wp_fin_nouveau_tronçon, position_waypoint_intermediaire_début_trajectoire, wp_fin_nouveau_tronçon.transform.rotation);
+					GameObject new_waypoint = Instantiate (wp_fin_nouveau_tronçon, position_waypoint_intermediaire_début_trajectoire, wp_fin_nouveau_tronçon.transform.rotation);
 					temp_arr [index_temp_arr] = new_waypoint;
 					new_waypoint.transform.parent = parent_waypoints;
 					index_temp_arr++;
@@ -147,7 +147,7 @@ public class WaypointsQuabetra : MonoBehaviour
 					direction_vector = (wp_fin_nouveau_tronçon.transform.position - wp_debut_nouveau_tronçon.transform.position) * facteur_interpolation_debut_trajectoire;
 					Vector3 new_wf_position = wp_debut_nouveau_tronçon.transform.position + direction_vector;
 					
-					new_waypoint = (GameObject)Instantiate (wp_debut_nouveau_tronçon, new_wf_position, wp_fin_nouveau_tronçon.transform.rotation);
+					new_waypoint = Instantiate (wp_debut_nouveau_tronçon, new_wf_position, wp_fin_nouveau_tronçon.transform.rotation);
 					temp_arr [index_temp_arr] = new_waypoint;
 					new_waypoint.transform.parent = parent_waypoints;
 					index_temp_arr++;
@@ -160,7 +160,7 @@ public class WaypointsQuabetra : MonoBehaviour
 					direction_vector = (wp_fin_nouveau_tronçon.transform.position - wp_debut_nouveau_tronçon.transform.position) * facteur_interpolation_fin_trajectoire;
 					new_wf_position = wp_debut_nouveau_tronçon.transform.position + direction_vector;
 					
-					new_waypoint = (GameObject)Instantiate (wp_debut_nouveau_tronçon, new_wf_position, wp_fin_nouveau_tronçon.transform.rotation);
+					new_waypoint = Instantiate (wp_debut_nouveau_tronçon, new_wf_position, wp_fin_nouveau_tronçon.transform.rotation);
 					temp_arr [index_temp_arr] = new_waypoint;
 					new_waypoint.transform.parent = parent_waypoints;
 					index_temp_arr++;
@@ -176,7 +176,7 @@ public class WaypointsQuabetra : MonoBehaviour
 					Vector3 direction_vector = (wp_fin_nouveau_tronçon.transform.position - wp_debut_nouveau_tronçon.transform.position) * facteur_interpolation_debut_trajectoire;
 					Vector3 new_wf_position = wp_debut_nouveau_tronçon.transform.position + direction_vector;
 					
-					GameObject new_waypoint = (GameObject)Instantiate (wp_debut_nouveau_tronçon, new_wf_position, wp_fin_nouveau_tronçon.transform.rotation);
+					GameObject new_waypoint = Instantiate (wp_debut_nouveau_tronçon, new_wf_position, wp_fin_nouveau_tronçon.transform.rotation);
 					temp_arr [index_temp_arr] = new_waypoint;
 					new_waypoint.transform.parent = parent_waypoints;
 					index_temp_arr++;
@@ -192,7 +192,7 @@ public class WaypointsQuabetra : MonoBehaviour
 					Vector3 direction_vector = (wp_fin_nouveau_tronçon.transform.position - wp_debut_nouveau_tronçon.transform.position) * facteur_interpolation_debut_trajectoire;
 					Vector3 new_wf_position = wp_debut_nouveau_tronçon.transform.position + direction_vector;
 					
-					GameObject new_waypoint = (GameObject)Instantiate (wp_debut_nouveau_tronçon, new_wf_position, wp_fin_nouveau_tronçon.transform.rotation);
+					GameObject new_waypoint = Instantiate (wp_debut_nouveau_tronçon, new_wf_position, wp_fin_nouveau_tronçon.transform.rotation);
 					temp_arr [index_temp_arr] = new_waypoint;
 					new_waypoint.transform.parent = parent_waypoints;
 					index_temp_arr++;
@@ -205,7 +205,7 @@ public class WaypointsQuabetra : MonoBehaviour
 					direction_vector = (wp_fin_nouveau_tronçon.transform.position - wp_debut_nouveau_tronçon.transform.position) * facteur_interpolation_fin_trajectoire;
 					new_wf_position = wp_debut_nouveau_tronçon.transform.position + direction_vector;
 					
-					new_waypoint = (GameObject)Instantiate (wp_debut_nouveau_tronçon, new_wf_position, wp_fin_nouveau_tronçon.transform.rotation);
+					new_waypoint = Instantiate (wp_debut_nouveau_tronçon, new_wf_position, wp_fin_nouveau_tronçon.transform.rotation);
 					temp_arr [index_temp_arr] = new_waypoint;
 					new_waypoint.transform.parent = parent_waypoints;
 					index_temp_arr++;

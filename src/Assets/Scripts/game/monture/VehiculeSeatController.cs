@@ -73,8 +73,8 @@ public class VehiculeSeatController : MonoBehaviour {
         networkcntroller = GameObject.FindWithTag("ntwkCtrl");
 
         mav_localplayer = localPlayer.GetComponent<MoveController>();
-        controller_localPlayer = localPlayer.GetComponent<CharacterController>() as CharacterController;
-        controller_vehicule = vehicule.GetComponent<CharacterController>() as CharacterController;
+        controller_localPlayer = localPlayer.GetComponent<CharacterController>();
+        controller_vehicule = vehicule.GetComponent<CharacterController>();
 		ntwkTrSender_localPlayer = localPlayer.GetComponent<NetworkTransformSender>();
 		ntwkTrSender_vehicule = vehicule.GetComponent<NetworkTransformSender>();
 
@@ -104,11 +104,11 @@ public class VehiculeSeatController : MonoBehaviour {
     }
 
     bool is_vehicule_enfant_du_player () {
-        VesselControllerScript vess_script = vehicule.GetComponent<VesselControllerScript>() as VesselControllerScript;
+        VesselControllerScript vess_script = vehicule.GetComponent<VesselControllerScript>();
         if (vess_script != null) {
             return vess_script.is_vehicule_enfant_du_player();
         } else {
-			VehiculeControllerScript vehic_script = vehicule.GetComponent<VehiculeControllerScript>() as VehiculeControllerScript;
+			VehiculeControllerScript vehic_script = vehicule.GetComponent<VehiculeControllerScript>();
             if (vehic_script != null) {
                 return vehic_script.vehicule_enfant_du_player;
             } else {
@@ -142,7 +142,7 @@ public class VehiculeSeatController : MonoBehaviour {
     protected void OnSeat_vehiculeperso(bool send_DB) {
 
         if (vehicule_linked_to_player == null && check_conditions_particulieres_seatOnVehicule()) {
-            MA_SpellOwner ownersc = vehicule.GetComponent<MA_SpellOwner>() as MA_SpellOwner;
+            MA_SpellOwner ownersc = vehicule.GetComponent<MA_SpellOwner>();
             
             if (ownersc != null || est_un_grand_vessel) {
                 if (est_un_grand_vessel) {
@@ -175,11 +175,11 @@ public class VehiculeSeatController : MonoBehaviour {
                     
                     //on prévient l'interface
                     GameObject GIC_go = GameObject.FindWithTag("GlobalInterfaceController");
-                    GlobalInterfaceController GIC = GIC_go.GetComponent<GlobalInterfaceController>() as GlobalInterfaceController;
+                    GlobalInterfaceController GIC = GIC_go.GetComponent<GlobalInterfaceController>();
                     GIC.current_interface_controller.SeatOn_vehicule(this);
 
                     //on synchro pour eclairage IsInvisible
-                    NetworkController ntwkCTRL = networkcntroller.GetComponent<NetworkController>() as NetworkController;
+                    NetworkController ntwkCTRL = networkcntroller.GetComponent<NetworkController>();
                     if (ntwkCTRL)
                         ntwkCTRL.ForceSendTransform();
 
@@ -202,7 +202,7 @@ public class VehiculeSeatController : MonoBehaviour {
 		vehicule_linked_to_player = vehicule;
 		StaticSwitches.LinkedToVehicule = true;
 
-		VehiculeAnimController anim_ctrl = vehicule.GetComponent<VehiculeAnimController>() as VehiculeAnimController;
+		VehiculeAnimController anim_ctrl = vehicule.GetComponent<VehiculeAnimController>();
         if (anim_ctrl != null) {
             anim_ctrl.setdriver_vehicule(true);
         }
@@ -211,7 +211,7 @@ public class VehiculeSeatController : MonoBehaviour {
             vehicule.GetComponent<AudioSource>().enabled = true;
 		}
 
-		VehiculeAudioController audio_ctrl = vehicule.GetComponent<VehiculeAudioController>() as VehiculeAudioController;
+		VehiculeAudioController audio_ctrl = vehicule.GetComponent<VehiculeAudioController>();
         if (audio_ctrl != null) {
             audio_ctrl.setdriver_vehicule(true);
         }
@@ -248,7 +248,7 @@ public class VehiculeSeatController : MonoBehaviour {
         string type_vitesse = nom_type_vehicule;
 
         if(est_un_grand_vessel) {
-            VesselControllerScript vess = vehicule.GetComponent<VesselControllerScript>() as VesselControllerScript;
+            VesselControllerScript vess = vehicule.GetComponent<VesselControllerScript>();
             if (vess != null && vess.Parametres_vitesse_particuliers) {
                 type_vitesse = vehicule.name;
                 vess.Parametres_vitesse.set_nom_vehicule(type_vitesse);
@@ -286,7 +286,7 @@ public class VehiculeSeatController : MonoBehaviour {
         }
 
         //on prévient les animations
-        VehiculeAnimController anim_ctrl = vehicule.GetComponent<VehiculeAnimController>() as VehiculeAnimController;
+        VehiculeAnimController anim_ctrl = vehicule.GetComponent<VehiculeAnimController>();
         if (anim_ctrl != null) {
             anim_ctrl.setdriver_vehicule(false);
         }
@@ -295,14 +295,14 @@ public class VehiculeSeatController : MonoBehaviour {
             vehicule.GetComponent<AudioSource>().enabled = false;
         }
 
-		VehiculeAudioController audio_ctrl = vehicule.GetComponent<VehiculeAudioController>() as VehiculeAudioController;
+		VehiculeAudioController audio_ctrl = vehicule.GetComponent<VehiculeAudioController>();
         if (audio_ctrl != null) {
             audio_ctrl.setdriver_vehicule(false);
         }
 		
 		
         if (est_un_grand_vessel) {
-            VesselControllerScript vess = vehicule.GetComponent<VesselControllerScript>() as VesselControllerScript;
+            VesselControllerScript vess = vehicule.GetComponent<VesselControllerScript>();
             if (vess != null && vess.Parametres_vitesse_particuliers) {
                 networkcntroller.GetComponent<Vitesse>().supprimer_parametre_particulier_vehicule(vess.Parametres_vitesse);
             }
@@ -428,10 +428,10 @@ public class VehiculeSeatController : MonoBehaviour {
                         remotePlayer_go.transform.parent = seatPos.transform;
                         remotePlayer_go.transform.localPosition = offset_seat_player;
 
-                        NetworkTransformReceiver ntwkTrRecever_remotePlayer = remotePlayer_go.GetComponent<NetworkTransformReceiver>() as NetworkTransformReceiver;
+                        NetworkTransformReceiver ntwkTrRecever_remotePlayer = remotePlayer_go.GetComponent<NetworkTransformReceiver>();
                         ntwkTrRecever_remotePlayer.enabled = false;
 
-                        NetworkTransformReceiver ntwkTrRecever_vehicule = vehicule.GetComponent<NetworkTransformReceiver>() as NetworkTransformReceiver;
+                        NetworkTransformReceiver ntwkTrRecever_vehicule = vehicule.GetComponent<NetworkTransformReceiver>();
                         ntwkTrRecever_vehicule.enabled = true;
                         ntwkTrRecever_vehicule.StartReceiving();
 
@@ -443,7 +443,7 @@ public class VehiculeSeatController : MonoBehaviour {
                     }
 
                     //set the anim
-                    AvatarAnimController av_anim_ctrl = remotePlayer_go.GetComponentInChildren<AvatarAnimController>() as AvatarAnimController;
+                    AvatarAnimController av_anim_ctrl = remotePlayer_go.GetComponentInChildren<AvatarAnimController>();
                     av_anim_ctrl.sit_avatar(no_type_seat); // le choix est dans l'inspector (voir Type_seat)
 
 
@@ -458,16 +458,16 @@ public class VehiculeSeatController : MonoBehaviour {
                     DontDestroyOnLoadManager.add_to_list__objects_to_destroy(remotePlayer_go);
                 } else { //Sortant
                     remotePlayer_go.transform.parent = null;
-                    NetworkTransformReceiver ntwkTrRecever_vehicule = vehicule.GetComponent<NetworkTransformReceiver>() as NetworkTransformReceiver;
+                    NetworkTransformReceiver ntwkTrRecever_vehicule = vehicule.GetComponent<NetworkTransformReceiver>();
                     ntwkTrRecever_vehicule.enabled = false;
 
-                    NetworkTransformReceiver ntwkTrRecever_remotePlayer = remotePlayer_go.GetComponent<NetworkTransformReceiver>() as NetworkTransformReceiver;
+                    NetworkTransformReceiver ntwkTrRecever_remotePlayer = remotePlayer_go.GetComponent<NetworkTransformReceiver>();
                     ntwkTrRecever_remotePlayer.enabled = true;
                     ntwkTrRecever_remotePlayer.StartReceiving();
                 }
 
                 //set the anim
-                AvatarAnimController av_anim_ctrl = remotePlayer_go.GetComponentInChildren<AvatarAnimController>() as AvatarAnimController;
+                AvatarAnimController av_anim_ctrl = remotePlayer_go.GetComponentInChildren<AvatarAnimController>();
                 av_anim_ctrl.walk_idle_avatar();
                 
             }
@@ -481,7 +481,7 @@ public class VehiculeSeatController : MonoBehaviour {
         bool test = true;
         
         if(seat_only_on_idle) {
-            Animator anim = vehicule.GetComponent<Animator>() as Animator;
+            Animator anim = vehicule.GetComponent<Animator>();
             if (anim && anim.GetCurrentAnimatorClipInfo(0).Length >0) {
                 string name = anim.GetCurrentAnimatorClipInfo(0)[0].clip.name.ToLower();
                 //si le véhicule n'est pas en anim idle, alors on peut pas s'asseoir
@@ -506,7 +506,7 @@ public class VehiculeSeatController : MonoBehaviour {
 
                 // information from us excepted
                 if (remotePlayerId != StaticSwitches.sfs_id && vehicule != null && spellCode.Equals(spell_code_vehicule)) {
-                    MA_SpellOwner ownersc = vehicule.GetComponent<MA_SpellOwner>() as MA_SpellOwner;
+                    MA_SpellOwner ownersc = vehicule.GetComponent<MA_SpellOwner>();
                     if (ownersc != null && ownersc.ownerCode == remotePlayerId) {
                         ManageRemotePlayersOnSeat(remotePlayerId, state);
                     }

@@ -9,7 +9,7 @@ public class VehiculeSeatHelper : MonoBehaviour {
     void OnMouseUp() {
         GameObject objectInChildren = Tools_modele.FindInChildrenwithTag(transform.gameObject, "pilotSeat");
         if (objectInChildren != null) {
-            VehiculeSeatController objectInChildren_script = objectInChildren.GetComponent<VehiculeSeatController>() as VehiculeSeatController;
+            VehiculeSeatController objectInChildren_script = objectInChildren.GetComponent<VehiculeSeatController>();
             if (objectInChildren_script != null) {
                 objectInChildren_script.OnSeat();
             }

@@ -94,7 +94,7 @@ public class Liste_Positions_Vessels_scenes {
 			g = vess_ctrller.instancier_vessel(nom_vessel, pos, rot);
 		} else {
 			//on le positionne
-			VesselControllerScript g_vess_script = g.GetComponent<VesselControllerScript>() as VesselControllerScript;
+			VesselControllerScript g_vess_script = g.GetComponent<VesselControllerScript>();
 			if (g_vess_script.position_flyship_at_start) {
 				g.transform.position = pos;
 				g.transform.rotation = rot;
