@@ -31,9 +31,9 @@ public class TeleportTrigger : MonoBehaviour {
 		System.Random r = new System.Random();
         // on recupere la destination dans le trigger
         Vector3 destpos = Destination.transform.position;
-		int x2 = (int)(Mathf.Ceil((float)(destpos.x + (int)r.Next(3))));
-		int y2 = (int)(Mathf.Ceil((float)(destpos.y)));
-		int z2 = (int)(Mathf.Ceil((float)(destpos.z + (int)r.Next(3))));
+		int x2 = (int)Mathf.Ceil(destpos.x + r.Next(3));
+		int y2 = (int)Mathf.Ceil(destpos.y);
+		int z2 = (int)Mathf.Ceil(destpos.z + r.Next(3));
 
 		Vector3 newpos = new Vector3(x2, y2, z2);
 

@@ -54,9 +54,9 @@ public class TeleportTrigger_v2 : MonoBehaviour {
         if (this.teleporter_a_cote_du_pt_destination)
 	    {
 		    System.Random r = new System.Random();
-		    int x2 = (int)(Mathf.Ceil((float)(destpos.x + (int)r.Next( (int)-distance_max_a_cote_du_pt_destination.x, (int)distance_max_a_cote_du_pt_destination.x) ))); 
-		    int y2 = (int)(Mathf.Ceil((float)(destpos.y + (int)r.Next( (int)-distance_max_a_cote_du_pt_destination.y, (int)distance_max_a_cote_du_pt_destination.y) )));
-			int z2 = (int)(Mathf.Ceil((float)(destpos.z + (int)r.Next( (int)-distance_max_a_cote_du_pt_destination.z, (int)distance_max_a_cote_du_pt_destination.z) )));
+		    int x2 = (int)Mathf.Ceil(destpos.x + r.Next((int)-distance_max_a_cote_du_pt_destination.x, (int)distance_max_a_cote_du_pt_destination.x)); 
+		    int y2 = (int)Mathf.Ceil(destpos.y + r.Next((int)-distance_max_a_cote_du_pt_destination.y, (int)distance_max_a_cote_du_pt_destination.y));
+			int z2 = (int)Mathf.Ceil(destpos.z + r.Next((int)-distance_max_a_cote_du_pt_destination.z, (int)distance_max_a_cote_du_pt_destination.z));
 		
 			Vector3 newpos = new Vector3(x2, y2, z2);
 
@@ -169,8 +169,8 @@ public class TeleportTrigger_v2 : MonoBehaviour {
 	
 	private void detacher_joueur_seat()
 	{
-		GameObject GlobalInterfaceController = GameObject.FindWithTag ("GlobalInterfaceController");
-		GlobalInterfaceController global_script = GlobalInterfaceController.GetComponent ("GlobalInterfaceController") as GlobalInterfaceController;
+		GameObject gic_go = GameObject.FindWithTag ("GlobalInterfaceController");
+		GlobalInterfaceController global_script = gic_go.GetComponent<GlobalInterfaceController> ();
 		global_script.current_interface_controller.Clic_bt_seatOff();
 	}
 }
