@@ -404,44 +404,44 @@ public class AvatarAnimController : AnimController {
 			//Anim ordinaires
 			if (no_anim < 100) {
 				switch (no_anim) {
-				case 1:
+				case anim_mvnt_WalkB:
 					anim = "walkB";
 					grounded = true;
 					break;
-				case 2:
+				case anim_mvnt_Idle:
 					anim = "idle";
 					grounded = true;
 					break;
-				case 3:
+				case anim_mvnt_Walk:
 					anim = "walk";
 					grounded = true;
 					break;
-				case 4:
+				case anim_mvnt_Jog:
 					anim = "jog";
 					grounded = true;
 					break;
-				case 5:
+				case anim_mvnt_Run:
 					anim = "run";
 					grounded = true;
 					break;
-				case 6:
+				case anim_mvnt_Flyidle:
 					anim = "flyidle";
 					grounded = false;
 					break;
-				case 7:
+				case anim_mvnt_Fly:
 					anim = "fly";
 					grounded = false;
 					break;
-				case 8:
+				case anim_mvnt_lotus:
 					anim = "lotus";
 					grounded = true;
 					break;
-				case 9:
+				case anim_mvnt_sit1:
 					anim = "sit";
 					grounded = true;
 					no_anim = 1;
 					break;
-				case 10:
+				case anim_mvnt_sit2:
 					anim = "sit";
 					grounded = true;
 					no_anim = 2;
