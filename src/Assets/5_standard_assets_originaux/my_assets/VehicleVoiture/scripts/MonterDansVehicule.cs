@@ -238,11 +238,11 @@ public class MonterDansVehicule : MonoBehaviour
         if (touche_sol)
         {
             //reprendre la marche idle.
-            VehiculeAnimatorController vahical_controller = player.GetComponent<VehiculeAnimatorController>();
+            VehiculeAnimatorController vehicule_controller = player.GetComponent<VehiculeAnimatorController>();
             AvatarAnimController avatar_controller = player.GetComponent<AvatarAnimController>();
-            if (vahical_controller)
+            if (vehicule_controller)
             {
-                vahical_controller.walk_idle_vehicule();
+                vehicule_controller.walk_idle_vehicule();
             }
             if (avatar_controller)
             {

@@ -24,13 +24,13 @@ public class SeatOnMySeat : MonoBehaviour
 
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
-            RaycastHit dt;
+            RaycastHit hit;
 
-            if (Physics.Raycast(ray, out dt))
+            if (Physics.Raycast(ray, out hit))
             { // analyser chaque collider du gameobject pour detecter quel container envoyer
-                if (dt.collider.tag == "pilotSeat")
+                if (hit.collider.tag == "pilotSeat")
                 {
-                    dt.collider.SendMessage("OnMouseDown");
+                    hit.collider.SendMessage("OnMouseDown");
                 }
             }
 
