@@ -466,9 +466,9 @@ public class VisiteGuidee : MonoBehaviour
         {
 
             Vector3 movDir;
-            Vector3 vecteurs_directeur_activate_vehicule = waypoint_dest.transform.position - vehicule_a_deplacer.transform.position;
+            Vector3 vecteur_directeur = waypoint_dest.transform.position - vehicule_a_deplacer.transform.position;
             float distance = Vector3.Distance(waypoint_dest.transform.position, vehicule_a_deplacer.transform.position);
-            int distance_int = (int)((distance * 100) / distance_waypoints);
+            int pourcentage = (int)((distance * 100) / distance_waypoints);
             
             if (distance<0.3)
             {
@@ -479,25 +479,25 @@ public class VisiteGuidee : MonoBehaviour
             }
             else
             {
-                movDir = vecteurs_directeur_activate_vehicule.normalized;
+                movDir = vecteur_directeur.normalized;
                 movDir *= vitesse_vehicule;
                 movDir *= Time.deltaTime;
 
                 Quaternion targetRotation;
 
-                if (movDir.sqrMagnitude<vecteurs_directeur_activate_vehicule.sqrMagnitude)
+                if (movDir.sqrMagnitude<vecteur_directeur.sqrMagnitude)
                 {
                     //si pas le dernier wp et objectif presque atteint, anticiper le wp suivant
-                    if (index_current_waypoint < Liste_waypoints_interpoles.Length - 1 && (distance_int < pourcentage_anticipation_rotation_avant_waypoint))
+                    if (index_current_waypoint < Liste_waypoints_interpoles.Length - 1 && (pourcentage < pourcentage_anticipation_rotation_avant_waypoint))
                     {
-                        GameObject wp_apres_l_meme = Liste_waypoints_interpoles[index_current_waypoint + 1];
-                        Vector3 vecteurs_directeur_activate_vehicule_wp_apres_l_meme = wp_apres_l_meme.transform.position - vehicule_a_deplacer.transform.position;
-                        Vector3 movDir_wp_apres_l_meme;
-                        movDir_wp_apres_l_meme = vecteurs_directeur_activate_vehicule_wp_apres_l_meme.normalized;
-                        movDir_wp_apres_l_meme *= vitesse_vehicule;
-                        movDir_wp_apres_l_meme *= Time.deltaTime;
+                        GameObject wp_suivant = Liste_waypoints_interpoles[index_current_waypoint + 1];
+                        Vector3 vecteur_directeur_wp_suivant = wp_suivant.transform.position - vehicule_a_deplacer.transform.position;
+                        Vector3 movDir_wp_suivant;
+                        movDir_wp_suivant = vecteur_directeur_wp_suivant.normalized;
+                        movDir_wp_suivant *= vitesse_vehicule;
+                        movDir_wp_suivant *= Time.deltaTime;
 
-                        targetRotation = Quaternion.Euler((Quaternion.LookRotation(movDir_wp_apres_l_meme).eulerAngles + rotation_offset_vehicule));
+                        targetRotation = Quaternion.Euler((Quaternion.LookRotation(movDir_wp_suivant).eulerAngles + rotation_offset_vehicule));
                         targetRotation.x = 0;
                         targetRotation.z = 0;
                         vehicule_a_deplacer.transform.rotation = Quaternion.RotateTowards(vehicule_a_deplacer.transform.rotation, targetRotation, vitesse_rotation_vehicule * Time.deltaTime);
@@ -518,25 +518,25 @@ public class VisiteGuidee : MonoBehaviour
                 else
                 {
                     //si pas le dernier wp et objectif presque atteint, anticiper le wp suivant
-                    if (index_current_waypoint < Liste_waypoints_interpoles.Length - 1 && (distance_int < pourcentage_anticipation_rotation_avant_waypoint))
+                    if (index_current_waypoint < Liste_waypoints_interpoles.Length - 1 && (pourcentage < pourcentage_anticipation_rotation_avant_waypoint))
                     {
-                        GameObject wp_apres_l_meme = Liste_waypoints_interpoles[index_current_waypoint + 1];
-                        Vector3 vecteurs_directeur_activate_vehicule_wp_apres_l_meme = wp_apres_l_meme.transform.position - vehicule_a_deplacer.transform.position;
-                        targetRotation = Quaternion.Euler((Quaternion.LookRotation(vecteurs_directeur_activate_vehicule_wp_apres_l_meme).eulerAngles + rotation_offset_vehicule));
+                        GameObject wp_suivant = Liste_waypoints_interpoles[index_current_waypoint + 1];
+                        Vector3 vecteur_directeur_wp_suivant = wp_suivant.transform.position - vehicule_a_deplacer.transform.position;
+                        targetRotation = Quaternion.Euler((Quaternion.LookRotation(vecteur_directeur_wp_suivant).eulerAngles + rotation_offset_vehicule));
                         targetRotation.x = 0;
                         targetRotation.z = 0;
                         vehicule_a_deplacer.transform.rotation = Quaternion.RotateTowards(vehicule_a_deplacer.transform.rotation, targetRotation, vitesse_rotation_vehicule * Time.deltaTime);
                         
-                        controller.Move(vecteurs_directeur_activate_vehicule);
+                        controller.Move(vecteur_directeur);
                     }
                     else
                     {
-                        targetRotation = Quaternion.Euler((Quaternion.LookRotation(vecteurs_directeur_activate_vehicule).eulerAngles + rotation_offset_vehicule));
+                        targetRotation = Quaternion.Euler((Quaternion.LookRotation(vecteur_directeur).eulerAngles + rotation_offset_vehicule));
                         targetRotation.x = 0;
                         targetRotation.z = 0;
                         vehicule_a_deplacer.transform.rotation = Quaternion.RotateTowards(vehicule_a_deplacer.transform.rotation, targetRotation, vitesse_rotation_vehicule * Time.deltaTime);
 
-                        controller.Move(vecteurs_directeur_activate_vehicule);
+                        controller.Move(vecteur_directeur);
                     }
                 }
 
@@ -620,13 +620,13 @@ public class VisiteGuidee : MonoBehaviour
                     }
                     dest_vehicule = dest;
                 }
-                int seed_dec_x = (int)(offsets_zone_arrivee_players.x * 10);
-                int seed_dec_z = (int)(offsets_zone_arrivee_players.z * 10);
+                int ecart_x = (int)(offsets_zone_arrivee_players.x * 10);
+                int ecart_z = (int)(offsets_zone_arrivee_players.z * 10);
                 System.Random r = new System.Random();
                 Vector3 pos_origine = point_arrivee_players.transform.position;
-                float pos_origine_x = pos_origine.x + (r.Next(-seed_dec_x, seed_dec_x))/10f;
+                float pos_origine_x = pos_origine.x + (r.Next(-ecart_x, ecart_x))/10f;
                 float pos_origine_y = pos_origine.y;
-                float pos_origine_z = pos_origine.z + (r.Next(-seed_dec_z, seed_dec_z))/10f;
+                float pos_origine_z = pos_origine.z + (r.Next(-ecart_z, ecart_z))/10f;
                 Vector3 pos_dest_vehicule = new Vector3(pos_origine_x, pos_origine_y, pos_origine_z);
 
                 dest_vehicule.transform.position = pos_dest_vehicule;
@@ -700,11 +700,11 @@ public class VisiteGuidee : MonoBehaviour
 
     bool is_touching_the_ground(Transform player)
     {
-        RaycastHit hit_forward;
+        RaycastHit hit;
 
         Vector3 orientation = Vector3.down;
         float longueur_raycast = 0.2f;
-        if (Physics.Raycast(player.position, orientation, out hit_forward, longueur_raycast))
+        if (Physics.Raycast(player.position, orientation, out hit, longueur_raycast))
         {
             return true;
         }
