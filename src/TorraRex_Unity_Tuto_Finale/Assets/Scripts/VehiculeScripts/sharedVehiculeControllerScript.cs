@@ -73,11 +73,11 @@ public class VehiculelControllerScript : MonoBehaviour {
         Liste_seats_libres = new bool[Nb_Seats];
         Liste_seats = new GameObject[Nb_Seats];
         for( int i = 0; i < Nb_Seats; ++i){
-            string chais = "chair";
-            if(i<10){chais+="0";}
-            chais+=i;
+            string nom_chair = "chair";
+            if(i<10){nom_chair+="0";}
+            nom_chair+=i;
 
-            GameObject seat_i = vessel.transform.Find(chais).gameObject;
+            GameObject seat_i = vessel.transform.Find(nom_chair).gameObject;
             Liste_seats[i] = seat_i;
             Liste_seats_libres[i]=true;
         }
@@ -133,12 +133,12 @@ public class VehiculelControllerScript : MonoBehaviour {
                 bool auto=dt.GetBool("auto");
                 string ship_id2= dt.GetUtfString("shipID");
                 if(vessel!=null && vessel.name.Equals(ship_id2)) {
-                    VesselSeatController seatSctipt = Liste_seats[seat_n].GetComponent<VesselSeatController>();
-                    if(seatSctipt!=null) {
+                    VesselSeatController seatScript = Liste_seats[seat_n].GetComponent<VesselSeatController>();
+                    if(seatScript!=null) {
                         if(user_id2!=StaticSwitches.sfs_id){
-                            seatSctipt.OnSeat_passager_remote(user_id2.ToString());
+                            seatScript.OnSeat_passager_remote(user_id2.ToString());
                         }else{
-                            StartCoroutine(attribuer_siege(seatSctipt,auto));
+                            StartCoroutine(attribuer_siege(seatScript,auto));
                         }
                     }
                 }
@@ -153,8 +153,8 @@ public class VehiculelControllerScript : MonoBehaviour {
 
                 if(vessel!=null && vessel.name.Equals(base_name)) {
                     if(user_id!=StaticSwitches.sfs_id){ //déja fait côté user
-                        VesselSeatController seatSctipt = Liste_seats[placeA_liberer].GetComponent<VesselSeatController>();
-                        seatSctipt.OffSeat_remote(user_id);
+                        VesselSeatController seatScript = Liste_seats[placeA_liberer].GetComponent<VesselSeatController>();
+                        seatScript.OffSeat_remote(user_id);
                     }
                 }
                 
@@ -200,8 +200,8 @@ public class VehiculelControllerScript : MonoBehaviour {
     public void detacher_joueurs_sieges() {
         for( int i = 0; i < Liste_seats.Length; i++ ){
 
-            GameObject chist = Liste_seats[i];
-            VesselSeatController vscript = chist.GetComponent<VesselSeatController>();
+            GameObject seat = Liste_seats[i];
+            VesselSeatController vscript = seat.GetComponent<VesselSeatController>();
 
             if(vscript.seatBusy) {
                 int sid = vscript.get_id_seater();
@@ -354,24 +354,24 @@ public class VehiculelControllerScript : MonoBehaviour {
         User deconnectedUser = evt.Params.ContainsKey("user") ? (User)evt.Params["user"] : null;
         if(deconnectedUser != null && deconnectedUser.Id!=StaticSwitches.sfs_id) {
             string remote_player_name = "remote_"+deconnectedUser.Id;
-            GameObject RdelPlayer = GameObject.Find(remote_player_name);
-            if(RdelPlayer) {
-                if(vessel.transform.IsChildOf(RdelPlayer.transform)) {//Cas où le pilote quitte le jeu
+            GameObject deconnectedPlayer = GameObject.Find(remote_player_name);
+            if(deconnectedPlayer) {
+                if(vessel.transform.IsChildOf(deconnectedPlayer.transform)) {//Cas où le pilote quitte le jeu
                     for (int i = 0; i < Nb_Seats; i++) {
-                        GameObject icheck = Liste_seats[i];
-                        if(icheck.transform.IsChildOf(RdelPlayer.transform)) {
-                            VesselSeatController seat_script = icheck.GetComponent<VesselSeatController>();
+                        GameObject seat = Liste_seats[i];
+                        if(seat.transform.IsChildOf(deconnectedPlayer.transform)) {
+                            VesselSeatController seat_script = seat.GetComponent<VesselSeatController>();
                             seat_script.OffSeat_siege_passager(deconnectedUser.Id);
                             break;
                         }
                     }
-                }else if(RdelPlayer.transform.IsChildOf(vessel.transform)) {//Cas où le passager du vessel quitte le jeu
+                }else if(deconnectedPlayer.transform.IsChildOf(vessel.transform)) {//Cas où le passager du vessel quitte le jeu
                     for (int i = 0; i < Nb_Seats; i++) {
-                        GameObject icheck = Liste_seats[i];
-                        if(RdelPlayer.transform.IsChildOf(icheck.transform)) {
-                            VesselSeatController seat_script = icheck.GetComponent<VesselSeatController>();
+                        GameObject seat = Liste_seats[i];
+                        if(deconnectedPlayer.transform.IsChildOf(seat.transform)) {
+                            VesselSeatController seat_script = seat.GetComponent<VesselSeatController>();
                             seat_script.OffSeat_siege_passager(deconnectedUser.Id);
-                            Destroy(RdelPlayer);
+                            Destroy(deconnectedPlayer);
                             break;
                         }
                     }
