@@ -131,13 +131,13 @@ public class VesselControllerScript : VehiculeControllerScript
 
             nom_seat += (i);
 
-            GameObject nom_chair = Tools_modele.FindInChildren(vessel, nom_seat);
-            Liste_seats[i] = nom_chair;
+            GameObject chair = Tools_modele.FindInChildren(vessel, nom_seat);
+            Liste_seats[i] = chair;
             Liste_seats_libres[i] = true;
 
             if (i == 0)
             {
-                VesselSeatController pilot_seatControllerScript = nom_chair.GetComponent<VesselSeatController>();
+                VesselSeatController pilot_seatControllerScript = chair.GetComponent<VesselSeatController>();
                 if (pilot_seatControllerScript != null && pilot_seatControllerScript.isPilotSeat)
                 {
                     script_pilotseat = pilot_seatControllerScript;
@@ -300,7 +300,6 @@ public class VesselControllerScript : VehiculeControllerScript
                 else
                 {
                     // le joueur est un joueur distant, donc c'est le passager
-                    string valeur = "" + id;
                     seatControllerScript.OffSeat_siege_passager(id);
                 }
             }
@@ -346,14 +345,14 @@ public class VesselControllerScript : VehiculeControllerScript
 
     public VehiculeSeatController get_pilotseatScript()
     {
-        VehiculeSeatController unseatRemoteScript = null;
+        VehiculeSeatController pilotseatScript = null;
         GameObject pilotseatGO = vessel.transform.Find("chair00").gameObject;
         if (pilotseatGO != null)
         {
-            unseatRemoteScript = pilotseatGO.GetComponent<VehiculeSeatController>();
+            pilotseatScript = pilotseatGO.GetComponent<VehiculeSeatController>();
         }
 
-        return unseatRemoteScript;
+        return pilotseatScript;
     }
 
     public void GivingOrRetrievingVesselPosition()
