@@ -349,7 +349,7 @@ public class VehiculeSeatController : MonoBehaviour {
         q3 = vehicule.transform.rotation.z;
         q4 = vehicule.transform.rotation.w;
 
-        int shootlaser = 2; // envoi PAS le OnSt
+        int link = 2; // envoi PAS le OnSt
 
         ISFSObject dataMob = new SFSObject();
         dataMob.PutUtfString("cmd", "SpSt");
@@ -364,7 +364,7 @@ public class VehiculeSeatController : MonoBehaviour {
         dataMob.PutFloat("v", q3);
         dataMob.PutFloat("w", q4);
 
-        dataMob.PutInt("link", shootlaser);
+        dataMob.PutInt("link", link);
 
         smartFox.Send(new ExtensionRequest("SpSt", dataMob));
     }
@@ -436,9 +436,9 @@ public class VehiculeSeatController : MonoBehaviour {
                         ntwkTrRecever_vehicule.StartReceiving();
 
                         //mettre le vehicule en lisse (pour beaucoup de monde sur ce siège)
-                        AudioSource towersource = vehicule.GetComponent<AudioSource>();
-                        if (towersource != null) {
-                            towersource.priority = 60;
+                        AudioSource audio_vehicule = vehicule.GetComponent<AudioSource>();
+                        if (audio_vehicule != null) {
+                            audio_vehicule.priority = 60;
                         }
                     }
 
@@ -478,8 +478,6 @@ public class VehiculeSeatController : MonoBehaviour {
 
     //condition particulieres pour s'asseoir dans le véhicule
     private bool check_conditions_particulieres_seatOnVehicule() {
-        bool test = true;
-        
         if(seat_only_on_idle) {
             Animator anim = vehicule.GetComponent<Animator>();
             if (anim && anim.GetCurrentAnimatorClipInfo(0).Length >0) {
@@ -491,7 +489,7 @@ public class VehiculeSeatController : MonoBehaviour {
             }
         }
         
-        return test;
+        return true;
     }
 
     private void OnExtensionResponse(BaseEvent evt) {

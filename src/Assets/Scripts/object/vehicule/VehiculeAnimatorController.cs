@@ -4,9 +4,9 @@ using UnityEngine;
 
 public class VehiculeAnim
 {
-	public VehiculeAnim(float NoUAnim)
+	public VehiculeAnim(float noAnim)
 	{
-		NoAnim = NoUAnim;
+		NoAnim = noAnim;
 	}
 	public float NoAnim{ get; set;}
 }
