@@ -163,13 +163,13 @@ public class MonterDansVehicule : MonoBehaviour
                 }
 
                 //mettre dans le monde du vehicule et le déplace en fonction des variables de la scene instantiator.
-                int L_x = (int)(offsets_zone_arrivee_players.x * 10);
-                int L_z = (int)(offsets_zone_arrivee_players.z * 10);
+                int ecart_x = (int)(offsets_zone_arrivee_players.x * 10);
+                int ecart_z = (int)(offsets_zone_arrivee_players.z * 10);
                 System.Random rnd = new System.Random();
                 Vector3 position_point_arrivee = this.point_arrivee_players.transform.position;
-                float x = position_point_arrivee.x + rnd.Next(-L_x, L_x) / 10f;
+                float x = position_point_arrivee.x + rnd.Next(-ecart_x, ecart_x) / 10f;
                 float y = position_point_arrivee.y;
-                float z = position_point_arrivee.z + rnd.Next(-L_z, L_z) / 10f;
+                float z = position_point_arrivee.z + rnd.Next(-ecart_z, ecart_z) / 10f;
                 Vector3 new_position = new Vector3(x, y, z);
                 go_parent.transform.position = new_position;
                 go_parent.transform.rotation = this.point_arrivee_players.transform.rotation;
