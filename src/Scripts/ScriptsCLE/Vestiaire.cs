@@ -189,7 +189,7 @@ public class Vestiaire
         }
     }
 
-    public void increment_index_brefab(string type_prefab)
+    public void increment_index_prefab(string type_prefab)
     {
         Integer integer = get_index_type_prefab(type_prefab);
         GameObject[] collection = get_collection_courante_prefab(type_prefab);

@@ -383,7 +383,7 @@ public class Vestiaire_controller : MonoBehaviour
     {
         if (vestiaire_courant != null)
         {
-            vestiaire_courant.increment_index_brefab(type_prefab);
+            vestiaire_courant.increment_index_prefab(type_prefab);
             porter_type_prefab_localPlayer(type_prefab, vestiaire_courant.get_index_prefab(type_prefab));
             // envoi de la personnalisation de l'avatar en DB pour les autres joueurs
             send_db_costume();
