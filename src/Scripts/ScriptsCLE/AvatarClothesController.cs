@@ -41,7 +41,7 @@ public class AvatarClothesController : MonoBehaviour
         material_origine_lower_body = get_body_material(lower_body);
         material_origine_upper_body = get_body_material(upper_body);
         set_texture_lower_body();
-        set_texture_upper_body_name();
+        set_texture_upper_body();
     }
 
     // Update is called once per frame
@@ -138,7 +138,7 @@ public class AvatarClothesController : MonoBehaviour
         return texture_upper_body;
     }
 
-    private void set_texture_upper_body_name()
+    private void set_texture_upper_body()
     {
         SkinnedMeshRenderer smr = this.upper_body.GetComponent<SkinnedMeshRenderer>();
         if (smr != null)
@@ -187,7 +187,7 @@ public class AvatarClothesController : MonoBehaviour
         }
         // init textures :
         set_texture_lower_body();
-        set_texture_upper_body_name();
+        set_texture_upper_body();
     }
 
     
