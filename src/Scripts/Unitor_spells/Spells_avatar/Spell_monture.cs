@@ -84,8 +84,8 @@ public class Spell_monture : GlobalSpell
         GameObject spell_recherche = get_prefab_levelcode_et_genre(player_prop.level_code, player_prop.genre);
         if (spell_recherche != null)
         {
-            GameObject spell_exitant = SpellController.liste_spells_owners.GetSpell(spell_recherche.GetComponent<VesselControllerScript>() != null ? nom + "_" + player_prop.player_ID : spell_recherche.name, player_prop.player_ID);
-            if (spell_exitant == null)
+            GameObject spell_existant = SpellController.liste_spells_owners.GetSpell(spell_recherche.GetComponent<VesselControllerScript>() != null ? nom + "_" + player_prop.player_ID : spell_recherche.name, player_prop.player_ID);
+            if (spell_existant == null)
             {
                 bool particule_on = true;
                 bool position_spell_renseignee = false;
