@@ -570,8 +570,8 @@ public class obe : MonoBehaviour
             case "usrleave":
                 {
                     int userId = dataObject.GetInt("sid");
-                    string toloos = "formalRemote_" + userId;
-                    GameObject formalAvatar = GameObject.Find(toloos);
+                    string nomFormal = "formalRemote_" + userId;
+                    GameObject formalAvatar = GameObject.Find(nomFormal);
 
                     if (formalAvatar != null)
                     {
