@@ -474,8 +474,8 @@ public class Vestiaire_controller : MonoBehaviour
     // vestiaires rythmo
     public void porter_bracelet_prev()
     {
-        porter_type_prefab_prev("braceletG");
-        porter_type_prefab_prev("braceletD");
+        porter_type_prefab_prev(Vestiaire.type_prefab_bracelet_G);
+        porter_type_prefab_prev(Vestiaire.type_prefab_bracelet_D);
 
         // envoi de la personnalisation de l'avatar en DB pour les autres joueurs
         send_db_costume();
@@ -483,8 +483,8 @@ public class Vestiaire_controller : MonoBehaviour
 
     public void porter_bracelet_next()
     {
-        porter_type_prefab_next("braceletG");
-        porter_type_prefab_next("braceletD");
+        porter_type_prefab_next(Vestiaire.type_prefab_bracelet_G);
+        porter_type_prefab_next(Vestiaire.type_prefab_bracelet_D);
 
         // envoi de la personnalisation de l'avatar en DB pour les autres joueurs
         send_db_costume();
@@ -519,11 +519,11 @@ public class Vestiaire_controller : MonoBehaviour
             }
         }
 
-        porter_type_prefab_localPlayer("capes", 0);
-        porter_type_prefab_localPlayer("sceptres", 0);
-        porter_type_prefab_localPlayer("braceletG", 0);
-        porter_type_prefab_localPlayer("braceletD", 0);
-        porter_type_prefab_localPlayer("couronnes", 0);
+        porter_type_prefab_localPlayer(Vestiaire.type_prefab_cape, 0);
+        porter_type_prefab_localPlayer(Vestiaire.type_prefab_sceptre, 0);
+        porter_type_prefab_localPlayer(Vestiaire.type_prefab_bracelet_G, 0);
+        porter_type_prefab_localPlayer(Vestiaire.type_prefab_bracelet_D, 0);
+        porter_type_prefab_localPlayer(Vestiaire.type_prefab_couronne, 0);
 
         supp_db_costume();
     }
@@ -560,11 +560,11 @@ public class Vestiaire_controller : MonoBehaviour
             sfsobj.PutUtfString("type_av", StaticSwitches.avatarType);
             sfsobj.PutUtfString("nom_vestiaire", vestiaire_courant.nom_vestiaire);
             sfsobj.PutInt("no_cost", vestiaire_courant.get_index_costume());
-            sfsobj.PutInt("no_cape", vestiaire_courant.get_index_prefab("capes"));
-            sfsobj.PutInt("no_mod_cape", get_index_model_prefab_porte("capes"));
-            sfsobj.PutInt("no_sceptre", vestiaire_courant.get_index_prefab("sceptres"));
-            sfsobj.PutInt("no_bracelet", vestiaire_courant.get_index_prefab("braceletG"));
-            sfsobj.PutInt("no_couronne", vestiaire_courant.get_index_prefab("couronnes"));
+            sfsobj.PutInt("no_cape", vestiaire_courant.get_index_prefab(Vestiaire.type_prefab_cape));
+            sfsobj.PutInt("no_mod_cape", get_index_model_prefab_porte(Vestiaire.type_prefab_cape));
+            sfsobj.PutInt("no_sceptre", vestiaire_courant.get_index_prefab(Vestiaire.type_prefab_sceptre));
+            sfsobj.PutInt("no_bracelet", vestiaire_courant.get_index_prefab(Vestiaire.type_prefab_bracelet_G));
+            sfsobj.PutInt("no_couronne", vestiaire_courant.get_index_prefab(Vestiaire.type_prefab_couronne));
             smartFox.Send(new ExtensionRequest("SetCost", sfsobj));
         }
     }
@@ -596,11 +596,11 @@ public class Vestiaire_controller : MonoBehaviour
                     // mise a jour du costume pour le player remote
                     porter_costume_remotePlayer(nom_vestiaire, genre, hierarchie, remote_id, no_costume);
                     // mise a jour des accessoires pour le player remote
-                    porter_type_prefab_remotePlayer("capes", nom_vestiaire, genre, hierarchie, remote_id, no_cape, no_mod_cape);
-                    porter_type_prefab_remotePlayer("sceptres", nom_vestiaire, genre, hierarchie, remote_id, no_sceptre, 0);
-                    porter_type_prefab_remotePlayer("braceletG", nom_vestiaire, genre, hierarchie, remote_id, no_bracelet, 0);
-                    porter_type_prefab_remotePlayer("braceletD", nom_vestiaire, genre, hierarchie, remote_id, no_bracelet, 0);
-                    porter_type_prefab_remotePlayer("couronnes", nom_vestiaire, genre, hierarchie, remote_id, no_couronne, 0);
+                    porter_type_prefab_remotePlayer(Vestiaire.type_prefab_cape, nom_vestiaire, genre, hierarchie, remote_id, no_cape, no_mod_cape);
+                    porter_type_prefab_remotePlayer(Vestiaire.type_prefab_sceptre, nom_vestiaire, genre, hierarchie, remote_id, no_sceptre, 0);
+                    porter_type_prefab_remotePlayer(Vestiaire.type_prefab_bracelet_G, nom_vestiaire, genre, hierarchie, remote_id, no_bracelet, 0);
+                    porter_type_prefab_remotePlayer(Vestiaire.type_prefab_bracelet_D, nom_vestiaire, genre, hierarchie, remote_id, no_bracelet, 0);
+                    porter_type_prefab_remotePlayer(Vestiaire.type_prefab_couronne, nom_vestiaire, genre, hierarchie, remote_id, no_couronne, 0);
                 }
                 break;
 
