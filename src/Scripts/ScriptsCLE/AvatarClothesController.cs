@@ -176,7 +176,7 @@ public class AvatarClothesController : MonoBehaviour
                         DestroyImmediate(old_habit);
                     }
 
-                    GameObject new_habit = Instantiate(habit, emplacement_habit.transform);
+                    Instantiate(habit, emplacement_habit.transform);
                     emplacement_habit.SetActive(true);
                 } else
                 {

@@ -244,8 +244,6 @@ public class obe : MonoBehaviour
             DontDestroyOnLoadManager.remove_from_list__objects_to_destroy(formal.transform.root.gameObject);
             spell_controller.gestion_spells_etherOnOff(StaticSwitches.sfs_id, local_player, formal, false);
 
-            Transform formal_parent = formal.transform.parent;
-            Quaternion formalRot = formal.transform.rotation;
             formal.transform.position = local_player.transform.position;
             ether_on = false;            
             flashPrefab.SetActive(false);

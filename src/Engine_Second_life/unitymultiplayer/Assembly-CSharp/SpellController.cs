@@ -542,7 +542,7 @@ public class Spell_classique : GlobalSpell {
 		}
 				
 		if (particules != null && particule_on) {
-			GameObject spell_particules = SpellController.instancier_spell (particules, position_spell_obj.position, position_spell_obj.rotation);
+			SpellController.instancier_spell (particules, position_spell_obj.position, position_spell_obj.rotation);
 		}
 		yield return new WaitForSeconds (delai_temps_apparition);
 
@@ -566,7 +566,7 @@ public class Spell_classique : GlobalSpell {
 		GameObject spell_go = SpellController.liste_spells_owners.GetSpell (prefab.name, player_prop.player_ID);
 		if (spell_go != null) {
 			if (particules != null) {
-				GameObject spell_particules = SpellController.instancier_spell (particules, spell_go.transform.position, spell_go.transform.rotation);
+				SpellController.instancier_spell (particules, spell_go.transform.position, spell_go.transform.rotation);
 			}
 			SpellController.liste_spells_owners.retirerSpell (spell_go);
 			SpellController.detruire_spell (spell_go);

@@ -116,7 +116,7 @@ public class Spell_monture : GlobalSpell
                 {
                     if (particule_on)
                     {
-                        GameObject particules = SpellController.instancier_spell(this.particules, position_spell_obj.position, position_spell_obj.rotation);
+                        SpellController.instancier_spell(this.particules, position_spell_obj.position, position_spell_obj.rotation);
                         yield return new WaitForSeconds(delai_temps_apparition);
                     }
                 }
@@ -211,7 +211,7 @@ public class Spell_monture : GlobalSpell
         {
             if (this.particules != null)
             {
-                GameObject particules = SpellController.instancier_spell(this.particules, spell.transform.position, spell.transform.rotation);
+                SpellController.instancier_spell(this.particules, spell.transform.position, spell.transform.rotation);
             }
 
             VesselControllerScript vessel_child_ctrl = spell.GetComponentInChildren<VesselControllerScript>();
