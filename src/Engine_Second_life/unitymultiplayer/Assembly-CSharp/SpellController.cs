@@ -307,12 +307,11 @@ public class Liste_SpellOwner {
 	}
 
 	public string get_nom_spellModele_monture(GameObject vehicule) {
-		if (liste_spells_owners != null) { //nullref si le joueur est expulsÃ© avant d'avoir fini l'activation de ses spells ; la suppression de ses spells est effectuÃ©e par masterclient (LevelCode111111Controller)
+		if (liste_spells_owners != null) { //nullref si le joueur est expulsé avant d'avoir fini l'activation de ses spells ; la suppression de ses spells est effectuée par masterclient (LevelCode111111Controller)
 			foreach (SpellOwner spo in liste_spells_owners) {
 				if (spo.spell == vehicule) {
 					if (spo.spell_modele.GetType ().Equals (typeof(Spell_monture))) {
-						string nom = ((Spell_monture)spo.spell_modele).nom;
-						return nom;
+						return spo.spell_modele.nom;
 					}
 				}
 
