@@ -27,7 +27,7 @@ public class AttachPlayersOnBase : MonoBehaviour
             other.transform.parent = transform;
 
             // we move the avatar a little on the top of the base
-            other.transform.position = other.transform.position + new Vector3(onDiskPositionOffset.x, onDiskPositionOffset.y, onDiskPositionOffset.z);
+            other.transform.position = other.transform.position + onDiskPositionOffset;
         }
     }
 
