@@ -153,9 +153,9 @@ public class Liste_SpellOwner {
 		return null;
 	}
 
-	public Spell_monture getSpell_monture(GameObject spell_prefab) {
+	public Spell_monture getSpell_monture(GameObject monture) {
 		foreach (SpellOwner spo in liste_spells_owners) {
-			if (spo.spell == spell_prefab && spo.spell_modele.GetType ().Equals (typeof(Spell_monture))) {
+			if (spo.spell == monture && spo.spell_modele.GetType ().Equals (typeof(Spell_monture))) {
 				return (Spell_monture)spo.spell_modele;
 			}
 		}
