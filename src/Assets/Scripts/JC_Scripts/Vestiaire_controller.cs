@@ -61,11 +61,11 @@ public class Vestiaire_controller : MonoBehaviour
             // on recupere le game object du local player
             if (local_player != null)
             {
-                GameObject lbl_localAvatar = Tools_modele.FindGameObjectInChildWithTag(local_player, "localAvatar");
-                if (lbl_localAvatar != null)
+                GameObject goLocalAvatar = Tools_modele.FindGameObjectInChildWithTag(local_player, "localAvatar");
+                if (goLocalAvatar != null)
                 {
                     // on recuprere le component AvatarClothesController
-                    avclothesctrlr = lbl_localAvatar.GetComponent<AvatarClothesController>();
+                    avclothesctrlr = goLocalAvatar.GetComponent<AvatarClothesController>();
                 }
             }
         }
