@@ -34,9 +34,9 @@ public class LancementRemovable {
 		return this.spell_lance;
 	}
 
-	public void set_spell_termine(bool lance)
+	public void set_spell_termine(bool termine)
 	{
-		this.spell_termine = lance;
+		this.spell_termine = termine;
 	}
 
 	public bool is_spell_termine()
