@@ -96,8 +96,8 @@ public class AccessoireComposant
     private void affecter_mesh_au_groupeMeshs(Transform obj, Accessoire_MeshGroup groupe_meshs)
     {
         // on test si le mesh est un skin ou un simple mesh
-        SkinnedMeshRenderer skinmr_list = obj.GetComponent<SkinnedMeshRenderer>();
-        if (skinmr_list != null)
+        SkinnedMeshRenderer skinmr = obj.GetComponent<SkinnedMeshRenderer>();
+        if (skinmr != null)
         {
             int old_size = groupe_meshs.skinnedmeshs.Length;
             SkinnedMeshRenderer[] new_skins = new SkinnedMeshRenderer[old_size + 1];
@@ -111,8 +111,8 @@ public class AccessoireComposant
             new_skins[old_size] = obj.GetComponent<SkinnedMeshRenderer>();
             groupe_meshs.skinnedmeshs = new_skins;
         }
-        MeshRenderer mr_list = obj.GetComponent<MeshRenderer>();
-        if (mr_list != null)
+        MeshRenderer mr = obj.GetComponent<MeshRenderer>();
+        if (mr != null)
         {
             int old_size = groupe_meshs.meshs.Length;
             MeshRenderer[] new_meshs = new MeshRenderer[old_size + 1];
@@ -130,10 +130,10 @@ public class AccessoireComposant
 
     private Material get_meshrenderer_material(Transform obj)
     {
-        MeshRenderer mr_list = obj.GetComponent<MeshRenderer>();
-        if (mr_list != null)
+        MeshRenderer mr = obj.GetComponent<MeshRenderer>();
+        if (mr != null)
         {
-            return mr_list.sharedMaterial;
+            return mr.sharedMaterial;
             
         }
         return null;
@@ -141,10 +141,10 @@ public class AccessoireComposant
 
     private Material get_skinnedMeshrenderer_material(Transform obj) 
     {
-        SkinnedMeshRenderer skinmr_list = obj.GetComponent<SkinnedMeshRenderer>();
-        if (skinmr_list != null)
+        SkinnedMeshRenderer skinmr = obj.GetComponent<SkinnedMeshRenderer>();
+        if (skinmr != null)
         {
-            return skinmr_list.sharedMaterial;
+            return skinmr.sharedMaterial;
           
         }
         return null;
