@@ -75,7 +75,7 @@ public class AccessoireComposant
         if (!groupe_trouve)
         {
             // creation de l instance du groupe
-            Accessoire_MeshGroup mnew_groupe = new Accessoire_MeshGroup(mat);
+            Accessoire_MeshGroup new_groupe = new Accessoire_MeshGroup(mat);
 
             // ajout du mesh au groupe
             int old_size = this.liste_groupes_meshs.Length;
@@ -87,9 +87,9 @@ public class AccessoireComposant
                     new_liste_groupes[i] = this.liste_groupes_meshs[i];
                 }
             }
-            new_liste_groupes[old_size] = mnew_groupe;
+            new_liste_groupes[old_size] = new_groupe;
             this.liste_groupes_meshs = new_liste_groupes;
-            affecter_mesh_au_groupeMeshs(obj, mnew_groupe);
+            affecter_mesh_au_groupeMeshs(obj, new_groupe);
         }
     }
 
