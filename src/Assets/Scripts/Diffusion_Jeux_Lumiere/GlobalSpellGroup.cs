@@ -84,9 +84,9 @@ public class ListeGlobalSpellsOwner {
 
 	public GlobalSpellsOwner get_spell_owner (string nom_spell, int own_ID) {
 
-		foreach (GlobalSpellsOwner spel_own in liste_spellsowners) {
-			if (spel_own.spell.name.Equals (nom_spell) && spel_own.spell_owner_ID == own_ID) {
-				return spel_own;
+		foreach (GlobalSpellsOwner spell_own in liste_spellsowners) {
+			if (spell_own.spell.name.Equals (nom_spell) && spell_own.spell_owner_ID == own_ID) {
+				return spell_own;
 			}
 		}
 		return null;
