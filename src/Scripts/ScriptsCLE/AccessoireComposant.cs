@@ -75,7 +75,7 @@ public class AccessoireComposant
         if (!groupe_trouve)
         {
             // creation de l instance du groupe
-            Accessoire_MeshGroup mnew_groupe = new Accessoire_MeshGroup(mat);
+            Accessoire_MeshGroup new_groupe = new Accessoire_MeshGroup(mat);
 
             // ajout du mesh au groupe
             int old_size = this.liste_groupes_meshs.Length;
@@ -87,17 +87,17 @@ public class AccessoireComposant
                     new_liste_groupes[i] = this.liste_groupes_meshs[i];
                 }
             }
-            new_liste_groupes[old_size] = mnew_groupe;
+            new_liste_groupes[old_size] = new_groupe;
             this.liste_groupes_meshs = new_liste_groupes;
-            affecter_mesh_au_groupeMeshs(obj, mnew_groupe);
+            affecter_mesh_au_groupeMeshs(obj, new_groupe);
         }
     }
 
     private void affecter_mesh_au_groupeMeshs(Transform obj, Accessoire_MeshGroup groupe_meshs)
     {
         // on test si le mesh est un skin ou un simple mesh
-        SkinnedMeshRenderer skinmr_list = obj.GetComponent<SkinnedMeshRenderer>();
-        if (skinmr_list != null)
+        SkinnedMeshRenderer skinmr = obj.GetComponent<SkinnedMeshRenderer>();
+        if (skinmr != null)
         {
             int old_size = groupe_meshs.skinnedmeshs.Length;
             SkinnedMeshRenderer[] new_skins = new SkinnedMeshRenderer[old_size + 1];
@@ -111,8 +111,8 @@ public class AccessoireComposant
             new_skins[old_size] = obj.GetComponent<SkinnedMeshRenderer>();
             groupe_meshs.skinnedmeshs = new_skins;
         }
-        MeshRenderer mr_list = obj.GetComponent<MeshRenderer>();
-        if (mr_list != null)
+        MeshRenderer mr = obj.GetComponent<MeshRenderer>();
+        if (mr != null)
         {
             int old_size = groupe_meshs.meshs.Length;
             MeshRenderer[] new_meshs = new MeshRenderer[old_size + 1];
@@ -130,10 +130,10 @@ public class AccessoireComposant
 
     private Material get_meshrenderer_material(Transform obj)
     {
-        MeshRenderer mr_list = obj.GetComponent<MeshRenderer>();
-        if (mr_list != null)
+        MeshRenderer mr = obj.GetComponent<MeshRenderer>();
+        if (mr != null)
         {
-            return mr_list.sharedMaterial;
+            return mr.sharedMaterial;
             
         }
         return null;
@@ -141,10 +141,10 @@ public class AccessoireComposant
 
     private Material get_skinnedMeshrenderer_material(Transform obj) 
     {
-        SkinnedMeshRenderer skinmr_list = obj.GetComponent<SkinnedMeshRenderer>();
-        if (skinmr_list != null)
+        SkinnedMeshRenderer skinmr = obj.GetComponent<SkinnedMeshRenderer>();
+        if (skinmr != null)
         {
-            return skinmr_list.sharedMaterial;
+            return skinmr.sharedMaterial;
           
         }
         return null;

@@ -153,9 +153,9 @@ public class Liste_SpellOwner {
 		return null;
 	}
 
-	public Spell_monture getSpell_monture(GameObject spell_prefab) {
+	public Spell_monture getSpell_monture(GameObject monture) {
 		foreach (SpellOwner spo in liste_spells_owners) {
-			if (spo.spell == spell_prefab && spo.spell_modele.GetType ().Equals (typeof(Spell_monture))) {
+			if (spo.spell == monture && spo.spell_modele.GetType ().Equals (typeof(Spell_monture))) {
 				return (Spell_monture)spo.spell_modele;
 			}
 		}
@@ -307,12 +307,11 @@ public class Liste_SpellOwner {
 	}
 
 	public string get_nom_spellModele_monture(GameObject vehicule) {
-		if (liste_spells_owners != null) { //nullref si le joueur est expulsÃ© avant d'avoir fini l'activation de ses spells ; la suppression de ses spells est effectuÃ©e par masterclient (LevelCode111111Controller)
+		if (liste_spells_owners != null) { //nullref si le joueur est expulsé avant d'avoir fini l'activation de ses spells ; la suppression de ses spells est effectuée par masterclient (LevelCode111111Controller)
 			foreach (SpellOwner spo in liste_spells_owners) {
 				if (spo.spell == vehicule) {
 					if (spo.spell_modele.GetType ().Equals (typeof(Spell_monture))) {
-						string nom = ((Spell_monture)spo.spell_modele).nom;
-						return nom;
+						return spo.spell_modele.nom;
 					}
 				}
 
@@ -542,7 +541,7 @@ public class Spell_classique : GlobalSpell {
 		}
 				
 		if (particules != null && particule_on) {
-			GameObject spell_particules = SpellController.instancier_spell (particules, position_spell_obj.position, position_spell_obj.rotation);
+			SpellController.instancier_spell (particules, position_spell_obj.position, position_spell_obj.rotation);
 		}
 		yield return new WaitForSeconds (delai_temps_apparition);
 
@@ -566,7 +565,7 @@ public class Spell_classique : GlobalSpell {
 		GameObject spell_go = SpellController.liste_spells_owners.GetSpell (prefab.name, player_prop.player_ID);
 		if (spell_go != null) {
 			if (particules != null) {
-				GameObject spell_particules = SpellController.instancier_spell (particules, spell_go.transform.position, spell_go.transform.rotation);
+				SpellController.instancier_spell (particules, spell_go.transform.position, spell_go.transform.rotation);
 			}
 			SpellController.liste_spells_owners.retirerSpell (spell_go);
 			SpellController.detruire_spell (spell_go);
