@@ -173,7 +173,7 @@ public class VesselTests : World
 	{
 		Arrive("Ada");
 		GameObject car = new GameObject("Charrette");
-		car.AddComponent<VehiculelControllerScript>().vessel = car;
+		car.AddComponent<sharedVehiculeControllerScript>().vessel = car;
 		Frames(2);
 		SFS2X_Connection.Connection.Disconnect();
 		Frames(5);

@@ -8,7 +8,7 @@ using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 
-public class VehiculelControllerScript : MonoBehaviour {
+public class sharedVehiculeControllerScript : MonoBehaviour {
 
     [Header("Parametres vehicule :")]
     public GameObject vessel;
